@@ -1,0 +1,4 @@
+namespace CalleRo
+{
+    public enum Orientation { Horizontal, Vertical }
+}

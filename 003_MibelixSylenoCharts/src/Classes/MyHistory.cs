@@ -1,0 +1,11 @@
+namespace Mibelix.Syleno.Charts.Classes
+{
+    class MyHistory
+    {
+        public MyHistory()
+        {
+            
+        }
+
+    }
+}

@@ -1,0 +1,28 @@
+using System.Runtime.InteropServices;
+using Mibelix.Syleno.Charts.Classes;
+using Mibelix.Syleno.Charts.Enums;
+
+
+
+namespace Mibelix.Syleno.Charts.Interfaces
+{
+
+    /// <summary>
+    /// Interface/Schnittstelle
+    /// für DataContainerBruttobelastung
+    /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IDataContainerBruttobelastung
+    {
+
+
+        DataItemYear createYear(int year);
+
+        void addYear(DataItemYear year);
+
+        void createRandom(int startYear, int count);
+
+        string ChartTitel { get; set; }
+    }
+
+}

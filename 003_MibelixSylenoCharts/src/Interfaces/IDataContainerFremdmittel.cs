@@ -1,0 +1,29 @@
+using System.Runtime.InteropServices;
+using Mibelix.Syleno.Charts.Classes;
+using Mibelix.Syleno.Charts.Enums;
+
+
+
+namespace Mibelix.Syleno.Charts.Interfaces
+{
+    /// <summary>
+    /// Interface/Schnittstelle
+    /// für DataContainerFremdmittel
+    /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IDataContainerFremdmittel
+    {
+
+
+        DataItemYear createYear(int year);
+
+        void addYear(DataItemYear year);
+
+        void createRandom(int startYear, int count);
+
+        string Fremdmittel { get; set; }
+
+        string ChartTitel { get; set; }
+    }
+
+}

@@ -1,0 +1,27 @@
+using System.Runtime.InteropServices;
+using Mibelix.Syleno.Charts.Classes;
+using Mibelix.Syleno.Charts.Enums;
+
+
+
+namespace Mibelix.Syleno.Charts.Interfaces
+{
+
+    /// <summary>
+    /// Interface/Schnittstelle
+    /// für DataContainerGesamtZinsTilgung
+    /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IDataContainerGesamtZinsTilgung
+    {
+
+
+        DataItemYear createYear(int year);
+
+        void addYear(DataItemYear year);
+
+        void createRandom(int startYear, int count);
+
+        string ChartTitel { get; set; }
+    }
+}

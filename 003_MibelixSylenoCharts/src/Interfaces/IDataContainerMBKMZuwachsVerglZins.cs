@@ -1,0 +1,28 @@
+using System.Runtime.InteropServices;
+using Mibelix.Syleno.Charts.Classes;
+using Mibelix.Syleno.Charts.Enums;
+
+
+
+namespace Mibelix.Syleno.Charts.Interfaces
+{
+
+    /// <summary>
+    /// Interface/Schnittstelle
+    /// für DataContainerMBKMZuwachsVerglZins
+    /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IDataContainerMBKMZuwachsVerglZins
+    {
+        DataItemPiece createPiece(EnumDataContainerValues type);
+
+        void addPiece(DataItemPiece dc);
+
+        void createRandom();
+
+        void setDataType(EnumDataType type);
+
+        string ChartTitel { get; set; }
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace Galvira.EBICS
+{
+    /// <summary>
+    /// Specifies a security medium type.
+    /// </summary>
+    public enum EbicsSecurityMediumType
+    {
+        Undefined = 0,
+        File = 1,
+        SmartCard = 2,
+        Void = 3
+    }
+}
