@@ -296,7 +296,7 @@ public class EbicsOrder
 		
 		EbicsSecurity aSecurity = new EbicsSecurity(nSignatureVersion);
 		
-		ObjectID aHashAlg = aSecurity.GetDigestAlgorithm();
+		Galvira.Crypto.CryDigestAlgorithm aHashAlg = aSecurity.GetDigestAlgorithm();
 		EbicsDigestFilter aFilter = new EbicsDigestFilter(aHashAlg);
 		EbicsDataBuffer dDigest = m_dOrderData.ComputeDigest(aFilter);
 

@@ -741,8 +741,8 @@ namespace Galvira.EBICS
             string sOrderType = aOrder.OrderType;
             if (aOrder.Upload)
             {
-                if (   sOrderType != EbicsOrder.ORDERTYPE_INI
-                    && sOrderType != EbicsOrder.ORDERTYPE_HIA
+                if (   sOrderType != EbicsOrderTypes.INI
+                    && sOrderType != EbicsOrderTypes.HIA
                     && aOrder.OrderSignatures.Count == 0)
                 {
                     aOrder.Sign(this, aSecurityMedium);

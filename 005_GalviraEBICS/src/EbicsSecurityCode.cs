@@ -9,6 +9,8 @@ namespace Galvira.EBICS
    public enum EbicsSecurityCode
    {
       None = 0,
+      NONE = None,
+      Unspecified = None,
       A004 = 0x00000001,
       A005 = 0x00000002,
       A006 = 0x00000004,

@@ -8,6 +8,8 @@ namespace Galvira.EBICS
         Undefined = 0,
         File = 1,
         SmartCard = 2,
+        FILE = File,
+        CARD = SmartCard,
         Void = 3
     }
 }
