@@ -507,7 +507,7 @@ namespace Galvira.EBICS
             switch (r_nCode)
             {
                 case EbicsSecurityCode.A004:
-                    nDigest = CryDigestAlgorithm.MD5;
+                    nDigest = CryDigestAlgorithm.RipeMD160;
                     break;
                 case EbicsSecurityCode.A005:
                     nDigest = CryDigestAlgorithm.Sha256;
