@@ -151,7 +151,7 @@ namespace Suite.Tests.GalviraEBICS
             byte[] padded = ZeroIvAes(transactionKey).CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
             byte[] zipped = padded.Take(padded.Length - padded[padded.Length - 1]).ToArray();
             var signatureData = new XmlDocument();
-            signatureData.LoadXml(Encoding.UTF8.GetString(Inflate(zipped)).TrimStart('\uFEFF'));
+            signatureData.LoadXml(Encoding.UTF8.GetString(Inflate(zipped)));
             Assert.Equal(order.OrderSignatures[0].SignatureValue.ToBase64(), Text(signatureData, "SignatureValue"));
         }
 
