@@ -115,7 +115,9 @@ namespace Suite.Tests.GalviraEBICS
         {
             var contact = NewContact(EbicsSecurityCode.A006);
             var medium = NewMedium(contact, keys.A006, keys.X002, keys.E002);
-            XmlDocument request = new EbicsTransaction(contact, new EbicsOrderHPB(), medium).BuildRequest();
+            // Checked as the bank receives it: the bytes sent, parsed again.
+            var request = new XmlDocument();
+            request.Load(EbicsUtil.XmlToData(new EbicsTransaction(contact, new EbicsOrderHPB(), medium).BuildRequest()).OpenRead());
 
             var ns = new XmlNamespaceManager(request.NameTable);
             ns.AddNamespace("ds", DsNamespace);
