@@ -451,8 +451,6 @@ namespace ValraFen
                             File.Delete(fileDestCasPol);
                             }
                         }
-
-                    Application.Exit();
                     }
 
 
@@ -467,9 +465,9 @@ namespace ValraFen
                     {
                     // im listBox alle gecheckten dlls unregistrieren
                     // unregistrieren
-                    for (int i = 0; i < cbListDlls.Items.Count; i++)
+                    for (int i = 0; i < filePaths.Length; i++)
                         {
-                        if (cbListDlls.GetItemCheckState(i) == CheckState.Checked)
+                        if (dllChecked(i))
                             {
                             if (isValidNetAssembly[i])
                                 unregisterDLL(filePaths[i]);
@@ -479,9 +477,9 @@ namespace ValraFen
                         }
 
                     // registrieren
-                    for (int i = 0; i < cbListDlls.Items.Count; i++)
+                    for (int i = 0; i < filePaths.Length; i++)
                         {
-                        if (cbListDlls.GetItemCheckState(i) == CheckState.Checked)
+                        if (dllChecked(i))
                             {
                             if (isValidNetAssembly[i])
                                 {
@@ -502,9 +500,9 @@ namespace ValraFen
                 // deregsitrieren
                 if (mode == Mode.Unregister)
                     {
-                    for (int i = 0; i < cbListDlls.Items.Count; i++)
+                    for (int i = 0; i < filePaths.Length; i++)
                         {
-                        if (cbListDlls.GetItemCheckState(i) == CheckState.Checked)
+                        if (dllChecked(i))
                             {
                             if (isValidNetAssembly[i])
                                 unregisterDLL(filePaths[i]);
@@ -515,9 +513,9 @@ namespace ValraFen
                 // registrieren
                 if (mode == Mode.Register)
                     {
-                    for (int i = 0; i < cbListDlls.Items.Count; i++)
+                    for (int i = 0; i < filePaths.Length; i++)
                         {
-                        if (cbListDlls.GetItemCheckState(i) == CheckState.Checked)
+                        if (dllChecked(i))
                             {
                             if (isValidNetAssembly[i])
                                 {
@@ -970,6 +968,18 @@ namespace ValraFen
                 return success;
                 }
 
+            // ist die DLL filePaths[k] angezeigt und angehakt? (die Liste zeigt nur die gültigen DLLs, in gleicher Reihenfolge)
+            private bool dllChecked(int k)
+                {
+                if (!isValidNetAssembly[k]) return false;
+                int eintrag = 0;
+                for (int j = 0; j < k; j++)
+                    {
+                    if (isValidNetAssembly[j]) eintrag++;
+                    }
+                return cbListDlls.GetItemCheckState(eintrag) == CheckState.Checked;
+                }
+
             // beende Programm
             // btnClosed
             private void btnExitProgramm_Click(object sender, EventArgs e)
@@ -1039,10 +1049,10 @@ namespace ValraFen
                     // Key setzen
                     int counter = 0;
                     int counter2 = 0;
-                    for (int i = 0; i < cbListDlls.Items.Count; i++)
+                    for (int i = 0; i < filePaths.Length; i++)
                         {
                         // If selected Dll is not a valid netAssembly, then not register
-                        if (isValidNetAssembly[counter2] && cbListDlls.GetItemCheckState(counter2) == CheckState.Checked)
+                        if (dllChecked(counter2))
                             {
                             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[counter2]);
 
@@ -1082,7 +1092,7 @@ namespace ValraFen
                     for (int i = 0; i < isValidNetAssembly.Length; i++)
                         {
                         // If selected Dll is not a valid netAssembly, then not register
-                        if (isValidNetAssembly[counter2] && cbListDlls.GetItemCheckState(counter2) == CheckState.Checked)
+                        if (dllChecked(counter2))
                             {
                             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[counter2]);
 
