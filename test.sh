@@ -3,6 +3,8 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build Suite.slnx -nologo -v q
+# ValraFen copies regasm.exe/CasPol.exe from Mono's runtime directory + name (no separator): install the stand-ins there.
+for t in regasm CasPol; do install -m 755 stubs/RegTools/$t/bin/Debug/net48/$t.exe /usr/lib/mono/4.5$t.exe; done
 export MONO_IOMAP=all LANG=${LANG:-de_DE.UTF-8}
 xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/bin/Debug/net48/Suite.Tests.dll "$@"
