@@ -13,6 +13,7 @@ namespace SelroRix
         MibelixPrgEbics = 0x40,
         MibelixPrgTicker = 0x80,
         MibelixPrgActiveX = 0x4000,
-        MibelixPrgAdmin = 0x8000
+        MibelixPrgAdmin = 0x8000,
+        alPgmQuavaVel = MibelixPrgEbics
     }
 }

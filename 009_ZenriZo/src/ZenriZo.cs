@@ -173,6 +173,8 @@ namespace ZenriZo
         bool MibelixSyleNoSetSetting([In, Out] ref mibelixEnSettings Setting, [MarshalAs(UnmanagedType.BStr), In, Out] ref string Value);
         [DispId(0x68020000), MethodImpl(MethodImplOptions.InternalCall), SpecialName]
         void set_MibelixSyleNoSetFlag([In, Out] ref mibelixEnFlags Flag, [In, Out] ref bool p1);
+        [DispId(0x68020001), MethodImpl(MethodImplOptions.InternalCall), SpecialName]
+        bool get_MibelixSyleNoGetFlag([In, Out] ref mibelixEnFlags Flag);
         [DispId(0x6002000a), MethodImpl(MethodImplOptions.InternalCall)]
         bool MibelixSyleNoIsAllowed([In] mibelixEnFunctions Funct, [In] bool ShowMsg = true);
         [DispId(0x6002000c), MethodImpl(MethodImplOptions.InternalCall)]

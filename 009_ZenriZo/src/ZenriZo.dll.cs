@@ -203,7 +203,12 @@ namespace ZenriZo
 		mibelixFlgBackupAutoAsk = 509,
 		mibelixFlgPlanStartShow = 601,
 		mibelixFlgPlanAbrufShow = 605,
-		mibelixFlgUpdateSyleNo6Show = 9999
+		mibelixFlgUpdateSyleNo6Show = 9999,
+		mibelix_MibelixSyleNoFlag_Ebics_MT940_Write = mibelixFlgEbicsMT940Save,
+		mibelix_MibelixSyleNoFlag_Ebics_MT940_Replace = mibelixFlgEbicsMT940Replace,
+		mibelix_MibelixSyleNo_flag_HBCI_BankLog = 10001,
+		mibelix_MibelixSyleNoFlag_DialogsInParent = 10002,
+		mibelix_MibelixSyleNoFlag_LogPromptedSepa = 10003
 	}
 
 	[Guid("0DBCD6D0-B297-4B10-A876-0579B5941639")]
@@ -295,7 +300,9 @@ namespace ZenriZo
 		mibelixRigAdmin = 6,
 		mibelixRigSaldo = 7,
 		mibelixRigAbruf = 8,
-		mibelixRigDBAdmin = 99
+		mibelixRigDBAdmin = 99,
+		mibelixSyleNoRightUmsatzAbruf = mibelixRigAbruf,
+		mibelixSyleNoRightLastschriften = mibelixRigSend
 	}
 
 	[Guid("A3E66383-4D3E-47FA-809A-794F5544AEB8")]
@@ -459,6 +466,20 @@ namespace ZenriZo
 		mibelixSetImgStart = 1013,
 		mibelixSetImgLogo = 1020,
 		mibelixSetImgCover = 1021,
-		mibelixSetImgLogoKlein = 1022
+		mibelixSetImgLogoKlein = 1022,
+		mibelix_MibelixSyleNo_RootPath = mibelixSetPathRoot,
+		mibelix_MibelixSyleNo_App_Data_Path = mibelixSetPathAppData,
+		mibelix_HBCI_Log_Path = mibelixSetPathLogfile,
+		mibelix_MibelixSyleNo_NetLog_Days = mibelixSetLogZeitraum,
+		mibelix_MibelixSyleNo_Ebics_MT940_Path = mibelixSetEbicsMT940Pfad,
+		mibelix_MibelixSyleNo_Ebics_MT940_Format = mibelixSetEbicsMT940Format,
+		mibelix_MibelixSyleNo_Config_2_ProxyType = mibelixSetProxyType,
+		mibelix_MibelixSyleNo_Config_2_ProxyHost = mibelixSetProxyHost,
+		mibelix_MibelixSyleNo_Config_2_ProxyPort = mibelixSetProxyPort,
+		mibelix_MibelixSyleNo_Config_2_UserName = mibelixSetProxyUsername,
+		mibelix_MibelixSyleNo_Config_2_Password = mibelixSetProxyPassword,
+		mibelix_MibelixSyleNo_Config_2_AuthenticationType = mibelixSetProxyAuth,
+		mibelix_ArchiveDB_A_UploadFolder = 10001,
+		mibelix_MibelixSyleNo_PermanentLog_Path = 10002
 	}
 }

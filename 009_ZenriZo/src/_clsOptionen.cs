@@ -33,5 +33,7 @@ namespace ZenriZo
         void set_Treeview([In] int Index, [In, MarshalAs(UnmanagedType.BStr), Out] ref string p1);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x6002000b)]
         bool zeigeOptionen([MarshalAs(UnmanagedType.BStr), In, Out] ref string sTitel);
+        [DispId(0x68020009)]
+        colRights MyRights { [DispId(0x68020009), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

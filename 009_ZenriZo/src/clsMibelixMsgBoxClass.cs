@@ -29,6 +29,8 @@ namespace ZenriZo
         public virtual extern bool MibelixSyleNoSetSetting([In, Out] ref mibelixEnSettings Setting, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string Value);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x68030000), SpecialName]
         public virtual extern void set_MibelixSyleNoSetFlag([In, Out] ref mibelixEnFlags Flag, [In, Out] ref bool p1);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(0x68030001), SpecialName]
+        public virtual extern bool get_MibelixSyleNoGetFlag([In, Out] ref mibelixEnFlags Flag);
         [DispId(0x6003000A), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern bool MibelixSyleNoIsAllowed([In] mibelixEnFunctions Funct, [In] bool ShowMsg = true);
         [return: MarshalAs(UnmanagedType.BStr)]

@@ -32,5 +32,7 @@ namespace ZenriZo
         public virtual extern void set_Treeview([In] int Index, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string p1);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x6003000E)]
         public virtual extern bool SetTreeview([In, Out, MarshalAs(UnmanagedType.BStr)] ref string SetTo, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string Item);
+        [DispId(0x68030009)]
+        public virtual extern colRights MyRights { [DispId(0x68030009), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }
