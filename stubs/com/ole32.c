@@ -14,13 +14,27 @@
 
 typedef struct { uint32_t a; uint16_t b, c; uint8_t d[8]; } GUID;
 #define REGDB_E_CLASSNOTREG 0x80040154
+/* Mono's thread-state API (exported, its header not installed): a P/Invoke runs GC-safe, the embedding calls need
+   GC-unsafe. */
+void *mono_threads_enter_gc_unsafe_region(void **stackdata);
+void mono_threads_exit_gc_unsafe_region(void *cookie, void **stackdata);
+
+static int Create(const GUID *clsid, void **ppv);
 
 int CoCreateInstance(const GUID *clsid, void *outer, uint32_t ctx, const GUID *iid, void **ppv) {
+  void *stackdata;
+  void *cookie = mono_threads_enter_gc_unsafe_region(&stackdata);
+  int hr = Create(clsid, ppv);
+  mono_threads_exit_gc_unsafe_region(cookie, &stackdata);
+  return hr;
+}
+
+static int Create(const GUID *clsid, void **ppv) {
   char id[40], so[4096], path[4200];
   Dl_info info;
   /* The caller's application domain (the test runner uses its own), where the object is to live. */
   MonoDomain *dom = mono_domain_get();
-  if (!dladdr((void *)CoCreateInstance, &info)) return REGDB_E_CLASSNOTREG;
+  if (!dladdr((void *)Create, &info)) return REGDB_E_CLASSNOTREG;
   snprintf(so, sizeof so, "%s", info.dli_fname);
   snprintf(path, sizeof path, "%s/ComHost.dll", dirname(so));
   MonoAssembly *a = mono_domain_assembly_open(dom, path);

@@ -93,11 +93,12 @@ namespace MibelixHbParser6
             return ok;
         }
 
-        // :25: holds BLZ/Kontonummer or an IBAN (account in its last ten places); leading zeros don't count.
+        // :25: holds BLZ/Kontonummer or an IBAN (account in its last ten places), maybe with the currency after it;
+        // leading zeros don't count.
         static bool SameAccount(string field, string Kto)
         {
             if (string.IsNullOrEmpty(Kto)) return true;
-            string acc = field.Contains("/") ? field.Substring(field.LastIndexOf('/') + 1) : field;
+            string acc = Regex.Replace(field.Contains("/") ? field.Substring(field.LastIndexOf('/') + 1) : field, "[A-Z]+$", "");
             if (acc.Length > 10 && char.IsLetter(acc[0])) acc = acc.Substring(acc.Length - 10);
             return acc.Trim().TrimStart('0') == Kto.Trim().TrimStart('0');
         }
@@ -193,14 +194,16 @@ namespace MibelixHbParser6
                             string key = string.Join("\n", v);
                             seen[key] = seen.TryGetValue(key, out int n) ? n + 1 : 1;
 
-                            var cmd = new SqliteCommand("SELECT COUNT(*) FROM Umsätze WHERE " + where, conn, tr);
-                            cmd.Parameters.AddWithValue("@K", KontoID);
-                            string[] names = { "@B", "@V", "@W", "@C", "@N", "@Z", "@G" };
-                            for (int i = 0; i < v.Length; i++) cmd.Parameters.AddWithValue(names[i], v[i]);
-                            if (Convert.ToInt32(cmd.ExecuteScalar()) >= seen[key]) continue;
-                            cmd.CommandText = "INSERT INTO Umsätze (KontoID, BuchungsDatum, ValutaDatum, Betrag, Währung, Name, Vwz, GVC) VALUES (@K, @B, @V, @W, @C, @N, @Z, @G)";
-                            cmd.ExecuteNonQuery();
-                            written++;
+                            using (var cmd = new SqliteCommand("SELECT COUNT(*) FROM Umsätze WHERE " + where, conn, tr))
+                            {
+                                cmd.Parameters.AddWithValue("@K", KontoID);
+                                string[] names = { "@B", "@V", "@W", "@C", "@N", "@Z", "@G" };
+                                for (int i = 0; i < v.Length; i++) cmd.Parameters.AddWithValue(names[i], v[i]);
+                                if (Convert.ToInt32(cmd.ExecuteScalar()) >= seen[key]) continue;
+                                cmd.CommandText = "INSERT INTO Umsätze (KontoID, BuchungsDatum, ValutaDatum, Betrag, Währung, Name, Vwz, GVC) VALUES (@K, @B, @V, @W, @C, @N, @Z, @G)";
+                                cmd.ExecuteNonQuery();
+                                written++;
+                            }
                         }
                         tr.Commit();
                     }
