@@ -70,7 +70,7 @@ namespace ComHost
         public bool zeigeOptionen(ref string sTitel) => throw new NotImplementedException();
     }
 
-    /// <summary>The rights per account; null when no rights are set up (every right granted).</summary>
+    /// <summary>The rights per account (colRights); with no rights set up (konten null) every right is granted.</summary>
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
     public class Rights : _colRights, colRights
     {
