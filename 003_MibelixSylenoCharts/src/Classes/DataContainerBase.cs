@@ -5,7 +5,7 @@ using System;
 
 namespace Mibelix.Syleno.Charts.Classes
 {
-    public abstract class DataContainerBase
+    public abstract partial class DataContainerBase
     {
         protected List<DataItemYear> _lstYears = new List<DataItemYear>();
 
@@ -20,11 +20,6 @@ namespace Mibelix.Syleno.Charts.Classes
         {
             this.chartTitle = chartTitle;
             this.type = type;
-        }
-
-        public List<DataItemYear> getList()
-        {
-            return _lstYears;
         }
 
         public void addDataPoints2Series(Series s, EnumDataContainerValues type)
@@ -45,11 +40,6 @@ namespace Mibelix.Syleno.Charts.Classes
             year1.Year = year;
 
             return year1;
-        }
-
-        public void addYear(DataItemYear year)
-        {
-            _lstYears.Add(year);
         }
 
         protected void setChartTitle(string title)
