@@ -63,6 +63,7 @@ static class Program
             rc.BackgroundColorAsInt = 0xE0EFF7;
             chart.createChartFromRemote(rc, EnumDiagrammType.Nettobelastung, Path.Combine(args[1], "nettobelastung.png"));
             chart.createFremdmittelChartFromRemote(rc, 1, Path.Combine(args[1], "fremdmittel1.png"));
+            rc.DpiX = rc.DpiY = 300;
             Fremdmittelbausteine4Clipping blocks = chart.createBausteineAsClippingFromRemote(rc, Path.Combine(args[1], "bausteine.png"));
             for (int i = 0; i < blocks.count; i++)
             {

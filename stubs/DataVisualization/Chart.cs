@@ -581,6 +581,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
     {
         private readonly Chart _chart;
         private PrintDocument _doc;
+        /// <summary>True while the document prints: PrintPaint then gets printer graphics.</summary>
+        private bool _printing;
 
         internal PrintingManager(Chart chart)
         {
@@ -594,17 +596,26 @@ namespace System.Windows.Forms.DataVisualization.Charting
             {
                 if (_doc == null)
                 {
-                    _doc = new PrintDocument();
+                    PrintDocument = new PrintDocument();
                     _doc.PrintPage += (s, e) => PrintPaint(e.Graphics, e.MarginBounds);
                 }
                 return _doc;
             }
-            set { _doc = value; }
+            set
+            {
+                _doc = value;
+                _doc.BeginPrint += (s, e) => _printing = true;
+                _doc.EndPrint += (s, e) => _printing = false;
+            }
         }
 
+        /// <summary>
+        /// On a bitmap the chart is laid out at 96 dpi and scaled up to the bitmap's resolution; on a
+        /// printer (page units of 1/100 inch) it is drawn at twice that resolution and put on the page.
+        /// </summary>
         public void PrintPaint(Graphics graphics, Rectangle position)
         {
-            if (graphics.PageUnit == GraphicsUnit.Pixel)
+            if (!_printing)
             {
                 float scale = graphics.DpiX / 96f;
                 GraphicsState state = graphics.Save();
@@ -615,7 +626,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
             }
             else
             {
-                // page units (1/100 inch on a printer): drawn at twice that resolution
                 using (var bmp = new Bitmap(position.Width * 2, position.Height * 2))
                 {
                     using (Graphics g = Graphics.FromImage(bmp))

@@ -242,7 +242,7 @@ namespace Mibelix.Syleno.Charts.Classes
             {
                 g1 = chart.CreateGraphics();
                 int iBmpWidth = (int)((chart.Width * dpiX) / g1.DpiX);
-                int iBmpHeight = (int)((chart.Height * dpiX) / g1.DpiX);
+                int iBmpHeight = (int)((chart.Height * dpiY) / g1.DpiY);
 
                 bitmap = new Bitmap(iBmpWidth, iBmpHeight, PixelFormat.Format32bppArgb);
                 bitmap.SetResolution(dpiX, dpiY);

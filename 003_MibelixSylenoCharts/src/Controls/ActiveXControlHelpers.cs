@@ -24,13 +24,13 @@ namespace Mibelix.Syleno.Charts.Controls
         }
 
         /// <summary>
-        /// Once the focus has left the control entirely, its content is validated.
+        /// Once the focus has left the control entirely, the controls inside it are validated.
         /// </summary>
         public static void HandleFocus(UserControl f)
         {
             if (!f.ContainsFocus)
             {
-                f.Validate();
+                f.ValidateChildren();
             }
         }
     }

@@ -1315,8 +1315,7 @@ namespace Mibelix.Syleno.Charts.Forms
     /// <summary>
     /// Removes entries whose type has no container, so only charts with data stay selectable. With
     /// a B lock the ModulB entries are left in place, so they stay visible as locked and show the
-    /// notice when clicked. Types not listed here, such as ModulBVVNettobelastung, are never
-    /// removed.
+    /// notice when clicked.
     /// </summary>
     private void showOnlyItemsWithData()
     {
@@ -1394,7 +1393,7 @@ namespace Mibelix.Syleno.Charts.Forms
 						ctlFlowDiaFremd.removeControl(ctlFlowDiaFremd.getControl(t));
 					}
 				}
-				diagramTypes = new EnumDiagrammType[] { EnumDiagrammType.ModulBVVBarwerte, EnumDiagrammType.ModulBVVObjektwert2Ausgaben2Einnahmen, EnumDiagrammType.ModulBVVObjektwerte2Nettoaufwand };
+				diagramTypes = new EnumDiagrammType[] { EnumDiagrammType.ModulBVVBarwerte, EnumDiagrammType.ModulBVVObjektwert2Ausgaben2Einnahmen, EnumDiagrammType.ModulBVVObjektwerte2Nettoaufwand, EnumDiagrammType.ModulBVVNettobelastung };
 				foreach (EnumDiagrammType t in diagramTypes)
 				{
 					if (!_dcCollection.Contains(t))
@@ -1636,9 +1635,8 @@ namespace Mibelix.Syleno.Charts.Forms
             }
           }
         }
-        Graphics g = new PrinterSettings().CreateMeasurementGraphics();
-				zusatzInfoSize = System.Drawing.Size.Ceiling(g.MeasureString(text, chartPrint.ChartAreas[0].Axes[0].LabelStyle.Font, rect.Width));
-        g.Dispose();
+        // Measured on the page itself: Mono has no PrinterSettings.CreateMeasurementGraphics.
+				zusatzInfoSize = System.Drawing.Size.Ceiling(e.Graphics.MeasureString(text, chartPrint.ChartAreas[0].Axes[0].LabelStyle.Font, rect.Width));
         rect.Height -= zusatzInfoSize.Height;
         rect.Height -= 20;
       }
