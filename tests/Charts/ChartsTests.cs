@@ -339,7 +339,7 @@ namespace Suite.Tests.Charts
                     }
                     control.ShowPercent = true;
                     control.ChartTypeAsInt = (int)EnumChartStyles.TorteExplodierenderKreis;
-                    Assert.Equal("Q5 (4,76%)", chart.Series[0].Points[4].Label);
+                    Assert.Equal("Q5 (" + 4.76 + "%)", chart.Series[0].Points[4].Label);
                     string file = Temp("control.png");
                     Assert.True(control.saveToFile(file, EnumImageFormats.Png));
                     using (var bmp = new Bitmap(file))
