@@ -164,7 +164,7 @@ namespace Suite.Tests.Charts
         }
 
         [Fact]
-        public void DialogShowsTheChartInFullScreenAndHandsItToTheClipboard()
+        public void DialogShowsYearInfosFullScreenAndClipboard()
         {
             string fullScreenTitle = null, message = null;
             Ui.Run(() =>
@@ -176,10 +176,14 @@ namespace Suite.Tests.Charts
                     {
                         fullScreenTitle = f.Text;
                         Ui.AssertDrawn(Ui.ChartOf(f), "Vollbild");
+                        Assert.Empty(Ui.ChartOf(f).ChartAreas[0].AxisX.CustomLabels);
                         Ui.Click(f, "Schließen");
                     }
                     else if (f is FrmCharts)
                     {
+                        CustomLabel info = Ui.ChartOf(f).ChartAreas[0].AxisX.CustomLabels.Single();
+                        Assert.Equal("[info]", info.Text);
+                        Assert.Equal("Jahr 2026\n\nZinsbindung\nSondertilgung\n", info.Tag);
                         Ui.Click(f, "Grafik als Vollbild");
                         Ui.Click(f, "Grafik in Zwischenablage");
                         Ui.Click(f, "Schließen");
