@@ -201,7 +201,9 @@ namespace WeldaTia
                 {
                     try
                     {
-                        this.mSslStream.BeginWrite(data, 0, data.Length, new AsyncCallback(SocketEndSend), data);
+                        // synchronous: Mono's SslStream holds BeginWrite back behind the pending BeginRead
+                        this.mSslStream.Write(data);
+                        FireOnSent(data, data.Length);
                     }
                     catch (Exception e)
                     {
@@ -383,7 +385,7 @@ namespace WeldaTia
             {
                 if (e.Error != null)
                 {
-                    if (this.mCancelDL)
+                    if (this.mCancelDL || e.Cancelled)
                         this.Complete();
                     else
                     {
