@@ -58,18 +58,26 @@ namespace Suite.Tests.EbicsBank
             server.Start();
             server.BeginOutputReadLine();
             server.BeginErrorReadLine();
-            if (!listening.Wait(120000))
-                throw new InvalidOperationException("The bank did not start: " + output);
+            try
+            {
+                if (!listening.Wait(120000))
+                    throw new InvalidOperationException("The bank did not start: " + output);
 
-            Contact = NewContact();
-            Medium = new EbicsSecurityMediumVoid(Contact);
-            Medium.Create(null, Password);
-            Ini = Contact.SendUserKey(Medium);
-            Hia = Contact.SendSystemKeys(Medium);
-            Hpb = Contact.DownloadBankKeys(Medium);
-            // What EbicsAdmin.AcceptBankKeys does once the user has confirmed the fingerprints.
-            Contact.BankAuthenticationPubKey = Hpb.AuthenticationPubKeyInfo;
-            Contact.BankEncryptionPubKey = Hpb.EncryptionPubKeyInfo;
+                Contact = NewContact();
+                Medium = new EbicsSecurityMediumVoid(Contact);
+                Medium.Create(null, Password);
+                Ini = Contact.SendUserKey(Medium);
+                Hia = Contact.SendSystemKeys(Medium);
+                Hpb = Contact.DownloadBankKeys(Medium);
+                // What EbicsAdmin.AcceptBankKeys does once the user has confirmed the fingerprints.
+                Contact.BankAuthenticationPubKey = Hpb.AuthenticationPubKeyInfo;
+                Contact.BankEncryptionPubKey = Hpb.EncryptionPubKeyInfo;
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public EbicsContact NewContact() => new EbicsContact
@@ -83,7 +91,7 @@ namespace Suite.Tests.EbicsBank
 
         public void Dispose()
         {
-            server.Kill();
+            if (!server.HasExited) server.Kill();
             server.WaitForExit();
             Directory.Delete(Data, true);
         }
