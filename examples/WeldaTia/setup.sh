@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Loopback setup for the WeldaTia example and tests (needs root): points server.example, the name that selects
 # MibelixSocket's TLS mode, at this machine in /etc/hosts, makes one self-signed certificate for it (server.pem and a
-# PFX that Mono can read) under ~/.config/weldatia, puts it into the user's Mono trust store and prints the PFX path.
+# PFX that Mono can read) under ~/.config/weldatia, puts it into Mono's trust store and prints the PFX path.
 set -e
 d="$HOME/.config/weldatia"
 mkdir -p "$d"
@@ -12,5 +12,13 @@ if [ ! -f "$d/server.pfx" ]; then
   openssl pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: \
     -inkey "$d/server.key" -in "$d/server.pem" -out "$d/server.pfx"
 fi
-cert-sync --quiet --user "$d/server.pem" >&2
+# Mono's trust store is a hashed folder of PEM files (the machine's when writable, else the user's): the certificate is
+# added beside the others, as cert-sync would replace the store's contents with its list.
+store=/usr/share/.mono/new-certs/Trust
+[ -w "$store" ] || store="$HOME/.config/.mono/new-certs/Trust"
+mkdir -p "$store"
+hash=$(openssl x509 -noout -subject_hash -in "$d/server.pem")
+n=0
+while [ -e "$store/$hash.$n" ] && ! cmp -s "$d/server.pem" "$store/$hash.$n"; do n=$((n + 1)); done
+cp "$d/server.pem" "$store/$hash.$n"
 echo "$d/server.pfx"
