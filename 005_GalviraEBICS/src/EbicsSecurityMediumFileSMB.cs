@@ -232,7 +232,7 @@ namespace Galvira.EBICS
 					switch (aKeyInfo.KeyNumber)
 					{
 						case 2:  nVersion = EbicsSecurityCode.A004 | EbicsSecurityCode.X001 | EbicsSecurityCode.E001; break;
-						case 5:  nVersion = EbicsSecurityCode.A005 | EbicsSecurityCode.X001 | EbicsSecurityCode.E001; break;
+						case 5:  nVersion = EbicsSecurityCode.A005 | EbicsSecurityCode.X002 | EbicsSecurityCode.E002; break;
 						default: nVersion = EbicsSecurityCode.A006 | EbicsSecurityCode.X002 | EbicsSecurityCode.E002; break;
 					}
 

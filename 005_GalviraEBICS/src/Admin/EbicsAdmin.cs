@@ -409,7 +409,15 @@ namespace Galvira.EBICS.Admin
             f.Close();
          }
 
-         Process.Start(new ProcessStartInfo(sFile));
+         // Without a program for the file (e.g. no browser under Mono) the letter stays where it was written.
+         try
+         {
+            Process.Start(new ProcessStartInfo(sFile));
+         }
+         catch (System.ComponentModel.Win32Exception x)
+         {
+            MsgBox.ShowError(x.Message + Environment.NewLine + sFile);
+         }
       }
 
       private static void _ShowAdminOrderResult(

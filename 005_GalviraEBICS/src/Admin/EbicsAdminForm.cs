@@ -381,6 +381,7 @@ namespace Galvira.EBICS.Admin
 				aContact.Load(aDialog.FileName, EbicsVersion.H003);
 
 				m_aContactFolder.Add(aContact);
+				_UpdateListView(aContact);
 			}
 		}
 

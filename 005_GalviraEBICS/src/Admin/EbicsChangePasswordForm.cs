@@ -487,7 +487,9 @@ namespace Galvira.EBICS.Admin
 
       private void PasswordTextBox_TextChanged(object sender, EventArgs e)
       {
-         _AcceptAble();
+         // Mono raises TextChanged when ChangePassword clears the empty boxes, before ShowDialog sets the info.
+         if (m_aPasswordInfo != null)
+            _AcceptAble();
       }
 
       //---------------------------------------------------------------------

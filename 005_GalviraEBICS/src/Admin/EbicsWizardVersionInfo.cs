@@ -123,7 +123,8 @@ namespace Galvira.EBICS.Admin
 		{
 			EbicsSecurityCode n = nCodes & EbicsSecurityCode.AuthenticationMask;
 
-			if (n != EbicsSecurityCode.None)
+			// Mono's ComboBox empties the selection for an item not in the list (.NET keeps it).
+			if (n != EbicsSecurityCode.None && m_aAuthenticationVersionComboBox.Items.Contains(EbicsSecurity.GetSecurity(n)))
 			{
 				m_aAuthenticationVersionComboBox.SelectedItem = EbicsSecurity.GetSecurity(n);
 			}
@@ -140,7 +141,7 @@ namespace Galvira.EBICS.Admin
 		{
 			EbicsSecurityCode n = nCodes & EbicsSecurityCode.EncryptionMask;
 
-			if (n != EbicsSecurityCode.None)
+			if (n != EbicsSecurityCode.None && m_aEncryptionVersionComboBox.Items.Contains(EbicsSecurity.GetSecurity(n)))
 			{
 				m_aEncryptionVersionComboBox.SelectedItem = EbicsSecurity.GetSecurity(n);
 			}
@@ -157,7 +158,7 @@ namespace Galvira.EBICS.Admin
 		{
 			EbicsSecurityCode n = nCodes & EbicsSecurityCode.SignatureMask;
 
-			if (n != EbicsSecurityCode.None)
+			if (n != EbicsSecurityCode.None && m_aSignatureVersionComboBox.Items.Contains(EbicsSecurity.GetSecurity(n)))
 			{
 				m_aSignatureVersionComboBox.SelectedItem = EbicsSecurity.GetSecurity(n);
 			}
