@@ -10,6 +10,7 @@ using WinForms = System.Windows.Forms;
 namespace Suite.Tests.CalleRo
 {
     // Program.Main reads the command line of the process: the tests set Global as Main does and open the windows it opens.
+    [Collection("Windows")]
     public class CalleRoTests : IDisposable
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Suite.Tests.Charts
 {
-    [Collection("Charts")]
+    [Collection("Windows")]
     public class ChartsTests
     {
         static string Temp(string name)

@@ -10,6 +10,13 @@ using Xunit;
 
 namespace Suite.Tests.Charts
 {
+    /// <summary>
+    /// The tests that show windows run one after another, apart from the others: under Mono, windows on several threads
+    /// at once crash or hang (Windows Forms, GDI+), and other tests' busy threads stall the windows' requests.
+    /// </summary>
+    [CollectionDefinition("Windows", DisableParallelization = true)]
+    public class WindowsCollection { }
+
     /// <summary>Drives the chart windows the way a user does: on their own thread, through their controls.</summary>
     static class Ui
     {

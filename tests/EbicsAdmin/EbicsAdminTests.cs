@@ -200,13 +200,14 @@ namespace Suite.Tests.EbicsAdmin
                 wizard.Next();
                 versions = new[] { "m_aVersionComboBox", "m_aAuthenticationVersionComboBox", "m_aEncryptionVersionComboBox", "m_aSignatureVersionComboBox" }
                     .Select(box => Field<ComboBox>(wizard.CurrentPanel, box).Text).ToArray();
+                // A004 comes from the new contact's defaults; the bank takes no A004 keys.
                 Field<ComboBox>(wizard.CurrentPanel, "m_aSignatureVersionComboBox").SelectedItem = EbicsSecurity.A005;
                 wizard.Next();
                 Link(wizard.CurrentPanel, "EbicsWizardInitUserKeys_SendUserKeysHeading");
                 Link(wizard.CurrentPanel, "EbicsWizardInitUserKeys_IniLetterHeading");
                 Assert.True(wizard.NextEnabled);
                 wizard.Next();
-                Assert.IsType<EbicsWizardFinish>(wizard.CurrentPanel);
+                Assert.IsType<EbicsWizardFinish>(wizard.CurrentPanel);   // HPB is left for later once the keys were sent
                 wizard.Next();
             });
 
