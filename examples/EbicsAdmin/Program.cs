@@ -18,6 +18,10 @@ static class Program
         string path = args.Length > 0 ? args[0]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EbicsAdminExample");
         Directory.CreateDirectory(path);
+        // Mono: Application.MessageLoop is false in a modal window, so 005's transport waits without pumping messages
+        // while HttpWebRequest would complete through the window's synchronization context; without one it completes
+        // on the thread pool.
+        WindowsFormsSynchronizationContext.AutoInstall = false;
         EbicsAdmin.ShowAdmin(new EbicsContactFolder(path, null), null, null, null);
     }
 }

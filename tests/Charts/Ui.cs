@@ -12,7 +12,7 @@ namespace Suite.Tests.Charts
 {
     /// <summary>
     /// The tests that show windows run one after another, apart from the others: under Mono, windows on several threads
-    /// at once crash or hang (Windows Forms, GDI+), and other tests' busy threads stall the windows' requests.
+    /// at once crash or hang (Windows Forms, GDI+).
     /// </summary>
     [CollectionDefinition("Windows", DisableParallelization = true)]
     public class WindowsCollection { }

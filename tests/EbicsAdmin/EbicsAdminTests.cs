@@ -20,6 +20,8 @@ namespace Suite.Tests.EbicsAdmin
     {
         public EbicsAdminFixture()
         {
+            // As the example host does: no WinForms synchronization context, so 005's requests complete on the thread pool.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             string bankXml = Path.Combine(Data, "bank.xml");
             var doc = new XmlDocument();
             doc.Load(bankXml);
