@@ -306,7 +306,7 @@ namespace ValteLio
           DoLog ("erfolgreich");
           DoLogEbics ("Empfangen", order.OrderData.ToString ());
 
-          frmProtokoll frmProt = new frmProtokoll ();
+          frmDebug frmProt = new frmDebug ();
           DoLog ("Einträge: " + order.ProtocolEntries.Count.ToString ());
           foreach (EbicsProtocolEntry entry in order.ProtocolEntries)
           {
