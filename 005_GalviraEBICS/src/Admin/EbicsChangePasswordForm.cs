@@ -528,7 +528,8 @@ namespace Galvira.EBICS.Admin
       // private fields
       //---------------------------------------------------------------------
 
-      private EbicsPasswordInfo m_aPasswordInfo;
+      // Mono raises TextChanged when OldPassword is set to null before ShowDialog sets the info.
+      private EbicsPasswordInfo m_aPasswordInfo = new EbicsPasswordInfo();
       private Label m_aHeadingLabel;
       private Label m_aPromptLabel;
 
