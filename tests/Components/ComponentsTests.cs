@@ -10,6 +10,7 @@ namespace Suite.Tests.Components
 {
     // The suite's components as 002 reaches them: ZenriZo and SelroRix through COM activation (test.sh sets
     // LD_LIBRARY_PATH to stubs/com), MibelixConvert6 and MibelixHbParser6 directly; a database from 002's schema.
+    [Collection("MIBELIX_SETTINGS")]
     public class ComponentsTests : IDisposable
     {
         // Key string: the password "geheim" and blanks in every third place from the third on, the key in the others.
@@ -94,6 +95,16 @@ namespace Suite.Tests.Components
             // The proxy password: hex of the text that DeCrypt(stdKey) reads.
             string hex = BitConverter.ToString(System.Text.Encoding.ASCII.GetBytes(Convert(MibelixConvertClass.Encrypt, "pw", true))).Replace("-", "");
             Assert.Equal("pw", Convert(MibelixConvertClass.Decrypt, Convert(MibelixConvertClass.HexToText, hex, false), true));
+        }
+
+        [Fact]
+        public void AbCryptRoundTrip()
+        {
+            abCrypt.ExtractAndSetKey(LoginKey);
+            string s = abCrypt.Crypt("Müller");
+            Assert.NotEqual("Müller", s);
+            Assert.Equal("Müller", abCrypt.DeCrypt(s));
+            Assert.Equal("", abCrypt.DeCrypt(""));
         }
 
         [Fact]

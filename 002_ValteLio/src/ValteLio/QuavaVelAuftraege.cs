@@ -343,7 +343,7 @@ namespace ValteLio
             }
             SepaPartei (w, lastschrift ? "Dbtr" : "Cdtr", SepaText (row["Name"].ToString (), 70),
                         row["Konto_Empf"].ToString ().Replace (" ", "").ToUpper (), row["BLZ_Empf"].ToString ().Replace (" ", "").ToUpper (), true);
-            string vwz = SepaText (row["Vwz"].ToString ().Replace ("\r", " ").Replace ("\n", " "), 140);
+            string vwz = SepaText (string.Join (" ", row["Vwz"].ToString ().Split (new[] { "\r\n", "\n" }, StringSplitOptions.None)), 140);
             if (vwz.Length > 0)
             {
               w.WriteStartElement ("RmtInf");
