@@ -131,7 +131,9 @@ namespace alteTix
 
         private void alteTix_Resize(object sender, EventArgs e)
         {
-            DoResize();
+            // Mono scales the control inside InitializeComponent, before the keys exist.
+            if (mTasten != null)
+                DoResize();
         }
 
         /// <summary>
