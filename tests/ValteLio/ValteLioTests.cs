@@ -1,8 +1,8 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using Mono.Data.Sqlite;
 using ValteLio;
@@ -11,8 +11,9 @@ using Xunit;
 namespace Suite.Tests.ValteLio
 {
     // 002 on a database made from its schema: the Jet stand-in through Database and clsKonten, the order files
-    // QuavaVel sends, and the connection window. QuavaVel logs in through the COM stand-ins (test.sh sets
-    // LD_LIBRARY_PATH), so this shares the settings variable and the session key with the component tests.
+    // QuavaVel sends, and BelviBex's start through the connection window. QuavaVel logs in through the COM
+    // stand-ins (test.sh sets LD_LIBRARY_PATH), so this shares the settings variable and the session key with the
+    // component tests.
     [Collection("MIBELIX_SETTINGS")]
     public class ValteLioTests : IDisposable
     {
@@ -220,24 +221,27 @@ namespace Suite.Tests.ValteLio
         }
 
         [Fact]
-        public void ConnectionWindowRunsTheSendAndEndsTheMessageLoop()
+        public void BelviBexRunsTheCommandInTheConnectionWindowAndEnds()
         {
-            // As Send with DialogsInParent off: a window never shown, DoSend, then Main's Application.Run().
-            QuavaVel q = Login();
-            var conn = new frmConnection(null);
-            conn.DoSend(q, new clsBanken(), mibelixAuftrStatus.aufStatusNeu);
-            bool stuck = false;
-            var guard = new Timer { Interval = 20000 };
-            guard.Tick += (s, e) => { stuck = true; Application.ExitThread(); };
-            guard.Start();
-            Application.Run();
-            guard.Dispose();
-            Assert.False(stuck);
-            Assert.True(conn.IsDisposed);
+            // sync:99 of a bank access not in the database: no dialog; the connection window runs SendAsync, which
+            // writes the log, and ends the message loop, so BelviBex ends by itself.
+            var psi = new ProcessStartInfo("mono", "BelviBex.exe sync:99")
+            {
+                WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../012_BelviBex/bin/Debug/net48"),
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            psi.EnvironmentVariables["MIBELIX_SETTINGS"] = Environment.GetEnvironmentVariable("MIBELIX_SETTINGS");
+            using (var p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(60000)) p.Kill();
+                Assert.True(p.HasExited && p.ExitCode == 0, err.Result + output);
+            }
             using (var c = new SqliteConnection("Data Source=" + db))
             {
                 c.Open();
-                Assert.Equal(15, Convert.ToInt32(new SqliteCommand("SELECT Typ FROM Daten", c).ExecuteScalar())); // SendAsync wrote the log
+                Assert.Equal(15, Convert.ToInt32(new SqliteCommand("SELECT Typ FROM Daten", c).ExecuteScalar()));
             }
         }
     }
