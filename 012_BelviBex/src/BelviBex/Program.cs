@@ -12,6 +12,10 @@ namespace BelviBex
         [STAThread]
         static void Main(string[] args)
         {
+            // Mono: after a modal dialog Application.MessageLoop is false, so the EBICS transport's wait loop no
+            // longer pumps messages, while HttpWebRequest completes through the UI thread's synchronization
+            // context: without that context the request completes on the thread pool.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.ThreadException += new ThreadExceptionEventHandler(DoThreadException);
