@@ -986,7 +986,7 @@ namespace ValteLio
         daSammel.Fill (tabSammel);
 
         DataRow rowAlt = tabSammel.Rows[0];
-        iNeueID = Database.GetNextId (tabSammel);
+        iNeueID = Database.GetNextId (db.ReadDBTable ("SELECT ID FROM Sammelaufträge"));
         DataRow rowNeu = tabSammel.Rows.Add ();
         rowNeu["ID"]        = iNeueID;
         rowNeu["KontoID"]   = rowAlt["KontoID"];
@@ -1022,11 +1022,12 @@ namespace ValteLio
         daEinzel.Fill (tabAlt);
         DataTable        tabNeu    = new DataTable ();
         daEinzel.Fill (tabNeu);
+        int iEinzelID = Database.GetNextId (db.ReadDBTable ("SELECT ID FROM SammelEinzel"));
 
         foreach (DataRow rowAlt in tabAlt.Rows)
         {
           DataRow rowNeu = tabNeu.Rows.Add ();
-          rowNeu["ID"]         = Database.GetNextId (tabAlt);
+          rowNeu["ID"]         = iEinzelID++;
           rowNeu["Konto_Empf"] = rowAlt["Konto_Empf"];
           rowNeu["SammelID"]   = iNeueID;
           rowNeu["Kennung"]    = rowAlt["Kennung"];
