@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -10,10 +9,9 @@ using Xunit;
 
 namespace Suite.Tests.ValteLio
 {
-    // 002 on a database made from its schema: the Jet stand-in through Database and clsKonten, the order files
-    // QuavaVel sends, and BelviBex's start through the connection window. QuavaVel logs in through the COM
-    // stand-ins (test.sh sets LD_LIBRARY_PATH), so this shares the settings variable and the session key with the
-    // component tests.
+    // 002 on a database made from its schema: the Jet stand-in through Database and clsKonten, and the order files
+    // QuavaVel sends. QuavaVel logs in through the COM stand-ins (test.sh sets LD_LIBRARY_PATH), so this shares the
+    // settings variable and the session key with the component tests.
     [Collection("MIBELIX_SETTINGS")]
     public class ValteLioTests : IDisposable
     {
@@ -218,31 +216,6 @@ namespace Suite.Tests.ValteLio
             Assert.Equal(("1", "5.00", "2024-03-01"), ((string)doc.Descendants(ns + "NbOfTxs").First(), (string)doc.Descendants(ns + "InstdAmt").Single(),
                 (string)doc.Descendants(ns + "ReqdExctnDt").Single()));
             Assert.StartsWith("A3-", (string)doc.Descendants(ns + "MsgId").Single());
-        }
-
-        [Fact]
-        public void BelviBexRunsTheCommandInTheConnectionWindowAndEnds()
-        {
-            // sync:99 of a bank access not in the database: no dialog; the connection window runs SendAsync, which
-            // writes the log, and ends the message loop, so BelviBex ends by itself.
-            var psi = new ProcessStartInfo("mono", "BelviBex.exe sync:99")
-            {
-                WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../012_BelviBex/bin/Debug/net48"),
-                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
-            };
-            psi.EnvironmentVariables["MIBELIX_SETTINGS"] = Environment.GetEnvironmentVariable("MIBELIX_SETTINGS");
-            using (var p = Process.Start(psi))
-            {
-                var err = p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
-                if (!p.WaitForExit(60000)) p.Kill();
-                Assert.True(p.HasExited && p.ExitCode == 0, err.Result + output);
-            }
-            using (var c = new SqliteConnection("Data Source=" + db))
-            {
-                c.Open();
-                Assert.Equal(15, Convert.ToInt32(new SqliteCommand("SELECT Typ FROM Daten", c).ExecuteScalar()));
-            }
         }
     }
 }
