@@ -192,10 +192,9 @@ namespace Suite.Tests.ValteLio
         {
             // A new key file: INI and HIA, the INI letter (no browser here: its error is answered), the access saved
             // without bank keys until the bank has activated it.
-            var (output, code) = Run("einr", Wizard(root + "eva.key", true, "Sendet die Schlüssel|click Schlüssel senden",
+            Assert.Equal(0, Run("einr", Wizard(root + "eva.key", true, "Sendet die Schlüssel|click Schlüssel senden",
                 "Drucken Sie den INI-Brief|click INI-Brief", "?IniLetter|click OK", "Der INI-Brief wurde erstellt|click Weiter >",
-                "Name des Kontakts|click Fertig stellen", "Einrichtung des Zugangs war erfolgreich|click OK"));
-            Assert.Equal(0, code);
+                "Name des Kontakts|click Fertig stellen", "Einrichtung des Zugangs war erfolgreich|click OK")).Code);
             Assert.True(File.Exists(Path.Combine(fixture.Bank.Data, "subscribers", "PARTNER1.USER0003.HIA.xml")));
             Assert.Equal(new[] { "USER0003", "LOOPBANK", "PARTNER1", fixture.Bank.Url, "eva.key", "" },
                 new[] { "Benutzerkennung", "Bankleitzahl", "KundenID", "Kommunikationsadresse", "SicherheitsDatei", "BankKey1" }
@@ -236,7 +235,8 @@ namespace Suite.Tests.ValteLio
 
             // The statements: three transactions, the closing balance, the MT940 file.
             Assert.Equal(3, Column("SELECT ID FROM Umsätze WHERE KontoID = 1").Length);
-            Assert.Equal(("650,10", "20260112"), (abCrypt.DeCrypt(Value("SELECT Saldo FROM Konten WHERE ID = 1")), abCrypt.DeCrypt(Value("SELECT SaldoDatum FROM Konten WHERE ID = 1"))));
+            Assert.Equal(new[] { "650,10", "20260112" }, new[] { "Saldo", "SaldoDatum" }
+                .Select(c => abCrypt.DeCrypt(Value("SELECT " + c + " FROM Konten WHERE ID = 1"))));
             Assert.Contains(":62F:C260112EUR650,10", File.ReadAllText(Path.Combine(dir, "mt940", "1234567890.sta")));
 
             // The Sammelaufträge are done; the monthly one follows a month later with its rows.
@@ -246,7 +246,8 @@ namespace Suite.Tests.ValteLio
             Assert.Equal(new[] { "Eva", "Max" }, Column("SELECT Name FROM SammelEinzel WHERE SammelID = 15 ORDER BY ID"));
 
             // PayPal answers with an error (its stand-in reaches no service).
-            Assert.Equal("4 PayPal nicht erreichbar: Es ist kein PayPal-Dienst angebunden. (-1)", Value("SELECT Status || ' ' || Rückmeldung FROM Aufträge WHERE ID = 16"));
+            Assert.Equal("4 PayPal nicht erreichbar: Es ist kein PayPal-Dienst angebunden. (-1)",
+                Value("SELECT Status || ' ' || Rückmeldung FROM Aufträge WHERE ID = 16"));
         }
 
         [Theory]
@@ -315,9 +316,8 @@ namespace Suite.Tests.ValteLio
         public void ChangepinChangesTheKeyFilePassword()
         {
             Access();
-            var (_, code) = Run("changepin:1", "Geben Sie das bisherige und das neue Passwort ein|set 0 " + BelviBexBank.Pin + "|set 1 neu-4711|set 2 neu-4711|click OK",
-                "Das Passwort wurde geändert|click OK");
-            Assert.Equal(0, code);
+            Assert.Equal(0, Run("changepin:1", "Geben Sie das bisherige und das neue Passwort ein|set 0 " + BelviBexBank.Pin
+                + "|set 1 neu-4711|set 2 neu-4711|click OK", "Das Passwort wurde geändert|click OK").Code);
             foreach (var (password, opens) in new[] { ("neu-4711", true), (BelviBexBank.Pin, false) })
             {
                 var medium = new EbicsSecurityMediumFileSMB();
