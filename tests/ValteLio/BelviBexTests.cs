@@ -172,8 +172,7 @@ namespace Suite.Tests.ValteLio
                 if (!ended) p.Kill();
                 p.WaitForExit();
                 Assert.True(ended && output.Result.Contains("steps left: 0"), command + (ended ? "" : " did not end") + ":\n" + output.Result + err.Result);
-                if (!command.StartsWith("changepin")) // the one command that writes no log row
-                    Assert.Equal("15", Column("SELECT Typ FROM Daten").Last());
+                Assert.Equal("15", Column("SELECT Typ FROM Daten").Last());
                 return (output.Result, p.ExitCode);
             }
         }

@@ -1830,6 +1830,7 @@ namespace ValteLio
       bool bOK = change.ChangePassword  (gfrmConn, contact);
 
       CloseConnWin ();
+      WriteLogToDB ();
       return bOK;
 
     }
