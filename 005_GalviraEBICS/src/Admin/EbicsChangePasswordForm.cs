@@ -487,9 +487,7 @@ namespace Galvira.EBICS.Admin
 
       private void PasswordTextBox_TextChanged(object sender, EventArgs e)
       {
-         // Mono raises TextChanged when ChangePassword clears the empty boxes, before ShowDialog sets the info.
-         if (m_aPasswordInfo != null)
-            _AcceptAble();
+         _AcceptAble();
       }
 
       //---------------------------------------------------------------------
