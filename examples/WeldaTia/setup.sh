@@ -6,6 +6,9 @@ set -e
 d="$HOME/.config/weldatia"
 mkdir -p "$d"
 grep -q '^127\.0\.0\.1[[:space:]].*\bserver\.example\b' /etc/hosts || echo '127.0.0.1 server.example' >> /etc/hosts
+# one writer at a time (the tests start several at once)
+exec 9>/tmp/mono-trust.lock
+flock 9
 if [ ! -f "$d/server.pfx" ]; then
   openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=server.example \
     -addext subjectAltName=DNS:server.example -keyout "$d/server.key" -out "$d/server.pem" 2>/dev/null
@@ -18,7 +21,11 @@ store=/usr/share/.mono/new-certs/Trust
 [ -w "$store" ] || store="$HOME/.config/.mono/new-certs/Trust"
 mkdir -p "$store"
 hash=$(openssl x509 -noout -subject_hash -in "$d/server.pem")
+# once only: two identical files under one hash make every TLS check fail
+known=no
+for f in "$store/$hash".*; do cmp -s "$d/server.pem" "$f" && known=yes; done
 n=0
-while [ -e "$store/$hash.$n" ] && ! cmp -s "$d/server.pem" "$store/$hash.$n"; do n=$((n + 1)); done
-cp "$d/server.pem" "$store/$hash.$n"
+while [ -e "$store/$hash.$n" ]; do n=$((n + 1)); done
+[ $known = yes ] || cp "$d/server.pem" "$store/$hash.$n"
+exec 9>&-
 echo "$d/server.pfx"

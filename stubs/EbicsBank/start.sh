@@ -6,6 +6,9 @@ set -e
 here="$(cd "$(dirname "$0")" && pwd)"
 data="${1:-$here/data}"
 ssl="$here/ssl"
+# one writer at a time (the tests start several at once)
+exec 9>/tmp/mono-trust.lock
+flock 9
 if [ ! -f "$ssl/server.pfx" ]; then
   mkdir -p "$ssl"
   openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost/O=EbicsBank stand-in" \
@@ -19,9 +22,13 @@ store=/usr/share/.mono/new-certs/Trust
 [ -w "$store" ] || store="$HOME/.config/.mono/new-certs/Trust"
 mkdir -p "$store"
 hash=$(openssl x509 -noout -subject_hash -in "$ssl/server.pem")
+# once only: two identical files under one hash make every TLS check fail
+known=no
+for f in "$store/$hash".*; do cmp -s "$ssl/server.pem" "$f" && known=yes; done
 n=0
-while [ -e "$store/$hash.$n" ] && ! cmp -s "$ssl/server.pem" "$store/$hash.$n"; do n=$((n + 1)); done
-cp "$ssl/server.pem" "$store/$hash.$n"
+while [ -e "$store/$hash.$n" ]; do n=$((n + 1)); done
+[ $known = yes ] || cp "$ssl/server.pem" "$store/$hash.$n"
+exec 9>&-
 exe="$here/bin/Debug/net48/EbicsBank.exe"
 [ -f "$exe" ] || dotnet build "$here/EbicsBank.csproj" -nologo -v q
 exec mono "$exe" "$data" "$ssl/server.pfx"
