@@ -15,17 +15,6 @@ if [ ! -f "$d/server.pfx" ]; then
   openssl pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: \
     -inkey "$d/server.key" -in "$d/server.pem" -out "$d/server.pfx"
 fi
-# Mono's trust store is a hashed folder of PEM files (the machine's when writable, else the user's): the certificate is
-# added beside the others, as cert-sync would replace the store's contents with its list.
-store=/usr/share/.mono/new-certs/Trust
-[ -w "$store" ] || store="$HOME/.config/.mono/new-certs/Trust"
-mkdir -p "$store"
-hash=$(openssl x509 -noout -subject_hash -in "$d/server.pem")
-# once only: two identical files under one hash make every TLS check fail
-known=no
-for f in "$store/$hash".*; do cmp -s "$d/server.pem" "$f" && known=yes; done
-n=0
-while [ -e "$store/$hash.$n" ]; do n=$((n + 1)); done
-[ $known = yes ] || cp "$d/server.pem" "$store/$hash.$n"
+bash "$(dirname "$0")/mono-trust.sh" "$d/server.pem"
 exec 9>&-
 echo "$d/server.pfx"

@@ -16,18 +16,7 @@ if [ ! -f "$ssl/server.pfx" ]; then
   openssl pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass: \
     -inkey "$ssl/server.key" -in "$ssl/server.pem" -out "$ssl/server.pfx"
 fi
-# Mono's trust store for TLS (BTLS) is a hashed folder of PEM files: the machine's when writable, else the user's.
-# The certificate is added beside the others (cert-sync would replace the store's contents with its list).
-store=/usr/share/.mono/new-certs/Trust
-[ -w "$store" ] || store="$HOME/.config/.mono/new-certs/Trust"
-mkdir -p "$store"
-hash=$(openssl x509 -noout -subject_hash -in "$ssl/server.pem")
-# once only: two identical files under one hash make every TLS check fail
-known=no
-for f in "$store/$hash".*; do cmp -s "$ssl/server.pem" "$f" && known=yes; done
-n=0
-while [ -e "$store/$hash.$n" ]; do n=$((n + 1)); done
-[ $known = yes ] || cp "$ssl/server.pem" "$store/$hash.$n"
+bash "$here/../mono-trust.sh" "$ssl/server.pem"
 exec 9>&-
 exe="$here/bin/Debug/net48/EbicsBank.exe"
 [ -f "$exe" ] || dotnet build "$here/EbicsBank.csproj" -nologo -v q
