@@ -268,7 +268,7 @@ namespace WeldaTia
 
                 if (!this.URL.StartsWith("https"))
                 {
-                    this.URL = "https:\\\\" + this.URL;
+                    this.URL = "https://" + this.URL;
                 }
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(this.URL));
@@ -326,7 +326,7 @@ namespace WeldaTia
 
                 if (!this.URL.StartsWith("https"))
                 {
-                    this.URL = "https:\\\\" + this.URL;
+                    this.URL = "https://" + this.URL;
                 }
 
                 WebRequest request = WebRequest.Create(new Uri(this.URL));
@@ -385,7 +385,7 @@ namespace WeldaTia
             {
                 if (e.Error != null)
                 {
-                    if (this.mCancelDL || e.Cancelled)
+                    if (this.mCancelDL)
                         this.Complete();
                     else
                     {
@@ -647,6 +647,7 @@ namespace WeldaTia
                 }
 
                 action = "FireOnConnect";
+                this.mConnected = true;
                 FireOnConnect();
                 action = "Receive";
                 SocketReceive();
@@ -765,9 +766,9 @@ namespace WeldaTia
                     return;
                 }
             }
-            catch (ObjectDisposedException)
+            catch (Exception e) when (e is ObjectDisposedException || !this.mConnected)
             {
-                // ignore; socket closed elsewhere
+                // ignore; socket closed elsewhere (Mono ends the pending read with an IOException)
             }
             catch (Exception e)
             {

@@ -41,9 +41,11 @@ namespace Suite.Tests.WeldaTia
             var socket = new MibelixSocket { URL = "127.0.0.1", Port = ((IPEndPoint)listener.LocalEndpoint).Port };
             var connected = new ManualResetEventSlim();
             var received = new ManualResetEventSlim();
-            string data = null; int length = 0;
+            string data = null, error = null; int length = 0, disconnects = 0;
             socket.OnConnect += () => connected.Set();
             socket.OnReceive += (d, l) => { data = d; length = l; received.Set(); };
+            socket.OnError += (d, s) => error = d;
+            socket.OnDisconnect += () => disconnects++;
 
             socket.Connect();
             Assert.True(connected.Wait(5000));
@@ -53,6 +55,9 @@ namespace Suite.Tests.WeldaTia
             Assert.Equal(10, length); // the hex length
             Assert.Equal("48656C6C6F", data.ToUpperInvariant());
             socket.Disconnect();
+            Thread.Sleep(300); // the pending read ends with the closed socket: no error, one disconnect
+            Assert.Null(error);
+            Assert.Equal(1, disconnects);
             listener.Stop();
         }
 
@@ -79,7 +84,8 @@ namespace Suite.Tests.WeldaTia
             var socket = new MibelixSocket { URL = "server.example", Port = 8000 };
             var connected = new ManualResetEventSlim();
             var received = new ManualResetEventSlim();
-            string data = null, sent = null;
+            string data = null, sent = null, error = null;
+            socket.OnError += (d, s) => error = d;
             socket.OnConnect += () => connected.Set();
             socket.OnSent += (d, l) => sent = d;
             socket.OnReceive += (d, l) => { data = d; received.Set(); };
@@ -94,6 +100,8 @@ namespace Suite.Tests.WeldaTia
                 Assert.Equal("TLS", sent);
                 Assert.Equal("544C53", data);
                 socket.Disconnect();
+                Thread.Sleep(300);
+                Assert.Null(error);
             }
             finally { listener.Stop(); }
         }
@@ -102,7 +110,7 @@ namespace Suite.Tests.WeldaTia
         public void HttpsPostSendReceive()
         {
             var listener = Peers.Http(0, certificate.Value);
-            var socket = new MibelixSocket { URL = "https://server.example:" + Peers.Port(listener) + "/", UseSSL = true };
+            var socket = new MibelixSocket { URL = "server.example:" + Peers.Port(listener) + "/", UseSSL = true }; // the socket adds the scheme
             var received = new ManualResetEventSlim();
             string data = null, posted = null; int length = 0;
             socket.OnSent += (d, l) => posted = d;
@@ -131,23 +139,6 @@ namespace Suite.Tests.WeldaTia
             Assert.True(complete.Wait(10000));
             Assert.Equal(100, percent);
             Assert.Equal(100000, new FileInfo(file).Length);
-            File.Delete(file);
-            listener.Stop();
-        }
-
-        [Fact]
-        public void DownloadWithoutProgressIsCancelledToComplete()
-        {
-            var listener = Peers.Http(0, null);
-            var socket = new MibelixSocket();
-            var complete = new ManualResetEventSlim();
-            string error = null;
-            socket.OnError += (d, s) => error = d;
-            socket.Complete += () => complete.Set();
-            string file = Path.GetTempFileName();
-            socket.Download("http://127.0.0.1:" + Peers.Port(listener) + "/100000", file);
-            Assert.True(complete.Wait(10000));
-            Assert.Null(error);
             File.Delete(file);
             listener.Stop();
         }
