@@ -96,8 +96,8 @@ namespace ValraFen {
                             catch { }
                             break;
                     }
+                    counter++;
                 }
-                counter++;
             }
         }
 

@@ -106,7 +106,9 @@ namespace Suite.Tests.ValraFen
         [Fact] public void NetworkFolderSetsTheCodeGroupBeforeRegistering() => Run(nameof(ValraFenJobs.Netzwerk));
         [Fact] public void FailedRegistrationShowsTheReportAndWritesNoEntry() =>
             Run(nameof(ValraFenJobs.FailureAndReport), "<data><dll xmlns=\"gibtsnicht\">mibelix.testa.dll</dll></data>");
-        [Fact] public void AssemblyInfoWindowShowsFileAndRegistryVersions() => Run(nameof(ValraFenJobs.AssemblyInfo));
+        // other.dll (loaded, not listed) first: the listed DLLs still fill rows 1, 2
+        [Fact] public void AssemblyInfoWindowShowsFileAndRegistryVersions() =>
+            Run(nameof(ValraFenJobs.AssemblyInfo), Config.Replace("<data>", "<data><dll xmlns=\"codebase\">other.dll</dll>"));
         [Fact] public void ClosingTheWindowDeletesTheToolCopies() => Run(nameof(ValraFenJobs.ClosesWindow));
         [Fact] public void ExitButtonEndsTheProgram() => Run(nameof(ValraFenJobs.ExitButton));
 
@@ -320,6 +322,7 @@ namespace Suite.Tests.ValraFen
 
         public static void AssemblyInfo()
         {
+            File.Copy(Path.Combine(Application.StartupPath, "mibelix.testb.dll"), Path.Combine(Application.StartupPath, "other.dll"));
             var form = Open();
             Register(form);
             dialogs.Clear();
