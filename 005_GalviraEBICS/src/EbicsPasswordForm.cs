@@ -68,8 +68,8 @@ namespace Galvira.EBICS
 
          if (!aSecurityMedium.Authenticate(sPassword))
          {
-            aSecurityMedium.Release();
             eError = aSecurityMedium.LastError;
+            aSecurityMedium.Release();
 
             MessageBox.Show(
                EbicsSecurityMediumError.GetErrorText(eSecurityMediumType, sSecurityMediumID, eError),

@@ -45,6 +45,7 @@ namespace Suite.Tests.EbicsAdmin
         readonly EbicsAdminFixture bank;
         readonly string temp = Path.Combine(Path.GetTempPath(), "EbicsAdmin-" + Guid.NewGuid().ToString("N"));
         readonly List<string> messages = new List<string>();
+        string password = EbicsBankFixture.Password;   // what password prompts get
 
         public EbicsAdminTests(EbicsAdminFixture bank)
         {
@@ -151,7 +152,7 @@ namespace Suite.Tests.EbicsAdmin
                     }
                     else if (f is EbicsPasswordForm)
                     {
-                        Password(f).Text = EbicsBankFixture.Password;
+                        Password(f).Text = password;
                         Ui.Click(f, Txt.Get("OK"));
                     }
                     else if (f is EbicsAdminForm admin)
@@ -308,6 +309,14 @@ namespace Suite.Tests.EbicsAdmin
             Assert.Equal(new[] { PubKey(contact, EbicsSecurityCode.A006).Modulus.ToBase64() }, SubscriberModuli("USER0003", "INI"));
             Assert.Equal(new[] { EbicsSecurityCode.X002, EbicsSecurityCode.E002 }.Select(v => PubKey(contact, v).Modulus.ToBase64()),
                 SubscriberModuli("USER0003", "HIA"));
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheKeyFilesError()
+        {
+            password = "falsch";
+            Admin(Folder(KeyFileContact("USER0003")), form => { Select(form, 0); Menu(form, "InitUserKey"); });
+            Assert.Equal("Falsches Passwort.", messages.First());
         }
 
         [Fact]
