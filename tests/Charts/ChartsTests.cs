@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -125,6 +126,7 @@ namespace Suite.Tests.Charts
         public void DialogShowsEveryDiagramTypeInEveryStyle()
         {
             var shown = new HashSet<EnumDiagrammType>();
+            bool scrolled = true;
             Ui.Run(() =>
             {
                 foreach (bool eigennutzung in new[] { true, false })
@@ -134,6 +136,15 @@ namespace Suite.Tests.Charts
                     {
                         if (!(f is FrmCharts)) return;
                         TabControl tabs = DiagramTabs(f);
+                        CtlFlow einzel = Ui.All(tabs.TabPages[0]).OfType<CtlFlow>().Single();
+                        Control last = Ui.All(einzel).OfType<LabelItem>().Last();
+                        Cursor.Position = einzel.PointToScreen(new Point(einzel.Width - 10, einzel.Height / 2));
+                        using (new System.Threading.Timer(o => Cursor.Position = Point.Empty, null, 5000, Timeout.Infinite))
+                        {
+                            while (Cursor.Position != Point.Empty && last.Right > last.Parent.ClientSize.Width) { Application.DoEvents(); Thread.Sleep(20); }
+                        }
+                        Cursor.Position = Point.Empty;
+                        scrolled &= last.Right <= last.Parent.ClientSize.Width;
                         foreach (TabPage page in tabs.TabPages)
                         {
                             tabs.SelectedTab = page;
@@ -161,6 +172,7 @@ namespace Suite.Tests.Charts
             var expected = Enum.GetValues(typeof(EnumDiagrammType)).Cast<EnumDiagrammType>()
                 .Except(new[] { EnumDiagrammType.Extern_ExtraData, EnumDiagrammType.Intern_Test, EnumDiagrammType.Syleno });
             Assert.Empty(expected.Except(shown));
+            Assert.True(scrolled, "the right arrow does not scroll to the last tile");
         }
 
         [Fact]
@@ -314,6 +326,8 @@ namespace Suite.Tests.Charts
             {
                 Assert.Equal(new Size(900, 900), bmp.Size);
                 Assert.True(Ui.Contains(bmp, Color.FromArgb(236, 184, 83)));
+                var pie = new[] { Color.FromArgb(236, 184, 83), Color.FromArgb(133, 220, 77), Color.FromArgb(232, 115, 69) }.Select(c => c.ToArgb()).ToList();
+                Assert.DoesNotContain(Enumerable.Range(0, 900).SelectMany(i => new[] { bmp.GetPixel(i, 0), bmp.GetPixel(i, 899), bmp.GetPixel(0, i), bmp.GetPixel(899, i) }), c => pie.Contains(c.ToArgb()));
             }
         }
 
@@ -366,7 +380,7 @@ namespace Suite.Tests.Charts
             return log.Exists ? log.Length : 0;
         }
 
-        /// <summary>Needs the PDF printer that .ci/run sets up (CUPS with cups-pdf).</summary>
+        /// <summary>Needs the PDF printer that .ci/run sets up (CUPS with cups-pdf; pdftotext comes with CUPS).</summary>
         [Fact]
         public void PrintsTheDialogChartAndPreviewsTheControlChart()
         {
@@ -426,6 +440,15 @@ namespace Suite.Tests.Charts
             Assert.Equal(logged, ErrorLog());
             for (int i = 0; i < 60 && Directory.GetFiles(pdfs).Length == before; i++) Thread.Sleep(500);
             Assert.Equal(before + 1, Directory.GetFiles(pdfs).Length);
+            string printed = Directory.GetFiles(pdfs).OrderBy(File.GetLastWriteTimeUtc).Last(), text = "";
+            for (int i = 0; i < 20 && !text.Contains("Zusatzinformationen"); i++)
+            {
+                Thread.Sleep(500);
+                var pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "\"" + printed + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+                text = pdftotext.StandardOutput.ReadToEnd();
+                pdftotext.WaitForExit();
+            }
+            Assert.Contains("Zusatzinformationen:\n[2026] Zinsbindung : Sondertilgung", text);
         }
 
         [Fact]

@@ -302,6 +302,7 @@ namespace Mibelix.Syleno.Charts.Controls
             // positive value the setter expects before the step is added. Example: a reading of
             // -60 becomes a setting of 80.
             flowPanel.AutoScrollPosition = new Point((Math.Abs(flowPanel.AutoScrollPosition.X) + _SCROLL_WIDTH), 0);
+            scrollItems(_SCROLL_WIDTH);
         }
 
         private void timLeft_Tick(object sender, EventArgs e)
@@ -309,10 +310,41 @@ namespace Mibelix.Syleno.Charts.Controls
             // Same conversion as the right timer, with the step subtracted. Example: a reading of
             // -60 becomes a setting of 40.
             flowPanel.AutoScrollPosition = new Point((Math.Abs(flowPanel.AutoScrollPosition.X) - _SCROLL_WIDTH), 0);
+            scrollItems(-_SCROLL_WIDTH);
+        }
+
+        /// <summary>
+        /// Mono moves the panel through AutoScrollPosition only while AutoScroll is on, and the paint
+        /// switches it off to hide the scrollbar: there the items themselves move left by step (right
+        /// when negative), no further than to the first item's start or the last item's end.
+        /// </summary>
+        private void scrollItems(int step)
+        {
+            if (Type.GetType("Mono.Runtime") == null || flowPanel.AutoScroll || flowPanel.Controls.Count == 0)
+            {
+                return;
+            }
+            Control first = flowPanel.Controls[0];
+            Control last = flowPanel.Controls[flowPanel.Controls.Count - 1];
+            int offset = first.Left - first.Margin.Left;
+            int end = last.Right + last.Margin.Right - offset;
+            int to = Math.Max(Math.Min(0, flowPanel.ClientSize.Width - end), Math.Min(0, offset - step));
+            flowPanel.SuspendLayout();
+            foreach (Control ctl in flowPanel.Controls)
+            {
+                ctl.Left += to - offset;
+            }
+            flowPanel.ResumeLayout(false);
         }
 
         private void picRight_MouseLeave(object sender, EventArgs e)
         {
+            // Mono raises MouseLeave (and MouseEnter again) when the border set on MouseEnter
+            // recreates the arrow's window under the pointer: that is no leave.
+            if (picRight.Parent.RectangleToScreen(picRight.Bounds).Contains(Cursor.Position))
+            {
+                return;
+            }
             picRight.BackColor = _colLeave;
             picRight.BorderStyle = BorderStyle.None;
             timRight.Enabled = false;
@@ -329,6 +361,12 @@ namespace Mibelix.Syleno.Charts.Controls
 
         private void picLeft_MouseLeave(object sender, EventArgs e)
         {
+            // Mono raises MouseLeave (and MouseEnter again) when the border set on MouseEnter
+            // recreates the arrow's window under the pointer: that is no leave.
+            if (picLeft.Parent.RectangleToScreen(picLeft.Bounds).Contains(Cursor.Position))
+            {
+                return;
+            }
             picLeft.BackColor = _colLeave;
             picLeft.BorderStyle = BorderStyle.None;
             timLeft.Enabled = false;

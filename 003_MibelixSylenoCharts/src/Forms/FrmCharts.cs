@@ -1158,6 +1158,12 @@ namespace Mibelix.Syleno.Charts.Forms
       chart.Legends.Clear();
       _diaType = EnumDiagrammType.ModulBFinanzierungsbausteine;
       initFromRemote();
+      // doClipping's block fits the chart at its designer size. Mono scales the form by its own
+      // font even at normal fonts (7×14 against the designer's 6×13): there it goes back to that.
+      if (Type.GetType("Mono.Runtime") != null)
+      {
+        Scale(new SizeF(6F / AutoScaleDimensions.Width, 13F / AutoScaleDimensions.Height));
+      }
       _cameFromClipping = true;
       _fbClipping = fbClipping;
       showData();
@@ -1650,6 +1656,15 @@ namespace Mibelix.Syleno.Charts.Forms
         SolidBrush b = new SolidBrush(_blackAndWhite ? _colorBWAreaBackground : _colorAreaBackground);
         e.Graphics.FillRectangle(b, rfr);
         b.Dispose();
+        // Mono's printer page draws text 100/72 times as large and as far out as the other shapes
+        // (its units of 1/100 inch taken as points), so the text left the box: there it starts at
+        // the box's corner, scaled back.
+        if (Type.GetType("Mono.Runtime") != null)
+        {
+          e.Graphics.TranslateTransform(rfr.X, rfr.Y);
+          e.Graphics.ScaleTransform(0.72F, 0.72F);
+          rfr = new Rectangle(0, 0, (int)Math.Ceiling(rfr.Width / 0.72F), (int)Math.Ceiling(rfr.Height / 0.72F));
+        }
         e.Graphics.DrawString(text, chartPrint.ChartAreas[0].Axes[0].LabelStyle.Font, Brushes.Black, rfr, sf);
       }
     }
