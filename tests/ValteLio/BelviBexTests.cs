@@ -172,7 +172,8 @@ namespace Suite.Tests.ValteLio
                 if (!ended) p.Kill();
                 p.WaitForExit();
                 Assert.True(ended && output.Result.Contains("steps left: 0"), command + (ended ? "" : " did not end") + ":\n" + output.Result + err.Result);
-                Assert.Equal("15", Column("SELECT Typ FROM Daten").Last());
+                if (!command.StartsWith("changepin")) // the one command that writes no log row
+                    Assert.Equal("15", Column("SELECT Typ FROM Daten").Last());
                 return (output.Result, p.ExitCode);
             }
         }

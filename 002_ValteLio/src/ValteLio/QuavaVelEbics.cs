@@ -1830,7 +1830,6 @@ namespace ValteLio
       bool bOK = change.ChangePassword  (gfrmConn, contact);
 
       CloseConnWin ();
-      WriteLogToDB ();
       return bOK;
 
     }
