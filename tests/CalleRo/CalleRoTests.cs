@@ -1,15 +1,19 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using CalleRo;
 using Xunit;
 using WinForms = System.Windows.Forms;
 
 namespace Suite.Tests.CalleRo
 {
-    // Program.Main reads the command line of the process: the tests set Global as Main does and open the windows it opens.
+    // Program.Main reads the command line of the process: the tests set Global as Main does and open the windows it opens;
+    // the photoTAN start runs CalleRo.exe itself.
     [Collection("Windows")]
     public class CalleRoTests : IDisposable
     {
@@ -93,7 +97,8 @@ namespace Suite.Tests.CalleRo
             using (var bmp = new Bitmap(30, 20))
             using (var ms = new MemoryStream())
             {
-                bmp.SetPixel(0, 0, Color.Red);
+                using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Red);
+                bmp.SetPixel(29, 19, Color.Blue);
                 bmp.Save(ms, ImageFormat.Png);
                 png = ms.ToArray();
             }
@@ -101,16 +106,30 @@ namespace Suite.Tests.CalleRo
             string hex = mime.Length.ToString("X4") + BitConverter.ToString(System.Text.Encoding.ASCII.GetBytes(mime)).Replace("-", "")
                 + png.Length.ToString("X4") + BitConverter.ToString(png).Replace("-", "");
 
-            using (var form = new frmPhotoTAN(hex))
+            // Started as a user starts it: CalleRo.exe photoTAN <hex>; the picture is looked for on the screen.
+            using (var p = Process.Start(new ProcessStartInfo("mono", "\"" + App.Location + "\" photoTAN " + hex) { UseShellExecute = false }))
             {
-                var picture = (Bitmap)Field<WinForms.PictureBox>(form, "picPhotoTAN").Image;
-                Assert.Equal(new Size(30, 20), picture.Size);
-                Assert.Equal(Color.Red.ToArgb(), picture.GetPixel(0, 0).ToArgb());
-                Assert.NotEqual(Color.Red.ToArgb(), picture.GetPixel(1, 0).ToArgb());
-
-                form.Show();
-                Field<WinForms.Button>(form, "cmdClose").PerformClick();
-                Assert.True(form.IsDisposed || !form.Visible);
+                try
+                {
+                    Size screen = WinForms.Screen.PrimaryScreen.Bounds.Size;
+                    bool shown = false;
+                    using (var shot = new Bitmap(screen.Width, screen.Height))
+                    using (var g = Graphics.FromImage(shot))
+                        for (int i = 0; i < 60 && !shown && !p.HasExited; i++)
+                        {
+                            Thread.Sleep(500);
+                            g.CopyFromScreen(0, 0, 0, 0, screen);
+                            var red = Enumerable.Range(0, screen.Width * screen.Height).Select(n => new Point(n % screen.Width, n / screen.Width))
+                                .Where(q => shot.GetPixel(q.X, q.Y).ToArgb() == Color.Red.ToArgb()).ToList();
+                            shown = red.Count == 599 && shot.GetPixel(red[0].X + 29, red[0].Y + 19).ToArgb() == Color.Blue.ToArgb();
+                        }
+                    Assert.True(shown, "the picture is not on the screen");
+                }
+                finally
+                {
+                    if (!p.HasExited) p.Kill();
+                    p.WaitForExit();
+                }
             }
         }
 

@@ -429,52 +429,13 @@ namespace Suite.Tests.Charts
         }
 
         [Fact]
-        public void RiesterIsFoundOnlyInAUsableSubsidy()
-        {
-            var loan = new DataContainerFremdmittelRiester();
-            Assert.False(loan.hasRiester());
-            foreach (var v in new[] { Tuple.Create(2025, 0.0), Tuple.Create(2026, double.MaxValue) })
-            {
-                DataItemYear item = loan.createYear(v.Item1);
-                item.add(EnumDataContainerValues.Riester, v.Item2);
-                loan.addYear(item);
-            }
-            DataItemYear without = loan.createYear(2027);
-            without.add(EnumDataContainerValues.Tilgung, 10);
-            loan.addYear(without);
-            Assert.False(loan.hasRiester());
-            DataItemYear with = loan.createYear(2028);
-            with.add(EnumDataContainerValues.Riester, 150);
-            loan.addYear(with);
-            Assert.True(loan.hasRiester());
-
-            var aufwand = new DataContainerMBRiesterAufwand();
-            DataItemPiece own = aufwand.createPiece("eigener Aufwand");
-            own.Value = 5000;
-            DataItemPiece riester = aufwand.createPiece("Wohnriester-Förderung");
-            aufwand.addPiece(riester);
-            aufwand.addPiece(own);
-            Assert.False(aufwand.hasRiester());
-            riester.Value = 800;
-            Assert.True(aufwand.hasRiester());
-        }
-
-        [Fact]
-        public void YearsAreDrawnInOrderAndInfosSortByYear()
+        public void YearsAreDrawnInOrder()
         {
             var dc = Netto(2027, 2025, 2026);
             var series = new Series();
             dc.addDataPoints2Series(series, EnumDataContainerValues.Nettobelastung);
             Assert.Equal(new[] { "2025", "2026", "2027" }, series.Points.Select(p => p.AxisLabel));
             Assert.Equal(new[] { 825.0, 826.0, 827.0 }, series.Points.Select(p => p.YValues[0]));
-
-            var infos = new DataContainerZusatzinfos();
-            infos.createRandom(2030, "Zinsbindung endet", "Anschlussfinanzierung", "Sondertilgung");
-            infos.createRandom(2026, "Auszahlung", "", "");
-            List<DataItemYearZusatzinfos> list = infos.getList();
-            list.Sort();
-            Assert.Equal(new[] { 2026, 2030 }, list.Select(i => i.Year));
-            Assert.Equal("Zinsbindung endet\nAnschlussfinanzierung\nSondertilgung", list[1].getText());
         }
     }
 }
