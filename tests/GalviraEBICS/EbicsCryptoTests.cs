@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Xml;
 using Galvira.EBICS;
@@ -55,6 +56,14 @@ namespace Suite.Tests.GalviraEBICS
             medium.Create(null, Password);
             foreach (var key in keys) ((IEbicsSecurityMediumPrivKeys)medium).StorePrivKey(contact, key);
             return medium;
+        }
+
+        // Inclusive C14N of the elements that path selects from node, each with all it holds.
+        static byte[] C14n(XmlNode node, string path)
+        {
+            var c14n = new XmlDsigC14NTransform();
+            c14n.LoadInput(node.SelectNodes(path + "/descendant-or-self::node() | " + path + "/descendant-or-self::*/@*"));
+            return ((MemoryStream)c14n.GetOutput(typeof(Stream))).ToArray();
         }
 
         static RSA SystemRsa(EbicsPubKeyInfo key)
@@ -123,10 +132,10 @@ namespace Suite.Tests.GalviraEBICS
             ns.AddNamespace("ds", DsNamespace);
             var signedInfo = request.SelectSingleNode("//ds:SignedInfo", ns);
             Assert.Equal(
-                Convert.ToBase64String(Sha256(EbicsCanonicalizer.CanonicalXml(request.SelectNodes("//*[@authenticate='true']")).ToArray())),
+                Convert.ToBase64String(Sha256(C14n(request, "//*[@authenticate='true']"))),
                 signedInfo.SelectSingleNode("ds:Reference/ds:DigestValue", ns).InnerText);
             byte[] signature = Convert.FromBase64String(request.SelectSingleNode("//ds:SignatureValue", ns).InnerText);
-            byte[] hash = Sha256(EbicsCanonicalizer.CanonicalXml(signedInfo).ToArray());
+            byte[] hash = Sha256(C14n(signedInfo, "."));
             Assert.True(SystemRsa(keys.X002.GetPublicKeyInfo()).VerifyHash(hash, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
         }
 

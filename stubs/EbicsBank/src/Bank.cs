@@ -17,7 +17,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
-using Galvira.EBICS;
 
 namespace EbicsBank
 {
@@ -492,10 +491,10 @@ namespace EbicsBank
             var signedInfo = q.Doc.SelectSingleNode("/*/e:AuthSignature/ds:SignedInfo", q.Ns);
             try
             {
-                byte[] digest = Crypto.Sha256(EbicsCanonicalizer.CanonicalXml(q.Doc.SelectNodes("//*[@authenticate='true']")).ToArray());
+                byte[] digest = Crypto.Sha256(Crypto.C14n(q.Doc, "//*[@authenticate='true']"));
                 if (signedInfo != null && q.Text("/*/e:AuthSignature/ds:SignedInfo/ds:Reference/ds:DigestValue") == Convert.ToBase64String(digest)
                     && Crypto.Rsa(UserKey(q.PartnerID, q.UserID, "HIA", "AuthenticationPubKeyInfo", out version)).VerifyHash(
-                        Crypto.Sha256(EbicsCanonicalizer.CanonicalXml(signedInfo).ToArray()),
+                        Crypto.Sha256(Crypto.C14n(signedInfo, ".")),
                         Convert.FromBase64String(q.Text("/*/e:AuthSignature/ds:SignatureValue")), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
                     return;
             }

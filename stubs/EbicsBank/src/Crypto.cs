@@ -1,11 +1,14 @@
 // Stand-in for an EBICS bank server: the bank's own cryptography (System.Security.Cryptography, and
-// BouncyCastle for PSS, which Mono lacks) and zlib, as EBICS H004 defines them for A005/A006, X002, E002.
+// BouncyCastle for PSS, which Mono lacks; System.Security.Cryptography.Xml for C14N) and zlib, as EBICS H004 defines
+// them for A005/A006, X002, E002.
 using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
 using System.Text;
+using System.Xml;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Engines;
@@ -20,6 +23,15 @@ namespace EbicsBank
         public static byte[] Sha256(byte[] data)
         {
             using (var sha = SHA256.Create()) return sha.ComputeHash(data);
+        }
+
+        // Inclusive XML canonicalization (C14N, the ds:CanonicalizationMethod of X002) of the elements that path selects
+        // from node, each with all it holds.
+        public static byte[] C14n(XmlNode node, string path)
+        {
+            var c14n = new XmlDsigC14NTransform();
+            c14n.LoadInput(node.SelectNodes(path + "/descendant-or-self::node() | " + path + "/descendant-or-self::*/@*"));
+            return ((MemoryStream)c14n.GetOutput(typeof(Stream))).ToArray();
         }
 
         public static RSACryptoServiceProvider Rsa(RSAParameters key)
