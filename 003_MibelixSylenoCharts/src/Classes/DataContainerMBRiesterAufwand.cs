@@ -5,17 +5,15 @@
  * at that piece.
  */
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using Mibelix.Syleno.Charts.Enums;
 using Mibelix.Syleno.Charts.Interfaces;
 
 namespace Mibelix.Syleno.Charts.Classes
 {
     [ClassInterface(ClassInterfaceType.None)]
-    public class DataContainerMBRiesterAufwand : DataContainerBase, IDataContainerMBRiesterAufwand, IEnumerable
+    public class DataContainerMBRiesterAufwand : DataContainerBase, IDataContainerMBRiesterAufwand
     {
         private List<DataItemPiece> _lst = new List<DataItemPiece>();
 
@@ -29,11 +27,6 @@ namespace Mibelix.Syleno.Charts.Classes
             DataItemPiece dip = new DataItemPiece();
             dip.Text = text;
             return dip;
-        }
-
-        public void addYear(DataItemYear dc)
-        {
-            MessageBox.Show("Not Implemented");
         }
 
         public void addPiece(DataItemPiece dc)
@@ -67,11 +60,6 @@ namespace Mibelix.Syleno.Charts.Classes
             dic = createPiece("eigener Aufwand");
             dic.Value = rdm.Next(100, 20000);
             addPiece(dic);
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return _lst.GetEnumerator();
         }
 
         public String ChartTitel
