@@ -14,7 +14,6 @@ namespace ValteLio
 {
     public class frmConnection : Form
     {
-        private readonly clsMibelixMsgBox amb;
         private readonly Label lblAktion = new Label { Location = new Point(12, 12), Size = new Size(436, 20) };
         private readonly Label lblStatus = new Label { Location = new Point(12, 36), Size = new Size(436, 20) };
         private readonly ListBox lstProgress = new ListBox { Location = new Point(12, 60), Size = new Size(436, 160) };
@@ -22,7 +21,6 @@ namespace ValteLio
 
         public frmConnection(clsMibelixMsgBox mb)
         {
-            amb = mb;
             Text = "MIBELIX-SyleNo EBICS";
             ClientSize = new Size(460, 260);
             FormBorderStyle = FormBorderStyle.FixedDialog;
