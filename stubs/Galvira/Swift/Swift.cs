@@ -83,67 +83,12 @@ namespace Galvira.Swift
         }
     }
 
-    public class SwiftBalance
-    {
-        internal static readonly Regex Pattern = new Regex(@"^([CD])(\d{6})([A-Z]{3})(\d{1,12},\d{0,2})$");
-
-        public DateTime Date { get; private set; }
-        public string Currency { get; private set; }
-        /// <summary>Signed: negative for a debit balance.</summary>
-        public decimal Amount { get; private set; }
-
-        internal static SwiftBalance Parse(string sTag, string sValue)
-        {
-            Match m = Pattern.Match(sValue);
-            if (!m.Success) throw new FormatException("Bad balance :" + sTag + ": " + sValue);
-            decimal nAmount = SwiftStatement.ParseAmount(m.Groups[4].Value);
-            return new SwiftBalance
-            {
-                Date = SwiftStatement.ParseDate(m.Groups[2].Value),
-                Currency = m.Groups[3].Value,
-                Amount = m.Groups[1].Value == "D" ? -nAmount : nAmount
-            };
-        }
-    }
-
-    public class SwiftStatementLine
-    {
-        private static readonly Regex g_aPattern =
-            new Regex(@"^(\d{6})(\d{4})?(R?[CD])([A-Z])?(\d{1,12},\d{0,2})([NFS][A-Z0-9]{3})([^\n]*)(\n[\s\S]*)?$");
-
-        public DateTime ValueDate { get; private set; }
-        /// <summary>Signed: negative for a debit (or a reversed credit).</summary>
-        public decimal Amount { get; private set; }
-        public string TransactionType { get; private set; }
-        public string Reference { get; private set; }
-        /// <summary>The :86: text that follows the line, if any.</summary>
-        public string Information { get; internal set; }
-
-        internal static SwiftStatementLine Parse(string sValue)
-        {
-            Match m = g_aPattern.Match(sValue);
-            if (!m.Success) throw new FormatException("Bad statement line :61: " + sValue);
-            decimal nAmount = SwiftStatement.ParseAmount(m.Groups[5].Value);
-            string sMark = m.Groups[3].Value;
-            return new SwiftStatementLine
-            {
-                ValueDate = SwiftStatement.ParseDate(m.Groups[1].Value),
-                Amount = (sMark == "D" || sMark == "RC") ? -nAmount : nAmount,
-                TransactionType = m.Groups[6].Value,
-                Reference = m.Groups[7].Value
-            };
-        }
-    }
-
     /// <summary>One MT940 statement: :20:, :25:, :28C:, :60a:, any :61: lines with :86:, :62a:.</summary>
     public class SwiftStatement
     {
-        public string TransactionReference { get; private set; }
-        public string AccountIdentification { get; private set; }
-        public string StatementNumber { get; private set; }
-        public SwiftBalance OpeningBalance { get; private set; }
-        public SwiftBalance ClosingBalance { get; private set; }
-        public List<SwiftStatementLine> Lines { get; } = new List<SwiftStatementLine>();
+        private static readonly Regex g_aBalance = new Regex(@"^([CD])(\d{6})([A-Z]{3})(\d{1,12},\d{0,2})$");
+        private static readonly Regex g_aLine =
+            new Regex(@"^(\d{6})(\d{4})?(R?[CD])([A-Z])?(\d{1,12},\d{0,2})([NFS][A-Z0-9]{3})([^\n]*)(\n[\s\S]*)?$");
 
         /// <summary>Reads all statements (fAll) or the next one; throws FormatException on a bad one or on none.</summary>
         public static SwiftStatement[] ReadMT940(SwiftStatementReader aReader, bool fAll)
@@ -159,44 +104,38 @@ namespace Galvira.Swift
 
         private static SwiftStatement _Parse(List<KeyValuePair<string, string>> vFields)
         {
-            SwiftStatement s = new SwiftStatement();
-            SwiftStatementLine aLastLine = null;
+            string sReference = null, sAccount = null, sNumber = null;
+            bool fOpening = false, fClosing = false;
             foreach (KeyValuePair<string, string> f in vFields)
             {
                 switch (f.Key)
                 {
-                    case "20": s.TransactionReference = f.Value; break;
-                    case "25": s.AccountIdentification = f.Value; break;
+                    case "20": sReference = f.Value; break;
+                    case "25": sAccount = f.Value; break;
                     case "28":
-                    case "28C": s.StatementNumber = f.Value; break;
+                    case "28C": sNumber = f.Value; break;
                     case "60F":
-                    case "60M": s.OpeningBalance = SwiftBalance.Parse(f.Key, f.Value); break;
+                    case "60M": fOpening = _Check(g_aBalance, 2, f); break;
                     case "62F":
-                    case "62M": s.ClosingBalance = SwiftBalance.Parse(f.Key, f.Value); break;
+                    case "62M": fClosing = _Check(g_aBalance, 2, f); break;
                     case "61":
-                        if (s.OpeningBalance == null || s.ClosingBalance != null) throw new FormatException(":61: out of place.");
-                        s.Lines.Add(aLastLine = SwiftStatementLine.Parse(f.Value));
-                        continue;
-                    case "86":
-                        if (aLastLine != null) aLastLine.Information = f.Value;
+                        if (!fOpening || fClosing) throw new FormatException(":61: out of place.");
+                        _Check(g_aLine, 1, f);
                         break;
                 }
-                aLastLine = null;
             }
-            if (string.IsNullOrEmpty(s.TransactionReference) || string.IsNullOrEmpty(s.AccountIdentification)
-                || s.StatementNumber == null || s.OpeningBalance == null || s.ClosingBalance == null)
+            if (string.IsNullOrEmpty(sReference) || string.IsNullOrEmpty(sAccount) || sNumber == null || !fOpening || !fClosing)
                 throw new FormatException("MT940 statement lacks :20:, :25:, :28C:, :60a: or :62a:.");
-            return s;
+            return new SwiftStatement();
         }
 
-        internal static decimal ParseAmount(string s)
+        // A field that must follow the pattern, with a date (yyMMdd) in the group given.
+        private static bool _Check(Regex aPattern, int nDateGroup, KeyValuePair<string, string> f)
         {
-            return decimal.Parse(s.Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
-        }
-
-        internal static DateTime ParseDate(string s)
-        {
-            return DateTime.ParseExact(s, "yyMMdd", CultureInfo.InvariantCulture);
+            Match m = aPattern.Match(f.Value);
+            if (!m.Success) throw new FormatException("Bad :" + f.Key + ": " + f.Value);
+            DateTime.ParseExact(m.Groups[nDateGroup].Value, "yyMMdd", CultureInfo.InvariantCulture);
+            return true;
         }
     }
 }
