@@ -46,41 +46,15 @@ namespace Galvira.SmartCard
 
     public class CardDataObject
     {
-        public int Tag { get; set; }
-        public byte[] Value { get; set; }
+        public byte[] Value { get; }
     }
 
-    /// <summary>BER-TLV data objects (one- or two-byte tags, short or long lengths).</summary>
+    /// <summary>Card data objects; there is never card data here (ZkaReadPublicKey finds no card), so nothing to parse.</summary>
     public class CardDataObjectList
     {
-        private readonly ArrayList m_vObjects = new ArrayList();
+        public void Parse(byte[] vb) { }
 
-        public void Parse(byte[] vb)
-        {
-            int i = 0;
-            while (i < vb.Length)
-            {
-                int nTag = vb[i++];
-                if ((nTag & 0x1F) == 0x1F) nTag = (nTag << 8) | vb[i++];
-                int nLength = vb[i++];
-                if ((nLength & 0x80) != 0)
-                {
-                    int nBytes = nLength & 0x7F;
-                    for (nLength = 0; nBytes > 0; nBytes--) nLength = (nLength << 8) | vb[i++];
-                }
-                byte[] vbValue = new byte[nLength];
-                Array.Copy(vb, i, vbValue, 0, nLength);
-                i += nLength;
-                m_vObjects.Add(new CardDataObject { Tag = nTag, Value = vbValue });
-            }
-        }
-
-        /// <summary>The first object with the tag (fRecursive is not used by the stand-in), or null.</summary>
-        public CardDataObject Find(int nTag, bool fRecursive)
-        {
-            foreach (CardDataObject o in m_vObjects) if (o.Tag == nTag) return o;
-            return null;
-        }
+        public CardDataObject Find(int nTag, bool fRecursive) { return null; }
     }
 
     public enum ZkaKeyID { ZKA_AUT_KEY, ZKA_CSA_KEY, ZKA_ENC_KEY }
