@@ -94,11 +94,12 @@ namespace Suite.Tests.CalleRo
         public void PhotoTanShowsThePictureOfTheChallenge()
         {
             byte[] png;
-            using (var bmp = new Bitmap(30, 20))
+            // 24 bits and 160×100, as a bank's challenge is.
+            using (var bmp = new Bitmap(160, 100, PixelFormat.Format24bppRgb))
             using (var ms = new MemoryStream())
             {
                 using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Red);
-                bmp.SetPixel(29, 19, Color.Blue);
+                bmp.SetPixel(159, 99, Color.Blue);
                 bmp.Save(ms, ImageFormat.Png);
                 png = ms.ToArray();
             }
@@ -121,7 +122,7 @@ namespace Suite.Tests.CalleRo
                             g.CopyFromScreen(0, 0, 0, 0, screen);
                             var red = Enumerable.Range(0, screen.Width * screen.Height).Select(n => new Point(n % screen.Width, n / screen.Width))
                                 .Where(q => shot.GetPixel(q.X, q.Y).ToArgb() == Color.Red.ToArgb()).ToList();
-                            shown = red.Count == 599 && shot.GetPixel(red[0].X + 29, red[0].Y + 19).ToArgb() == Color.Blue.ToArgb();
+                            shown = red.Count == 15999 && shot.GetPixel(red[0].X + 159, red[0].Y + 99).ToArgb() == Color.Blue.ToArgb();
                         }
                     Assert.True(shown, "the picture is not on the screen");
                 }

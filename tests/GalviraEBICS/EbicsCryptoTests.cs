@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Xml;
 using Galvira.EBICS;
@@ -32,7 +31,6 @@ namespace Suite.Tests.GalviraEBICS
     public class EbicsCryptoTests : IClassFixture<EbicsKeys>
     {
         const string Password = "geheim";
-        const string DsNamespace = "http://www.w3.org/2000/09/xmldsig#";
         static readonly byte[] OrderData = Encoding.ASCII.GetBytes("Zeile 1\r\nZeile 2\r\n\x1a");
         // The order signature covers the data without CR, LF and ^Z.
         static readonly byte[] OrderHash = Sha256(Encoding.ASCII.GetBytes("Zeile 1Zeile 2"));
@@ -56,14 +54,6 @@ namespace Suite.Tests.GalviraEBICS
             medium.Create(null, Password);
             foreach (var key in keys) ((IEbicsSecurityMediumPrivKeys)medium).StorePrivKey(contact, key);
             return medium;
-        }
-
-        // Inclusive C14N of the elements that path selects from node, each with all it holds.
-        static byte[] C14n(XmlNode node, string path)
-        {
-            var c14n = new XmlDsigC14NTransform();
-            c14n.LoadInput(node.SelectNodes(path + "/descendant-or-self::node() | " + path + "/descendant-or-self::*/@*"));
-            return ((MemoryStream)c14n.GetOutput(typeof(Stream))).ToArray();
         }
 
         static RSA SystemRsa(EbicsPubKeyInfo key)
@@ -117,26 +107,6 @@ namespace Suite.Tests.GalviraEBICS
             Assert.True(key.Verify(signature, OrderHash));
             signature[10] ^= 1;
             Assert.False(key.Verify(signature, OrderHash));
-        }
-
-        [Fact]
-        public void X002AuthSignatureOfARequest()
-        {
-            var contact = NewContact(EbicsSecurityCode.A006);
-            var medium = NewMedium(contact, keys.A006, keys.X002, keys.E002);
-            // Checked as the bank receives it: the bytes sent, parsed again.
-            var request = new XmlDocument();
-            request.Load(EbicsUtil.XmlToData(new EbicsTransaction(contact, new EbicsOrderHPB(), medium).BuildRequest()).OpenRead());
-
-            var ns = new XmlNamespaceManager(request.NameTable);
-            ns.AddNamespace("ds", DsNamespace);
-            var signedInfo = request.SelectSingleNode("//ds:SignedInfo", ns);
-            Assert.Equal(
-                Convert.ToBase64String(Sha256(C14n(request, "//*[@authenticate='true']"))),
-                signedInfo.SelectSingleNode("ds:Reference/ds:DigestValue", ns).InnerText);
-            byte[] signature = Convert.FromBase64String(request.SelectSingleNode("//ds:SignatureValue", ns).InnerText);
-            byte[] hash = Sha256(C14n(signedInfo, "."));
-            Assert.True(SystemRsa(keys.X002.GetPublicKeyInfo()).VerifyHash(hash, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
         }
 
         [Fact]

@@ -58,6 +58,17 @@ namespace Suite.Tests.WeldaTia
             Thread.Sleep(300); // the pending read ends with the closed socket: no error, one disconnect
             Assert.Null(error);
             Assert.Equal(1, disconnects);
+
+            // Connected again, to a peer that resets the connection: the pending read fails, OnError.
+            listener.BeginAcceptTcpClient(ar =>
+            {
+                var client = listener.EndAcceptTcpClient(ar).Client;
+                Thread.Sleep(300);
+                client.LingerState = new LingerOption(true, 0); // closed with a reset
+                client.Close();
+            }, null);
+            socket.Connect();
+            Assert.True(SpinWait.SpinUntil(() => error != null, 5000), "no error on reset");
             listener.Stop();
         }
 
