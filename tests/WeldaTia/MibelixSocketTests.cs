@@ -41,9 +41,11 @@ namespace Suite.Tests.WeldaTia
             var socket = new MibelixSocket { URL = "127.0.0.1", Port = ((IPEndPoint)listener.LocalEndpoint).Port };
             var connected = new ManualResetEventSlim();
             var received = new ManualResetEventSlim();
+            var sent = new ManualResetEventSlim();
             string data = null, error = null; int length = 0, disconnects = 0;
             socket.OnConnect += () => connected.Set();
             socket.OnReceive += (d, l) => { data = d; length = l; received.Set(); };
+            socket.OnSent += (d, l) => sent.Set();
             socket.OnError += (d, s) => error = d;
             socket.OnDisconnect += () => disconnects++;
 
@@ -54,6 +56,7 @@ namespace Suite.Tests.WeldaTia
             Assert.True(received.Wait(5000));
             Assert.Equal(10, length); // the hex length
             Assert.Equal("48656C6C6F", data.ToUpperInvariant());
+            Assert.True(sent.Wait(5000)); // the write has ended before the socket is closed
             socket.Disconnect();
             Thread.Sleep(300); // the pending read ends with the closed socket: no error, one disconnect
             Assert.Null(error);
