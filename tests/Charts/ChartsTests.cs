@@ -139,10 +139,8 @@ namespace Suite.Tests.Charts
                         CtlFlow einzel = Ui.All(tabs.TabPages[0]).OfType<CtlFlow>().Single();
                         Control last = Ui.All(einzel).OfType<LabelItem>().Last();
                         Cursor.Position = einzel.PointToScreen(new Point(einzel.Width - 10, einzel.Height / 2));
-                        using (new System.Threading.Timer(o => Cursor.Position = Point.Empty, null, 5000, Timeout.Infinite))
-                        {
-                            while (Cursor.Position != Point.Empty && last.Right > last.Parent.ClientSize.Width) { Application.DoEvents(); Thread.Sleep(20); }
-                        }
+                        for (var hover = Stopwatch.StartNew(); hover.ElapsedMilliseconds < 5000 && last.Right > last.Parent.ClientSize.Width; Thread.Sleep(20))
+                            Application.DoEvents();
                         Cursor.Position = Point.Empty;
                         scrolled &= last.Right <= last.Parent.ClientSize.Width;
                         foreach (TabPage page in tabs.TabPages)
