@@ -49,7 +49,7 @@ public class Database {
         // Returns one above the largest ID, or 1 for an empty table; e.g. IDs 3, 7, 5 give 8.
         int i = 0;
         foreach (DataRow oRow in dt.Rows) {
-            if (oRow["ID"] != null) 
+            if (oRow["ID"] != null && oRow["ID"] != DBNull.Value) 
             if (Convert.ToInt32(oRow["ID"].ToString()) > i) i = Convert.ToInt32(oRow["ID"].ToString());
         }
         return i + 1;
@@ -57,9 +57,10 @@ public class Database {
 
     // ******************** GetNextNr(Table) ***************
     public static int GetNextNr(DataTable dt) {
-        // Same scan over Nr; each row needs an int-convertible Nr or Convert throws.
+        // Same scan over Nr.
         int i = 0;
         foreach (DataRow oRow in dt.Rows) {
+            if (oRow["Nr"] != DBNull.Value)
             if (Convert.ToInt32(oRow["Nr"].ToString()) > i) i = Convert.ToInt32(oRow["Nr"].ToString());
         }
         return i + 1;
