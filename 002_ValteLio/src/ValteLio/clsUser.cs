@@ -68,10 +68,14 @@ namespace ValteLio
                     log += " SetKey";
                     
                     abCrypt.ExtractAndSetKey(abCrypt.DeCrypt(Schluessel, true));
+                    mbLoggedIn = true;
                     return true;
                 }
                 else
+                {
+                    login.DisConnect();
                     return false;
+                }
             }
             catch (Exception ex)
             {
@@ -83,6 +87,7 @@ namespace ValteLio
         public void Logout()
         {
             login.DisConnect();
+            mbLoggedIn = false;
         }
 
 
