@@ -127,6 +127,7 @@ namespace alteTix
                 mTasten[i].Click += Tasten_Click;
                 Controls.Add(mTasten[i]);
             }
+            DoResize();
         }
 
         private void alteTix_Resize(object sender, EventArgs e)
