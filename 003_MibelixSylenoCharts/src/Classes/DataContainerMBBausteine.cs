@@ -61,7 +61,6 @@ namespace Mibelix.Syleno.Charts.Classes
             {
                 DataItemPiece dic = new DataItemPiece();
                 dic.Text = i == 0 ? "Eigenmittel" : "Fremdmittel " + i;
-                dic.Text = "Fremdmittel " + i;
                 dic.Value = rdm.Next(100, 20000);
                 dic.Exploded = i == 1;
                 addBaustein(dic);
