@@ -41,6 +41,7 @@ namespace Mibelix.Syleno.Charts.Classes
         public DataContainerSyleno(string chartTitle)
             : base(chartTitle, EnumDiagrammType.Syleno)
         {
+            _chartTitle = chartTitle;
         }
 
         /// <summary>
