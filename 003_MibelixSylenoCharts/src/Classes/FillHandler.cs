@@ -1302,13 +1302,13 @@ namespace Mibelix.Syleno.Charts.Classes
 						{
 							DataPoint dataPoint = new System.Windows.Forms.DataVisualization.Charting.DataPoint(i, 0);
 							dataPoint.AxisLabel = i.ToString();
-							itemSerie.Points.Add(dataPoint);
+							itemSerie.Points.Insert(i - minXValue, dataPoint);
 						}
 					}
 					if (maxXValue > maxXValueFromSerie)
 					{
 						//wir müssen also hinten ein 'datapoint' anhängen...
-						for (int i = maxXValueFromSerie; i < maxXValue; i++)
+						for (int i = maxXValueFromSerie + 1; i <= maxXValue; i++)
 						{
 							DataPoint dataPoint = new System.Windows.Forms.DataVisualization.Charting.DataPoint(i, 0);
 							dataPoint.AxisLabel = i.ToString();
