@@ -164,7 +164,7 @@ namespace Mibelix.Syleno.Charts.Classes
             Color colorFirst = startColor;
             Color colorSecond = createSecondColor(colorFirst);
             Color colorBorder = Color.FromArgb(System.Math.Max(colorSecond.R - _DIMOUT_BORDER, 0),
-                System.Math.Max(colorSecond.G + _DIMOUT_BORDER, 0),
+                System.Math.Max(colorSecond.G - _DIMOUT_BORDER, 0),
                 System.Math.Max(colorSecond.B - _DIMOUT_BORDER, 0));
 
 
