@@ -9,6 +9,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 using Mibelix.Syleno.Charts.Enums;
@@ -226,12 +227,12 @@ namespace Mibelix.Syleno.Charts.Controls
         }
 
         /// <summary>
-        /// Returns the first item whose StyleType matches, or null; the loop treats every panel
-        /// child as a LabelItem.
+        /// Returns the first item whose StyleType matches, or null; panel children that are not
+        /// LabelItems are skipped.
         /// </summary>
         public Control getControl(EnumChartStyles style)
         {
-            foreach (LabelItem ctl in flowPanel.Controls)
+            foreach (LabelItem ctl in flowPanel.Controls.OfType<LabelItem>())
             {
                 if (ctl.StyleType.Equals(style))
                 {
@@ -244,7 +245,7 @@ namespace Mibelix.Syleno.Charts.Controls
 
         public Control getControl(EnumDiagrammType type)
         {
-            foreach (LabelItem ctl in flowPanel.Controls)
+            foreach (LabelItem ctl in flowPanel.Controls.OfType<LabelItem>())
             {
                 if (ctl.DiagrammType.Equals(type))
                 {
