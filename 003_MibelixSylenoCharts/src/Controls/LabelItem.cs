@@ -56,7 +56,7 @@ namespace Mibelix.Syleno.Charts.Controls
         /// <summary>
         /// Pen for the hover border drawn by paintBorder; setShowNoModul swaps it for a brown one.
         /// </summary>
-        private Pen _p = new Pen(new SolidBrush(Color.FromArgb(211, 223, 239)), 1);
+        private Pen _p = new Pen(Color.FromArgb(211, 223, 239), 1);
         #endregion
 
         #region Constructor
@@ -365,7 +365,8 @@ namespace Mibelix.Syleno.Charts.Controls
         {
             _colNormal = _colNoModul;
             _colSelected = _colNoModul;
-            _p = new Pen(new SolidBrush(Color.Brown), 1);
+            _p.Dispose();
+            _p = new Pen(Color.Brown, 1);
             
         }
         /// <summary>
@@ -416,7 +417,11 @@ namespace Mibelix.Syleno.Charts.Controls
             path.AddArc(arc, 90, 90);
             path.CloseFigure();
 
+            System.Drawing.Region oldRegion = this.Region;
             this.Region = new System.Drawing.Region(path);
+            path.Dispose();
+            if (oldRegion != null)
+                oldRegion.Dispose();
         }
 
         /// <summary>
