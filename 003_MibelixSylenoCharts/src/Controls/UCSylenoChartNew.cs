@@ -106,10 +106,12 @@ namespace Mibelix.Syleno.Charts.Controls {
         public int ChartTypeAsInt {
             get { return (int)this._chartStyle; }
             set {
+                EnumChartStyles previousStyle = this._chartStyle;
                 this._chartStyle = (EnumChartStyles)value;
                 if (this._chartStyle == EnumChartStyles.TorteExplodierenderKreis) {
                     if (this.chart.Series.Count > 1) {
                         System.Windows.Forms.MessageBox.Show("Beim gewähltem Chartstyle darf nur eine DataSeria übergeben werden.");
+                        this._chartStyle = previousStyle;
                         return;
                     }
                     if (this.chart.Series.Count > 0) {
@@ -220,7 +222,10 @@ namespace Mibelix.Syleno.Charts.Controls {
                 if (null != this._fHdl) {
                     this._fHdl.Currency = this._currency;
                     foreach (Series series in this.chart.Series) {
-                        if (!string.IsNullOrEmpty(this._currency) && !this._currency.ToUpper().Equals("EUR")) {
+                        if (this._showPercent) {
+                            series.ToolTip = "#VAL{P}";
+                        }
+                        else if (!string.IsNullOrEmpty(this._currency) && !this._currency.ToUpper().Equals("EUR")) {
                             series.ToolTip = "#VAL{###,###,##0.00} " + this._currency;
                         }
                         else {
@@ -464,8 +469,9 @@ namespace Mibelix.Syleno.Charts.Controls {
                 }
                 System.Drawing.Bitmap bmp = this._hlp.createBitmap(this.chart, dpiX, dpiY);
                 if (null != bmp) {
-                    bmp.Save(filename, format);
-                    bmp.Dispose();
+                    using (bmp) {
+                        bmp.Save(filename, format);
+                    }
                 }
                 else {
                     success = false;
