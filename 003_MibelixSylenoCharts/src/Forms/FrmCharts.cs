@@ -641,13 +641,13 @@ namespace Mibelix.Syleno.Charts.Forms
           }
         }
       }
+      resizeChart();
       // Restores the user's style after a ModulB chart forced its own, so the next ordinary chart
       // uses the user's choice again.
       if (_formerChartStyle != EnumChartStyles.Nothing)
       {
         _chartStyle = _formerChartStyle;
       }
-      resizeChart();
     }
 
     /// <summary>
@@ -1017,12 +1017,17 @@ namespace Mibelix.Syleno.Charts.Forms
         var bmp = _hlp.createBitmap(chart, dpiX, dpiY);
         if (cameFromClipping)
         {
-          bmp = doClipping(bmp, dpiX, dpiY);
+          using (var full = bmp)
+          {
+            bmp = doClipping(full, dpiX, dpiY);
+          }
         }
         if (null != bmp)
         {
-          bmp.Save(filename, ifmt);
-          bmp.Dispose();
+          using (bmp)
+          {
+            bmp.Save(filename, ifmt);
+          }
         }
         else
         {
