@@ -209,6 +209,9 @@ namespace Galvira.EBICS.Admin
             _LoadStringResource("EbicsUserKeysIniLetter.htm"),
             aContact, aSecMedia);
 
+         if (sIniLetter == null)
+            return;
+
          aContact.Parameters["IniLetterNeeded"] = false;
 
          _ShowDocument("EbicsUserKeysIniLetter.html", sIniLetter);
@@ -334,6 +337,8 @@ namespace Galvira.EBICS.Admin
             aForm.ShowDialog(aOwner);
          else
             aForm.ShowDialog();
+
+         aForm.Dispose();
       }
 
       public static string BrowseForKeyFile(
