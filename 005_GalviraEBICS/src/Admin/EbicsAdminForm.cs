@@ -17,6 +17,7 @@ namespace Galvira.EBICS.Admin
 	public class EbicsAdminForm : Form
 	{
 		private IEbicsContactFolder		m_aContactFolder;
+		private Font					m_aBoldFont;
 
 		private ContextMenu				m_aContextMenu;
 		private MenuItem				m_aEditMenuItem;
@@ -514,6 +515,21 @@ namespace Galvira.EBICS.Admin
 		}
 
 		/// <summary>
+		/// Release the shared item font.
+		/// </summary>
+
+		protected override void Dispose(bool bDisposing)
+		{
+			if (bDisposing && m_aBoldFont != null)
+			{
+				m_aBoldFont.Dispose();
+				m_aBoldFont = null;
+			}
+
+			base.Dispose(bDisposing);
+		}
+
+		/// <summary>
 		/// Return the currently selected contact, if there is one.
 		/// </summary>
 
@@ -577,7 +593,11 @@ namespace Galvira.EBICS.Admin
 		{
 			aItem.Text = aContact.ToString();
 			aItem.Tag = aContact;
-			aItem.Font = new Font(m_aContactsListView.Font, FontStyle.Bold);
+			if (m_aBoldFont == null)
+			{
+				m_aBoldFont = new Font(m_aContactsListView.Font, FontStyle.Bold);
+			}
+			aItem.Font = m_aBoldFont;
 			aItem.UseItemStyleForSubItems = false;
 
 			aItem.SubItems.Add(aContact.HostID);
