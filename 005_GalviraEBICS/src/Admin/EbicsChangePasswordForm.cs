@@ -99,6 +99,7 @@ namespace Galvira.EBICS.Admin
          // If we can't change the PIN, quit.
          if (!aSecurityMedium.CanChangePIN)
          {
+            aSecurityMedium.Release();
             return false;
          }
 
@@ -119,6 +120,7 @@ namespace Galvira.EBICS.Admin
          // Display the form to the user.
          if (ShowDialog(aOwnerWindow, aContact, aInfo) != DialogResult.OK)
          {
+            aSecurityMedium.Release();
             return false;
          }
 
@@ -215,7 +217,7 @@ namespace Galvira.EBICS.Admin
 
          _AcceptAble();
 
-         return ShowDialog();
+         return ShowDialog(aOwnerWindow);
       }
 
       //---------------------------------------------------------------------
