@@ -16,6 +16,7 @@ namespace Galvira.EBICS.Admin
 		private IEbicsContactFolder			m_aContactFolder;
 		private EbicsSecurityMediumType		m_nSecurityMediumType;
 		private bool					m_fFillIn;
+		private bool					m_fReadOut;
 
 
 		#region Win Form Designer generated code
@@ -493,12 +494,18 @@ namespace Galvira.EBICS.Admin
 			m_aContactNameTextBox.SelectAll();
 			m_aContactNameTextBox.Select();
 
-			DialogResult nResult = base.ShowDialog( aOwner );
+			DialogResult nResult;
 
-			if ( nResult == DialogResult.OK )
+			do
 			{
-				_ReadOut( aContact );
+				nResult = base.ShowDialog( aOwner );
+
+				if ( nResult == DialogResult.OK )
+				{
+					_ReadOut( aContact );
+				}
 			}
+			while ( nResult == DialogResult.OK && !m_fReadOut );
 
 			return nResult;
 		}
@@ -664,6 +671,7 @@ namespace Galvira.EBICS.Admin
 
 		private void _ReadOut( EbicsContact aContact )
 		{
+			m_fReadOut = false;
 			string sContactName = m_aContactNameTextBox.Text.Trim();
 			string sHostID = m_aHostIDTextBox.Text.Trim();
 			string sHostURL = m_aHostURLTextBox.Text.Trim();
@@ -696,6 +704,7 @@ namespace Galvira.EBICS.Admin
 				}
 			}
 
+			m_fReadOut = true;
 			aContact.BeginUpdate();
 			
 			try
@@ -716,6 +725,8 @@ namespace Galvira.EBICS.Admin
 			}
 			catch
 			{
+				aContact.EndUpdate();
+				throw;
 			}
 				
 			aContact.EndUpdate();
