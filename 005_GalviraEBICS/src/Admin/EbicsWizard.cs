@@ -140,6 +140,7 @@ namespace Galvira.EBICS.Admin
 				{
 					m_aContact.SecurityMediumType = EbicsSecurityMediumType.File;
 					m_aContact.SecurityMediumID = sFileName;
+					m_aContact.SecurityMediumClassName = null;
 					m_aSecurityMedium = aSecurityMedium;
 
 					return true;
