@@ -487,6 +487,7 @@ public class EbicsOrderDetails : EbicsElement
 		
 		if (aOrderDetails.SigningInfo)
 		{
+			m_fSigningInfo = true;
 			m_fReadyToBeSigned = aOrderDetails.ReadyToBeSigned;
 			m_nNumSigRequired = aOrderDetails.NumSigRequired;
 			m_nNumSigDone = aOrderDetails.NumSigDone;
