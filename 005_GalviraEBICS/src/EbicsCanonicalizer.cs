@@ -156,6 +156,7 @@ namespace Galvira.EBICS
 					case XmlNodeType.Text:
 					case XmlNodeType.Whitespace:
 					case XmlNodeType.SignificantWhitespace:
+					case XmlNodeType.CDATA:
 						_WriteXmlText(aWriter, aChildNode.Value);
 						break;
 					// Text above, Element aboved, are the only significant nodes:
@@ -169,7 +170,6 @@ namespace Galvira.EBICS
 					case XmlNodeType.DocumentType:
 					case XmlNodeType.Comment:
 					case XmlNodeType.EntityReference:
-					case XmlNodeType.CDATA:
 					case XmlNodeType.ProcessingInstruction:
 					case XmlNodeType.Document:
 						break;
@@ -207,7 +207,7 @@ namespace Galvira.EBICS
 			aWriter.Write(xmlAtt.Name);
 			aWriter.Write('=');
 			aWriter.Write('"');
-			_WriteXmlText(aWriter, xmlAtt.Value);
+			_WriteXmlAttrText(aWriter, xmlAtt.Value);
 			aWriter.Write('"');
 		}
 
@@ -230,9 +230,6 @@ namespace Galvira.EBICS
 					case '<':
 						aWriter.Write(@"&lt;");
 						break;
-					case '"':
-						aWriter.Write(@"&quot;");
-						break;
 					case '>':
 						aWriter.Write(@"&gt;");
 						break;
@@ -241,6 +238,40 @@ namespace Galvira.EBICS
 							aWriter.Write((char)0x0A);
 						break;
 
+					default:
+						aWriter.Write(aChar);
+						break;
+				}
+			}
+		}
+
+		private static void _WriteXmlAttrText(TextWriter aWriter, string sText)
+		{
+			if (sText == null)
+				return;
+
+			foreach (char aChar in sText)
+			{
+				switch (aChar)
+				{
+					case '&':
+						aWriter.Write(@"&amp;");
+						break;
+					case '<':
+						aWriter.Write(@"&lt;");
+						break;
+					case '"':
+						aWriter.Write(@"&quot;");
+						break;
+					case (char)0x09:
+						aWriter.Write(@"&#x9;");
+						break;
+					case (char)0x0A:
+						aWriter.Write(@"&#xA;");
+						break;
+					case (char)0x0D:
+						aWriter.Write(@"&#xD;");
+						break;
 					default:
 						aWriter.Write(aChar);
 						break;
