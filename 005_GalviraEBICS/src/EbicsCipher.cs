@@ -135,6 +135,7 @@ namespace Galvira.EBICS
 			{
 				case EbicsSecurityCode.E001: 
 					aBlockCipher = new CryTrippleDES(16);
+					aBlockCipher = new CryCBC(aBlockCipher);
 					break;
 				case EbicsSecurityCode.E002:
 					aBlockCipher = new CryAES(16);
