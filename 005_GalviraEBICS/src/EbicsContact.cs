@@ -927,9 +927,17 @@ namespace Galvira.EBICS
             {
                 EbicsSecurityMediumVoid aSecMedium1 = new EbicsSecurityMediumVoid(this);
 
-                aSecMedium1.Create(null, sPositivePassword);
+                try
+                {
+                    aSecMedium1.Create(null, sPositivePassword);
 
-                EbicsPrivKey.CopyPrivKeys(this, aSecMedium0, aSecMedium1);
+                    EbicsPrivKey.CopyPrivKeys(this, aSecMedium0, aSecMedium1);
+                }
+                catch
+                {
+                    aSecMedium1.Release();
+                    throw;
+                }
 
                 aSecMedium1.Release();
 
