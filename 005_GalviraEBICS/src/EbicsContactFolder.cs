@@ -6,11 +6,12 @@ namespace Galvira.EBICS {
     // class EbicsContactFolder
     // --------------------
     public class EbicsContactFolder : IEbicsContactFolder {
-        private static EbicsContactFolder g_aDefault;
+        private static volatile EbicsContactFolder g_aDefault;
+        private static readonly object g_aDefaultLock = new object();
         public static EbicsContactFolder Default {
             get {
                 if(g_aDefault == null) {
-                    if(g_aDefault == null) {
+                    lock(g_aDefaultLock) if(g_aDefault == null) {
                         String sAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                         String sBase = "Galvira" + System.IO.Path.DirectorySeparatorChar + "EBICS";
                         String sPath = System.IO.Path.Combine(sAppData, sBase);
