@@ -28,6 +28,7 @@ namespace Galvira.EBICS {
 
             m_nCapacity = nInitialCapacity;
             if(m_nCapacity > 0) m_vbBytes = new Byte[m_nCapacity];
+            else m_vbBytes = new Byte[0];
         }
 
         public EbicsDataBuffer(Byte[] vbBytes, int nOffset, int nLength) {
