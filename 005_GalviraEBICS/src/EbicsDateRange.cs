@@ -44,7 +44,7 @@ namespace Galvira.EBICS
             if(xmlElement.LocalName != "DateRange") throw new EbicsException("EbicsDateRange: Bad XML");
             String sNamespace = EbicsVersionConverter.GetEbicsNamespace(nVersion);
             m_tDateRangeStart = DateTime.MinValue;
-            m_tDateRangeEnd = DateTime.MaxValue;
+            m_tDateRangeEnd = DateTime.MinValue;
             XmlElement xmlDateRange = xmlElement;
             if(xmlDateRange != null) {
                 String sDateRangeStart = EbicsUtil.GetElement(xmlDateRange, "Start", sNamespace);
