@@ -218,7 +218,7 @@ namespace Galvira.EBICS
 			m_sOrderType = sOrderType;
 			m_dSignatureValue = dSignatureValue;
 			m_sUserID = sUserID;
-			m_tDateTimeSigned = System.DateTime.ParseExact(sTimestamp, "yyyyMMdd HHmmss ", null);
+			m_tDateTimeSigned = (sTimestamp.Trim().Length == 0) ? System.DateTime.MinValue : System.DateTime.ParseExact(sTimestamp, "yyyyMMdd HHmmss ", null);
 		}
 
 		public override XmlElement BuildXml(System.Xml.XmlDocument xmlDocument, EbicsVersion nVersion)
