@@ -158,6 +158,8 @@ namespace Galvira.EBICS
 			if (xmlParentNode == null)
 				throw new ArgumentNullException();
 
+			foreach (EbicsParameter aOldParameter in m_vParameters)
+				aOldParameter.SetParent(null);
 			m_vParameters.Clear();
 
 			for (System.Xml.XmlElement xmlParameter = xmlParentNode[EbicsParameterNames.Parameter, sEbicsNamespace]; xmlParameter != null; xmlParameter = EbicsUtil.NextSibling(xmlParameter))
@@ -202,6 +204,7 @@ namespace Galvira.EBICS
 
 			aParameter.SetParent(this);
 			m_vParameters.Insert(nIndex, aParameter);
+			OnChanged(EventArgs.Empty);
 		}
 
 		bool IList.IsFixedSize
