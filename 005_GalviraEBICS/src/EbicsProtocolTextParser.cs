@@ -157,7 +157,7 @@ internal class EbicsProtocolTextParser
 
         dtTimeStamp = DateTime.ParseExact(sHeaderLine.Substring(0, 17),
             @"dd.MM.yy HH\:mm\:ss", null);
-        sHeaderLine = sHeaderLine.Substring(18).Trim();
+        sHeaderLine = sHeaderLine.Substring(17).Trim();
         nActionCode = _ExtractCode(sHeaderLine);
         if (nActionCode >= 0)
         {
@@ -234,12 +234,12 @@ internal class EbicsProtocolTextParser
         switch (sName)
         {
         case "Auftrag":
-            if (sValue.Length == 50)
+            if (sValue != null && sValue.Length == 50)
             {
                 aEntry.OrderID = sValue.Substring(46).Trim();
                 sValue = sValue.Substring(0, 45).Trim();
             }
-            if (sValue.Length == 45)
+            if (sValue != null && sValue.Length == 45)
             {
                 aEntry.OrderType = sValue.Substring(42).Trim();
                 sValue = sValue.Substring(0, 41).Trim();
