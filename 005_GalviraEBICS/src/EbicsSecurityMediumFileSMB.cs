@@ -522,8 +522,6 @@ namespace Galvira.EBICS
 			// Create the UserDatas in the key file
 			m_aKeyFile.UserDatas.Clear();
 			
-			m_aKeyFile.BankKeys.Clear();
-
 			foreach (EbicsContact aContact in m_vContacts)
 			{
 				CryKeyFileUserData aUserData = new CryKeyFileUserData();
