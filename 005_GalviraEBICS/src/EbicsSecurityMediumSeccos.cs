@@ -16,6 +16,7 @@ namespace Galvira.EBICS
 		private EbicsSecurityMediumState	m_nState;
 		private string					m_sSelectedTokenID;
 		private int						m_nLastSW;
+		private SCardResourceManager	m_aCardResourceManager;
 		
 		// Detect
 		// Returns the Efid of the first card it finds, or null, if no card was found.
@@ -211,6 +212,7 @@ namespace Galvira.EBICS
 							m_aSigApi = aSigApi;
 							m_nState = EbicsSecurityMediumState.Selected;
 							m_sSelectedTokenID = sEfid;
+							m_aCardResourceManager = aCardResourceManager;
 							break;
 						}
 						
@@ -218,7 +220,10 @@ namespace Galvira.EBICS
 					}					
 				}
 
-				m_nLastSW = -2;
+				if (m_nState != EbicsSecurityMediumState.Selected)
+				{
+					m_nLastSW = -2;
+				}
 			}
 			catch
 			{
@@ -269,6 +274,14 @@ namespace Galvira.EBICS
 			{
 				_ReleaseCard(m_aSigApi, SCardDisposition.SCARD_UNPOWER_CARD);
 				m_aSigApi = null;
+			}
+			
+			if (m_aCardResourceManager != null)
+			{
+				// Release Resource Manager settings
+				m_aCardResourceManager.ReleaseContext();
+				m_aCardResourceManager.Dispose();
+				m_aCardResourceManager = null;
 			}
 			
 			m_nState = EbicsSecurityMediumState.Null;
