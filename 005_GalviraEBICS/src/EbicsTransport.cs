@@ -87,9 +87,15 @@ namespace Galvira.EBICS
                 // Request schreiben
 
                 IAsyncResult aAsync = aHttpRequest.BeginGetRequestStream(null, null);
+                DateTime dtStart = DateTime.Now;
 
                 while (!aAsync.IsCompleted)
                 {
+                    if (nTimeout != 0 && (DateTime.Now - dtStart).TotalMilliseconds > nTimeout)
+                    {
+                        aHttpRequest.Abort();
+                        break;
+                    }
                     if (Application.MessageLoop)
                     {
                         Application.DoEvents();
@@ -113,9 +119,15 @@ namespace Galvira.EBICS
                 // Response lesen
 
                 aAsync = aHttpRequest.BeginGetResponse(null, null);
+                dtStart = DateTime.Now;
 
                 while (!aAsync.IsCompleted)
                 {
+                    if (nTimeout != 0 && (DateTime.Now - dtStart).TotalMilliseconds > nTimeout)
+                    {
+                        aHttpRequest.Abort();
+                        break;
+                    }
                     if (Application.MessageLoop)
                     {
                         Application.DoEvents();
