@@ -97,7 +97,7 @@ namespace Galvira.EBICS
 
         public override void ParseXml(XmlElement xmlElement, EbicsVersion nVersion)
         {
-            if (xmlElement.LocalName != m_sMessageTag) { throw new EbicsException("EbicsXmlContainerMessage: Wrong tag " + xmlElement.LocalName); }
+            if (xmlElement.LocalName != m_sMessageTag.Substring(m_sMessageTag.IndexOf(':') + 1)) { throw new EbicsException("EbicsXmlContainerMessage: Wrong tag " + xmlElement.LocalName); }
             Clear();
 
             string sHashValue = null;
