@@ -167,6 +167,11 @@ namespace WeldaTia
                     this.mConnected = false;
                     SocketDisconnect();
                 }
+                else if (this.mConnected)
+                {
+                    this.mConnected = false;
+                    FireOnDisconnect();
+                }
             }
             catch (Exception e)
             {
@@ -386,10 +391,13 @@ namespace WeldaTia
                 if (e.Error != null)
                 {
                     if (this.mCancelDL)
-                        this.Complete();
+                    {
+                        if (this.Complete != null)
+                            this.Complete();
+                    }
                     else
                     {
-                        MessageBox.Show(e.Error.Message + "\n\r " + e.Error.InnerException.Message, "DownloadComplete");
+                        MessageBox.Show(e.Error.Message + (e.Error.InnerException != null ? "\n\r " + e.Error.InnerException.Message : ""), "DownloadComplete");
                         FireOnError(e.Error);
                     }
                 }
@@ -554,6 +562,7 @@ namespace WeldaTia
 
                     if (httpResponse.StatusCode != HttpStatusCode.OK)
                         FireOnError(e, "URL");
+                    httpResponse.Close();
                     return;
                 }
 
@@ -642,6 +651,7 @@ namespace WeldaTia
                     {
                         FireOnError(ex, "SocketEndConnect AuthenticateAsClient");
                         FireOnError(ex.InnerException, "InnerException ");
+                        Disconnect();
                         return;
                     }
                 }
@@ -754,6 +764,7 @@ namespace WeldaTia
                     bytesRead = this.mNetworkStream.EndRead(ar);
                 if (bytesRead == 0)
                 {
+                    Disconnect();
                     return;
                 }
                 FireOnReceive(this.mReadBuffer, bytesRead);
@@ -824,7 +835,7 @@ namespace WeldaTia
             if (sslPolicyErrors == SslPolicyErrors.None)
                 return true;
 
-            if (this.TestServer)
+            if (this.TestServer && this.URL != null && this.URL.StartsWith("192.168.74."))
                 return true;
 
             MessageBox.Show(sslPolicyErrors.ToString(), "Zertifikatsprüfung");
