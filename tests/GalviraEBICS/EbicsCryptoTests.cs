@@ -137,6 +137,28 @@ namespace Suite.Tests.GalviraEBICS
         }
 
         [Fact]
+        public void E001EncryptsWithTwoKeyTripleDesInCbcMode()
+        {
+            IEbicsCipher cipher = EbicsCipherFactory.CreateCipher(EbicsSecurityCode.E001);
+            byte[] key = cipher.GenerateTransactionKey();
+            byte[] data = Encoding.ASCII.GetBytes("Zeile 1\r\nZeile 1\r\n"); // two equal blocks
+            var buffer = new EbicsDataBuffer((byte[])data.Clone());
+            cipher.Encrypt(key, buffer);
+            var des = new TripleDESCryptoServiceProvider { Key = key, IV = new byte[8], Mode = CipherMode.CBC, Padding = PaddingMode.None };
+            byte[] decrypted = des.CreateDecryptor().TransformFinalBlock(buffer.ToArray(), 0, buffer.Length);
+            Assert.Equal(data, decrypted.Take(data.Length));
+        }
+
+        [Fact]
+        public void CanonicalXmlEscapesTextAndAttributesApart()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<a xmlns='urn:x' b='1&gt;0 &quot;q&quot;'>\"hi\" <![CDATA[x<y]]></a>");
+            Assert.Equal("<a xmlns=\"urn:x\" b=\"1>0 &quot;q&quot;\">\"hi\" x&lt;y</a>",
+                Encoding.UTF8.GetString(EbicsCanonicalizer.CanonicalXml(doc.DocumentElement).ToArray()));
+        }
+
+        [Fact]
         public void E002DownloadIsDecryptedWithTheUserKey()
         {
             var contact = NewContact(EbicsSecurityCode.A006);
