@@ -62,6 +62,12 @@ namespace Suite.Tests.WeldaTia
             Assert.Null(error);
             Assert.Equal(1, disconnects);
 
+            // Connected again, to a peer that closes the connection: the read ends, OnDisconnect.
+            listener.BeginAcceptTcpClient(ar => listener.EndAcceptTcpClient(ar).Close(), null);
+            socket.Connect();
+            Assert.True(SpinWait.SpinUntil(() => disconnects == 2, 5000), "no disconnect on close");
+            Assert.Null(error);
+
             // Connected again, to a peer that resets the connection: the pending read fails, OnError.
             listener.BeginAcceptTcpClient(ar =>
             {
@@ -136,6 +142,8 @@ namespace Suite.Tests.WeldaTia
             Assert.Equal("AQL/", posted); // base64 on the wire
             Assert.Equal("0102FF", data);
             Assert.Equal(6, length);
+            socket.Disconnect();
+            Assert.False(socket.Connected());
             listener.Stop();
         }
 
