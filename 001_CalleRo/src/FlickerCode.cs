@@ -91,10 +91,10 @@ namespace CalleRo
             float h = Height;
             float w = Width;
 
-            float xw = (float)(w / 25);		// 120/25 = 4.8
-            float xh = (float)(h / 25);		// 41/25 = 1.6
-            float eckh = (float)(h / 10);
-            float eckw = (float)(w / 10);
+            float xw = w / 25;		// 120/25 = 4.8
+            float xh = h / 25;		// 41/25 = 1.6
+            float eckh = h / 10;
+            float eckw = w / 10;
 
 
             float width;
@@ -103,13 +103,13 @@ namespace CalleRo
             if (Orientation == CalleRo.Orientation.Horizontal)
             {
                 /* linke Breite / größere Breite */
-                width = (float)(xw * 3);// Breite eines jeden Rechteckes (120 / 25 = 4.8 = 4)
-                heigth = (float)(h - eckh * 2);// Höhe eines jeden Rechteckes  (41 / 25 = 1.6px = 1)
+                width = xw * 3;// Breite eines jeden Rechteckes (120 / 25 = 4.8 = 4)
+                heigth = h - eckh * 2;// Höhe eines jeden Rechteckes  (41 / 25 = 1.6px = 1)
             }
             else // Orientation == vertical
             {
-                width = (float)(w - eckw * 2);// Breite eines jeden Rechteckes (120 / 25 = 4.8 = 4)
-                heigth = (float)(xh * 3);// Höhe eines jeden Rechteckes  (41 / 25 = 1.6px = 1)
+                width = w - eckw * 2;// Breite eines jeden Rechteckes (120 / 25 = 4.8 = 4)
+                heigth = xh * 3;// Höhe eines jeden Rechteckes  (41 / 25 = 1.6px = 1)
             }
 
             RectangleF[] rect = new RectangleF[5];
@@ -244,17 +244,17 @@ namespace CalleRo
         {
             if (Orientation == CalleRo.Orientation.Horizontal)
             {
-                Width = FlickerFlickerSize;
+                Width = FlickerSize;
                 Height = (int)(Width / 1.7);
             }
             else
             {
-                Height = FlickerFlickerSize;
+                Height = FlickerSize;
                 Width = (int)(Height / 1.7);
             }
         }
 
-        public int FlickerFlickerSize
+        public int FlickerSize
         {
             get { return m_FlickerSize; }
             set { 

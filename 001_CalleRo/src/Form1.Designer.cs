@@ -213,7 +213,7 @@ namespace CalleRo {
       // flickerCode1
       // 
       this.flickerCode1.Anchor = System.Windows.Forms.AnchorStyles.None;
-      this.flickerCode1.FlickerFlickerSize = 0;
+      this.flickerCode1.FlickerSize = 0;
       this.flickerCode1.Interval = 50;
       this.flickerCode1.Location = new System.Drawing.Point(101, 32);
       this.flickerCode1.Name = "flickerCode1";

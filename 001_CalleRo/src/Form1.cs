@@ -27,7 +27,7 @@ namespace CalleRo {
       int size = Properties.Settings.Default.Size;
       if (size > 1000)
         size = 200;
-      flickerCode1.FlickerFlickerSize = size;
+      flickerCode1.FlickerSize = size;
 
       flickerCode1.Resize += new EventHandler(flickerCode1_Resize);
       DoResize();
@@ -70,17 +70,17 @@ namespace CalleRo {
       Properties.Settings.Default.Left = this.Left;
       Properties.Settings.Default.Top = this.Top;
       Properties.Settings.Default.Interval = flickerCode1.Interval;
-      Properties.Settings.Default.Size = flickerCode1.FlickerFlickerSize;
+      Properties.Settings.Default.Size = flickerCode1.FlickerSize;
       Properties.Settings.Default.Orientation = flickerCode1.Orientation;
       Properties.Settings.Default.Save();
     }
 
     private void tsbSizePlus_Click(object sender, EventArgs e) {
-      flickerCode1.FlickerFlickerSize += 5;
+      flickerCode1.FlickerSize += 5;
     }
 
     private void tsbSizeMinus_Click(object sender, EventArgs e) {
-      flickerCode1.FlickerFlickerSize -= 5;
+      flickerCode1.FlickerSize -= 5;
     }
 
     private void tsbIntervallMinus_Click(object sender, EventArgs e) {

@@ -52,14 +52,14 @@ namespace CalleRo {
       int sum = 0;
       for (int i = 0; i < input.Length; i++) {
         if ((i % 2) != 0) {
-          sum += SumOfDigits(2 * (HexToInt(input.Substring(i, i + 1 - i))));
+          sum += SumOfDigits(2 * (HexToInt(input.Substring(i, 1))));
         }
         else {
           if (version == 1) {
-            sum += HexToInt(input.Substring(i, i + 1 - i));
+            sum += HexToInt(input.Substring(i, 1));
           }
           else {
-            sum += SumOfDigits(HexToInt(input.Substring(i, i + 1 - i)));
+            sum += SumOfDigits(HexToInt(input.Substring(i, 1)));
           }
         }
       }
@@ -77,7 +77,7 @@ namespace CalleRo {
     public static String CompXor(String input) {
       int result = 0;
       for (int i = 0, n = input.Length; i < n; i++) {
-        result ^= Convert.ToInt32(input.Substring(i, i + 1 - i), 16);
+        result ^= Convert.ToInt32(input.Substring(i, 1), 16);
       }
       return IntToHex(result);
     }
@@ -85,7 +85,7 @@ namespace CalleRo {
     public static bool BcdOk(String input) {
       try {
         for (int i = 0; i < input.Length; i++)
-          DecToInt(input.Substring(i, i + 1 - i));
+          DecToInt(input.Substring(i, 1));
       }
       catch (Exception) {
         return false;

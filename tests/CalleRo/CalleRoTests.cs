@@ -151,7 +151,7 @@ namespace Suite.Tests.CalleRo
                 Click(form, "tsbIntervallMinus");
                 Assert.Equal(40, flicker.Interval);
 
-                int size = flicker.FlickerFlickerSize;
+                int size = flicker.FlickerSize;
                 Click(form, "tsbSizePlus");
                 Assert.Equal(size + 5, flicker.Width);
                 Click(form, "tsbSizeMinus");
@@ -198,7 +198,7 @@ namespace Suite.Tests.CalleRo
                 form.Left = 10;
                 form.Top = 20;
                 var flicker = Field<FlickerCode>(form, "flickerCode1");
-                int interval = flicker.Interval, size = flicker.FlickerFlickerSize;
+                int interval = flicker.Interval, size = flicker.FlickerSize;
                 Field<WinForms.Button>(form, "cmdClose").PerformClick();
 
                 Settings.GetType().GetMethod("Reload").Invoke(Settings, null);
@@ -207,7 +207,7 @@ namespace Suite.Tests.CalleRo
                     var restored = Field<FlickerCode>(next, "flickerCode1");
                     Assert.Equal(interval, restored.Interval);
                     Assert.Equal(interval + " ms", Field<WinForms.ToolStripLabel>(next, "tslIntervall").Text);
-                    Assert.Equal(size, restored.FlickerFlickerSize);
+                    Assert.Equal(size, restored.FlickerSize);
                     Assert.Equal(global::CalleRo.Orientation.Vertical, restored.Orientation);
                     Assert.Equal(new Point(10, 20), next.Location);
                 }
@@ -222,7 +222,7 @@ namespace Suite.Tests.CalleRo
             using (var form = new Form1())
             {
                 Assert.Equal(30, Field<FlickerCode>(form, "flickerCode1").Interval);
-                Assert.Equal(200, Field<FlickerCode>(form, "flickerCode1").FlickerFlickerSize);
+                Assert.Equal(200, Field<FlickerCode>(form, "flickerCode1").FlickerSize);
                 Assert.Equal(WinForms.FormStartPosition.CenterScreen, form.StartPosition);
             }
         }
