@@ -9,30 +9,30 @@ namespace ValraFen {
         /// Schreibt eine Trennlinie in das Log.
         /// </summary>
         public static void Separator() {
-            logWriter.Instance.writeElementParameters("___________________________________");
+            logWriter.Instance.writeMessage("___________________________________");
         }
         /// <summary>
         /// Schreibt eine Meldung in das Log.
         /// </summary>
         /// <param name="message">Die auszugebende Nachricht.</param>
         public static void Write(string message) {
-            logWriter.Instance.writeElementParameters(message);
+            logWriter.Instance.writeMessage(message);
         }
         /// <summary>
         /// Gibt eine Error-Meldung in das Log aus.
         /// </summary>
         /// <param name="message">Die Nachricht, die dort ausgegeben werden soll.</param>
         public static void Error(string message) {
-            logWriter.Instance.writeElementParameters("_____ " + DateTime.Now.ToString() + " ERROR _______");
-            logWriter.Instance.writeElementParameters(message);
-            logWriter.Instance.writeElementParameters("");
+            logWriter.Instance.writeMessage("_____ " + DateTime.Now.ToString() + " ERROR _______");
+            logWriter.Instance.writeMessage(message);
+            logWriter.Instance.writeMessage("");
         }
         /// <summary>
         /// Gibt eine Nachricht in das Log aus.
         /// </summary>
         /// <param name="message">Die auszugebende Nachricht.</param>
         public static void WriteValue(string message) {
-            logWriter.Instance.writeElementParameters(message.PadLeft(20));
+            logWriter.Instance.writeMessage(message.PadLeft(20));
         }
         /// <summary>
         /// Gibt eine Nachricht (message) und einen Wert (Value) aus.
@@ -40,7 +40,7 @@ namespace ValraFen {
         /// <param name="message">Die auszugebende Nachricht</param>
         /// <param name="Value">Die auszugebende Wert.</param>
         public static void WriteValue(string message, string Value) {
-            logWriter.Instance.writeElementParameters(message.PadRight(30) + Value);
+            logWriter.Instance.writeMessage(message.PadRight(30) + Value);
         }
         /// <summary>
         /// Gibt eine Read-Message (also eine empfangene Meldung) aus.
@@ -48,10 +48,10 @@ namespace ValraFen {
         /// <param name="header">Der Header der auszugebenden Nachricht.</param>
         /// <param name="message">Die auszugebende Nachricht.</param>
         public static void WriteRead(string header, string message) {
-            logWriter.Instance.writeElementParameters("_____ " + DateTime.Now.ToString() + " Empfangen " + header + "_______");
-            logWriter.Instance.writeElementParameters(message);
-            logWriter.Instance.writeElementParameters("");
-            logWriter.Instance.writeElementParameters("");
+            logWriter.Instance.writeMessage("_____ " + DateTime.Now.ToString() + " Empfangen " + header + "_______");
+            logWriter.Instance.writeMessage(message);
+            logWriter.Instance.writeMessage("");
+            logWriter.Instance.writeMessage("");
         }
         /// <summary>
         /// Gibt eine gesendete Nachricht aus.
@@ -60,10 +60,10 @@ namespace ValraFen {
         /// <param name="header">Der Header der auszugebenden Nachricht.</param>
         /// <param name="message">Die auszugebende Nachricht.</param>
         public static void WriteSend(string typ, string header, string message) {
-            logWriter.Instance.writeElementParameters("_____ " + DateTime.Now.ToString() + " " + typ + " " + header + "_______");
-            logWriter.Instance.writeElementParameters(message);
-            logWriter.Instance.writeElementParameters("");
-            logWriter.Instance.writeElementParameters("");
+            logWriter.Instance.writeMessage("_____ " + DateTime.Now.ToString() + " " + typ + " " + header + "_______");
+            logWriter.Instance.writeMessage(message);
+            logWriter.Instance.writeMessage("");
+            logWriter.Instance.writeMessage("");
         }
     }
 }

@@ -348,7 +348,7 @@ namespace ValraFen
             // speichert den Register  Befehl in Befehle Array
             private string[] dllsToSearch()
                 {
-                string[] dllss;
+                string[] dlls;
 
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
@@ -357,17 +357,17 @@ namespace ValraFen
                 XmlNode node = doc.SelectSingleNode("data");
                 XmlNodeList nodeList = node.ChildNodes;
 
-                dllss = new string[nodeList.Count];
+                dlls = new string[nodeList.Count];
 
                 befehle = new string[nodeList.Count];
                 for (int i = 0; i < nodeList.Count; i++)
                     {
                     System.Console.WriteLine(nodeList.Item(i).InnerText);
-                    dllss[i] = nodeList.Item(i).InnerText;   // text inhalt = dll name
+                    dlls[i] = nodeList.Item(i).InnerText;   // text inhalt = dll name
                     befehle[i] = nodeList.Item(i).NamespaceURI;
                     }
 
-                return dllss;
+                return dlls;
                 }
 
             // deregistriert dll mit regAsm
@@ -732,11 +732,10 @@ namespace ValraFen
                 string pfadaktuell = txtPfadAktuell.Text;
 
                 // aus der registerConfig.xml filename gefiltert
-                int counter = 0;
                 string[] dlls = dllsToSearch();
 
-                List<string> publicList = new List<string>();
-                List<string> publicList2 = new List<string>();
+                List<string> befehlList = new List<string>();
+                List<string> filePathList = new List<string>();
 
                 // Sammele alle DLLs die aus der XML geladen wurden im aktuellen Verzeichnis
                 // speichert die DLLs und die Registerbefehle
@@ -748,10 +747,10 @@ namespace ValraFen
                         try
                             {
                             Log.WriteValue("Lade DLL: " + dlls[i]);
-                            Assembly assDLL = Assembly.LoadFrom(pfadaktuell + "\\" + dlls[i]);		// hier gehen wir davon aus es nur NETDLLs sind
+                            Assembly.LoadFrom(pfadaktuell + "\\" + dlls[i]);		// hier gehen wir davon aus es nur NETDLLs sind
 
-                            publicList2.Add(pfadaktuell + "\\" + dlls[i]);
-                            publicList.Add(befehle[i]);
+                            filePathList.Add(pfadaktuell + "\\" + dlls[i]);
+                            befehlList.Add(befehle[i]);
                             Log.WriteValue("Lade DLL: " + dlls[i] + " erfolgreich.");
                             }
                         catch (Exception ex)
@@ -770,24 +769,24 @@ namespace ValraFen
                         }
                     }
 
-                if (publicList2 != null)
+                if (filePathList != null)
                     {
-                    Log.WriteValue("filePaths1 Count: " + publicList2.Count);
+                    Log.WriteValue("filePaths1 Count: " + filePathList.Count);
                     }
 
                 // Fülle Static Array
-                filePaths = new string[publicList2.Count];
-                befehleRegister = new string[publicList2.Count];
-                for (int j = 0; j < publicList2.Count; j++)
+                filePaths = new string[filePathList.Count];
+                befehleRegister = new string[filePathList.Count];
+                for (int j = 0; j < filePathList.Count; j++)
                     {
-                    filePaths[j] = publicList2[j];
-                    befehleRegister[j] = publicList[j];
+                    filePaths[j] = filePathList[j];
+                    befehleRegister[j] = befehlList[j];
                     }
 
                 // remove Arrays
                 // Suchergebnis wird nicht wieder benutzt
-                publicList2.Clear();
-                publicList.Clear();
+                filePathList.Clear();
+                befehlList.Clear();
 
 
 
@@ -1047,22 +1046,18 @@ namespace ValraFen
                         }
 
                     // Key setzen
-                    int counter = 0;
-                    int counter2 = 0;
                     for (int i = 0; i < filePaths.Length; i++)
                         {
                         // If selected Dll is not a valid netAssembly, then not register
-                        if (dllChecked(counter2))
+                        if (dllChecked(i))
                             {
-                            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[counter2]);
+                            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[i]);
 
-                            rk.SetValue(Path.GetFileName(filePaths[counter2]),
+                            rk.SetValue(Path.GetFileName(filePaths[i]),
                                         fvi.FileVersion,
                                         RegistryValueKind.String);
                             }
 
-                        counter++;
-                        counter2++;
                         }
                     }
 
@@ -1087,22 +1082,18 @@ namespace ValraFen
                         }
 
                     // Key setzen
-                    int counter = 0;
-                    int counter2 = 0;
                     for (int i = 0; i < isValidNetAssembly.Length; i++)
                         {
                         // If selected Dll is not a valid netAssembly, then not register
-                        if (dllChecked(counter2))
+                        if (dllChecked(i))
                             {
-                            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[counter2]);
+                            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(filePaths[i]);
 
-                            rk.SetValue(Path.GetFileName(filePaths[counter2]),
+                            rk.SetValue(Path.GetFileName(filePaths[i]),
                                         fvi.FileVersion,
                                         RegistryValueKind.String);
                             }
 
-                        counter++;
-                        counter2++;
                         }
                     }
                 #endregion

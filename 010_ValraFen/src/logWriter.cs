@@ -25,7 +25,7 @@ namespace ValraFen {
         /// </summary>
         public void doLogError(Exception ex) {
             writeLog("++++++++++++++++++++++++++++");
-            writeLog(ex.Message.ToString());
+            writeLog(ex.Message);
             writeLog(ex.StackTrace);
         }
 
@@ -39,11 +39,11 @@ namespace ValraFen {
 
         ///<summary>
         /// schreibt eine Nachricht in das log.
-        /// <para>p = die auszugebende Nachricht</para>
+        /// <para>message = die auszugebende Nachricht</para>
         ///</summary>
-        public void writeElementParameters(string p) {
+        public void writeMessage(string message) {
             using (StreamWriter outfile = new StreamWriter(Path, true)) {
-                outfile.WriteLine(p);
+                outfile.WriteLine(message);
                 outfile.Flush();
                 outfile.Close();
             }
