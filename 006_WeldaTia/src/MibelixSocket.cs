@@ -338,12 +338,10 @@ namespace WeldaTia
                 if (request.Proxy != null)
                     request.Proxy.Credentials = CredentialCache.DefaultNetworkCredentials;
 
-                byte[] byteArray = data;
-
                 request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), new StateObject()
                 {
                     HttpWebRequest = (HttpWebRequest)request,
-                    PostData = byteArray
+                    PostData = data
                 });
             }
             catch (Exception e)
@@ -600,7 +598,6 @@ namespace WeldaTia
 
         private void SocketConnect(string address, int port)
         {
-            this.mReadBuffer = null;
             this.mReadBuffer = new byte[BUFFERSIZE];
             try
             {
@@ -814,7 +811,7 @@ namespace WeldaTia
                 SslStream sslStream = new SslStream(client.GetStream(), false,
                     new RemoteCertificateValidationCallback(ValidateServerCertificate), null);
                 // The server name must match the name on the server certificate.
-                sslStream.AuthenticateAsClient(address.ToString());
+                sslStream.AuthenticateAsClient(address);
 
                 byte[] messsage = Encoding.UTF8.GetBytes("Hello from the client.");
                 // Send hello message to the server. 
@@ -869,9 +866,7 @@ namespace WeldaTia
             try
             {
                 Status("ConvertToHex: " + DateTime.Now.ToString());
-                string hex = BitConverter.ToString(ba);
-
-                return hex.Replace("-", "");
+                return BitConverter.ToString(ba).Replace("-", "");
             } catch (Exception e)
             {
                 MessageBox.Show(e.Message, "SocketNet.ConvertToHex");
