@@ -61,8 +61,7 @@ public static class Conv
     /// </summary>
     public static string FormatBetrag(string Betrag)
     {
-        string p = "";
-        string m = "";
+        string ohneVorzeichen = "";
         string pre = "";
         string post = "";
         string vkomma = "";
@@ -70,21 +69,21 @@ public static class Conv
         if (Betrag.StartsWith("-"))
         {
             pre = "-";
-            p = Betrag.Substring(1, Betrag.Length - 1);
+            ohneVorzeichen = Betrag.Substring(1, Betrag.Length - 1);
         }
         else
         {
-            p = Betrag;
+            ohneVorzeichen = Betrag;
         }
-        int pos = p.LastIndexOf(',');
+        int pos = ohneVorzeichen.LastIndexOf(',');
         if (pos == -1)
         {
-            vkomma = p;
+            vkomma = ohneVorzeichen;
         }
         else
         {
-            vkomma = p.Substring(0, pos);
-            post = p.Substring(pos, p.Length - pos);
+            vkomma = ohneVorzeichen.Substring(0, pos);
+            post = ohneVorzeichen.Substring(pos, ohneVorzeichen.Length - pos);
         }
 
         if (vkomma.Length > 6)
@@ -96,7 +95,6 @@ public static class Conv
             vkomma = vkomma.Insert(vkomma.Length - 3, ".");
         }
 
-        m = pre + vkomma + post;
-        return m;
+        return pre + vkomma + post;
     }
 }

@@ -991,7 +991,7 @@ namespace ValteLio
         rowNeu["ID"]        = iNeueID;
         rowNeu["KontoID"]   = rowAlt["KontoID"];
         rowNeu["Status"]    = 0;
-        rowNeu["Typ"]       = 0;
+        rowNeu["Typ"]       = AUFT_TYP_OFFEN;
         rowNeu["Flags"]     = 0;
         rowNeu["Kennung"]   = rowAlt["Kennung"];
         rowNeu["turnus"]    = rowAlt["turnus"];
@@ -1241,17 +1241,17 @@ namespace ValteLio
       DoLog ("Konten-Schleife");
 
       int  KontoID;
-      string  bla;
-      string  bla2;
-      string  bla3;
+      string  sBLZ;
+      string  sKontoNummer;
+      string  sUnterKonto;
       mibelixEnFlags enFlags;
       foreach (clsKontoDaten KontoDaten in Konten)
       {
         KontoID = KontoDaten.KontoID;
-        bla = KontoDaten.BLZ;
-        bla2 = KontoDaten.KontoNummer;
-        bla3 = KontoDaten.UnterKonto;
-        amb.MibelixSyleNoRightsSetKontoID (KontoID, ref bla, ref bla2, ref bla3);
+        sBLZ = KontoDaten.BLZ;
+        sKontoNummer = KontoDaten.KontoNummer;
+        sUnterKonto = KontoDaten.UnterKonto;
+        amb.MibelixSyleNoRightsSetKontoID (KontoID, ref sBLZ, ref sKontoNummer, ref sUnterKonto);
         
         AuftrReq = CountRequests(KontoID, Status);
         Banken.Requests = Banken.Requests + AuftrReq;
@@ -1976,9 +1976,9 @@ namespace ValteLio
         }
 
         DoLog ("Open DB = " + User.Pfad);
-        bool BD = db.OpenDb(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + User.Pfad + ";Jet OLEDB:Database Password=YOUR_DB_PASSWORD;");
-        DoLog ("DBOpen = " + BD.ToString());
-        return BD;
+        bool bDbOpen = db.OpenDb(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + User.Pfad + ";Jet OLEDB:Database Password=YOUR_DB_PASSWORD;");
+        DoLog ("DBOpen = " + bDbOpen.ToString());
+        return bDbOpen;
       }
       else
       {
@@ -2147,13 +2147,13 @@ namespace ValteLio
         System.Data.DataTable BankTable = db.ReadDBTable (strBank);
 
 
-        string strDev = contact.UserID.ToString ();
-        string strURL = contact.HostID.ToString ();
+        string strUserID = contact.UserID.ToString ();
+        string strHostID = contact.HostID.ToString ();
 
     
         DataRow rowBank = null;
       
-        if (this.SucheBank (BankTable, strDev, strURL, ref rowBank))
+        if (this.SucheBank (BankTable, strUserID, strHostID, ref rowBank))
         {
           DoLog ("Kontakt in Datenbank gefunden");
           iBankID = (int)rowBank["ID"];
@@ -2169,9 +2169,9 @@ namespace ValteLio
           rowBank["Flags"]  =  0;
         }
       
-        rowBank["Benutzerkennung"]		    = abCrypt.Crypt(strDev);
-        rowBank["Bankleitzahl"]		        = abCrypt.Crypt(strURL);
-        rowBank["BankName"]               = abCrypt.Crypt(strURL);
+        rowBank["Benutzerkennung"]		    = abCrypt.Crypt(strUserID);
+        rowBank["Bankleitzahl"]		        = abCrypt.Crypt(strHostID);
+        rowBank["BankName"]               = abCrypt.Crypt(strHostID);
         rowBank["MediumName"]             = abCrypt.Crypt(contact.ContactName);
         rowBank["KundenID"]               = abCrypt.Crypt(contact.PartnerID);
         rowBank["Kommunikationsadresse"]	= abCrypt.Crypt(contact.HostURL.ToString());
@@ -2193,12 +2193,12 @@ namespace ValteLio
         // relative Pfade speichern
         if (contact.SecurityMediumType == EbicsSecurityMediumType.FILE)
         {
-          Uri r1 = new Uri (gsPathSyleNoRoot);
-          Uri r2 = new Uri (contact.SecurityMediumID);
+          Uri rootUri = new Uri (gsPathSyleNoRoot);
+          Uri mediumUri = new Uri (contact.SecurityMediumID);
 
-          Uri r3 = r1.MakeRelativeUri (r2);
+          Uri relativeUri = rootUri.MakeRelativeUri (mediumUri);
 
-          String sPath = Uri.UnescapeDataString (r3.ToString ()).ToString ();
+          String sPath = Uri.UnescapeDataString (relativeUri.ToString ());
           rowBank["SicherheitsDatei"] = abCrypt.Crypt (sPath);
           DoLog ("  Datei        = " + sPath);
         }
@@ -2302,7 +2302,7 @@ namespace ValteLio
 
           DoLog ("  UserID       = " + contact.UserID);
           DoLog ("  PartnerID    = " + contact.PartnerID);
-          if ((int)rowBank["Port"] == 512)
+          if ((int)rowBank["Port"] == (int)EbicsSecurityCode.X002)
           {
             contact.AuthenticationVersion = EbicsSecurityCode.X002;
           }
@@ -2313,7 +2313,7 @@ namespace ValteLio
 
           if (!string.IsNullOrEmpty (rowBank ["KeyLen"].ToString ()))
           {
-            if ((int)rowBank ["KeyLen"] == 131072)
+            if ((int)rowBank ["KeyLen"] == (int)EbicsSecurityCode.E002)
             {
               contact.EncryptionVersion = EbicsSecurityCode.E002;
             }
@@ -2323,11 +2323,11 @@ namespace ValteLio
             }
           }
 
-          if ((int)rowBank["BankLand"] == 2)
+          if ((int)rowBank["BankLand"] == (int)EbicsSecurityCode.A005)
           {
             contact.SignatureVersion = EbicsSecurityCode.A005;
           }
-          else if ((int)rowBank["BankLand"] == 4)
+          else if ((int)rowBank["BankLand"] == (int)EbicsSecurityCode.A006)
           {
             contact.SignatureVersion = EbicsSecurityCode.A006;
           }
@@ -2387,19 +2387,19 @@ namespace ValteLio
           DoLog ("  ContactName  = " + contact.ContactName);
           DoLog ("  Auth-Version = " + contact.AuthenticationVersion);
 
-          String x = rowBank["BankKey1"].ToString();
-          String y = rowBank["BankKey2"].ToString();
+          String BankKey1 = rowBank["BankKey1"].ToString();
+          String BankKey2 = rowBank["BankKey2"].ToString();
           
           
-          if ((!String.IsNullOrEmpty(x)) && (!String.IsNullOrEmpty (y)))
+          if ((!String.IsNullOrEmpty(BankKey1)) && (!String.IsNullOrEmpty (BankKey2)))
           {
-            byte[] a = System.Text.Encoding.ASCII.GetBytes(x);
-            byte[] b = System.Text.Encoding.ASCII.GetBytes (y);
+            byte[] authBytes = System.Text.Encoding.ASCII.GetBytes(BankKey1);
+            byte[] encrBytes = System.Text.Encoding.ASCII.GetBytes (BankKey2);
 
 
           
-            MemoryStream authStream = new MemoryStream(a);
-            MemoryStream encrStream = new MemoryStream(b);
+            MemoryStream authStream = new MemoryStream(authBytes);
+            MemoryStream encrStream = new MemoryStream(encrBytes);
 
             EbicsPubKeyInfo BankAuthenticationPubKey = new EbicsPubKeyInfo ();
             EbicsPubKeyInfo BankEncryptionPubKey = new EbicsPubKeyInfo ();
@@ -2488,12 +2488,12 @@ namespace ValteLio
 
     private bool SucheBank(System.Data.DataTable dt, string Benutzer, string BLZ, ref DataRow rowFound)
     {
-      string sKto;
+      string sBenutzer;
       string sBLZ;
       foreach (DataRow row in dt.Rows)
       {
-        sKto = abCrypt.DeCrypt (row["Benutzerkennung"].ToString());
-        if (sKto == Benutzer)
+        sBenutzer = abCrypt.DeCrypt (row["Benutzerkennung"].ToString());
+        if (sBenutzer == Benutzer)
         {
           sBLZ = abCrypt.DeCrypt (row["Bankleitzahl"].ToString());
           if (sBLZ == BLZ)
@@ -2571,7 +2571,7 @@ namespace ValteLio
         
         strKonto = "";
       
-        string  ContactNode;
+        string  nodeName;
 
         XmlNode myaddressInfo =  myXML.GetElementsByTagName ("AddressInfo", sNamespace).Item(0);
         if (myaddressInfo != null)
@@ -2581,7 +2581,7 @@ namespace ValteLio
         {
           if (childNode.LocalName == "Name") 
           {
-            strKonto = childNode.InnerText.ToString();
+            strKonto = childNode.InnerText;
             DoLog ("  Konto-Inhaber = " + strKonto);
             break;
           }
@@ -2597,7 +2597,7 @@ namespace ValteLio
         else if (mylistuserInfo.Count == 0)
           DoLog ("User-Infos leer");
 
-        foreach (XmlNode userInfoNodeobj in myXML.GetElementsByTagName ("AccountInfo", sNamespace))
+        foreach (XmlNode accountInfoNode in myXML.GetElementsByTagName ("AccountInfo", sNamespace))
         {
           string  AccNumber = "";
           string  BlzNumber = "";
@@ -2606,7 +2606,7 @@ namespace ValteLio
           string  AccountId = "";
           string  Currency = "EUR";
 
-          foreach (XmlAttribute Att in userInfoNodeobj.Attributes)
+          foreach (XmlAttribute Att in accountInfoNode.Attributes)
           {
             if (Att.Name == "ID")
             {
@@ -2620,10 +2620,10 @@ namespace ValteLio
             }
           }
 
-          foreach (XmlNode childNode in userInfoNodeobj)
+          foreach (XmlNode childNode in accountInfoNode)
           {
-            ContactNode = childNode.LocalName;
-            switch (ContactNode)
+            nodeName = childNode.LocalName;
+            switch (nodeName)
             {
               case "AccountNumber":
                 foreach (XmlAttribute attrib in childNode.Attributes)
@@ -2698,21 +2698,21 @@ namespace ValteLio
                         
           string strOrders = "";
 
-          foreach (XmlNode userInfoNode2 in mylistuserInfo)
+          foreach (XmlNode userInfoNode in mylistuserInfo)
           {
-            foreach (XmlNode partners in userInfoNode2.ChildNodes)
+            foreach (XmlNode permissionNode in userInfoNode.ChildNodes)
             {
-              if (partners.LocalName == "Permission")
+              if (permissionNode.LocalName == "Permission")
               {
                 string strOrderTypes = "";
                 string strOrderAccID = "";
                 string strOrderMaxAmount = "";
 
-                if (partners.Attributes.Count > 0)
-                  if (partners.Attributes[0] != null)
-                    DoLog ("Attributes: " + partners.Attributes[0].InnerText.ToString ());
+                if (permissionNode.Attributes.Count > 0)
+                  if (permissionNode.Attributes[0] != null)
+                    DoLog ("Attributes: " + permissionNode.Attributes[0].InnerText.ToString ());
 
-                foreach (XmlNode andereinfos in partners.ChildNodes)
+                foreach (XmlNode andereinfos in permissionNode.ChildNodes)
                 {
                   if (andereinfos.LocalName == "OrderTypes")
                   {
@@ -2735,7 +2735,7 @@ namespace ValteLio
             }
           }
           rowKonto["KontoTyp"]  = (int)mibelixKontoTyp.mibelixKontoNormal;
-          rowKonto["Abruf"]    = 1;
+          rowKonto["Abruf"]    = KTO_ABRUF_UMS;
           rowKonto["KontoWährung"] = abCrypt.Crypt(Currency);
           rowKonto["Kontoproduktbezeichnung"] = abCrypt.Crypt("");
 
@@ -2849,7 +2849,7 @@ namespace ValteLio
 
         string SaldoDatum;
         Mibelix.Paypal.PaypalWrapper paypal;
-        string ca;
+        string sProxyTyp;
 
         foreach (clsKontoDaten  conto in Bank.Konten)
         {
@@ -2867,15 +2867,15 @@ namespace ValteLio
           DoLog ("  ApiPassword = " + (String.IsNullOrEmpty (conto.ApiPassword) ? "" : "...."));
           DoLog ("  ApiKey      = " + (String.IsNullOrEmpty (conto.ApiKey) ? "" : "...."));
 
-          ca = amb.MibelixSyleNoGetSetting (mibelixEnSettings.mibelix_MibelixSyleNo_Config_2_ProxyType);
+          sProxyTyp = amb.MibelixSyleNoGetSetting (mibelixEnSettings.mibelix_MibelixSyleNo_Config_2_ProxyType);
           //
           //  Use no proxy (ProxyIndex=0).
           //  Use IE proxy (ProxyIndex=1).
           //  Use the same proxy as in HTTP Options (ProxyIndex=2).
           //  Use the specified proxy below (ProxyIndex=3).
           //  Use MIBELIX proxy (ProxyIndex=4).
-          DoLog ("  Proxy-Typ: " + ca);
-          if (ca == "4")
+          DoLog ("  Proxy-Typ: " + sProxyTyp);
+          if (sProxyTyp == "4")
           {
             Mibelix.Paypal.PaypalWrapper.ProxyHost = amb.MibelixSyleNoGetSetting (mibelixEnSettings.mibelix_MibelixSyleNo_Config_2_ProxyHost);
             Mibelix.Paypal.PaypalWrapper.ProxyPort = Int32.Parse (amb.MibelixSyleNoGetSetting (mibelixEnSettings.mibelix_MibelixSyleNo_Config_2_ProxyPort));
@@ -3054,11 +3054,11 @@ namespace ValteLio
     {
       try
       {
-        OleDbCommand update = new OleDbCommand ();
-        update.Connection = db.Conn;
-        update.CommandText = "DELETE * FROM Aufträge WHERE ID=@ID";
-        update.Parameters.AddWithValue ("@ID", ID.ToString ());
-        update.ExecuteNonQuery ();
+        OleDbCommand cmd = new OleDbCommand ();
+        cmd.Connection = db.Conn;
+        cmd.CommandText = "DELETE * FROM Aufträge WHERE ID=@ID";
+        cmd.Parameters.AddWithValue ("@ID", ID.ToString ());
+        cmd.ExecuteNonQuery ();
       }
       catch
       {

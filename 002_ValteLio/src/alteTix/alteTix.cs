@@ -36,7 +36,7 @@ namespace alteTix
         /// Raises mibelixKeyPressEvent only when a handler is attached; with no subscribers a key press
         /// is dropped.
         /// </summary>
-        protected virtual void OnMyEvent(mibelixKeyPressEventArgs e)
+        protected virtual void OnMibelixKeyPress(mibelixKeyPressEventArgs e)
         {
             if (mibelixKeyPressEvent != null)
             {
@@ -139,55 +139,55 @@ namespace alteTix
 
         /// <summary>
         /// Column width is a tenth of the control width and row height a third of its height. At
-        /// 200x185 that gives left 20 and top 61, so key 20 starts the third row at Left 30 and the
-        /// shift button sits at Left 170.
+        /// 200x185 that gives column width 20 and row height 61, so key 20 starts the third row at
+        /// Left 30 and the shift button sits at Left 170.
         /// </summary>
         private void DoResize()
         {
-            int left = this.Size.Width / 10;
-            int top = this.Size.Height / 3;
+            int colWidth = this.Size.Width / 10;
+            int rowHeight = this.Size.Height / 3;
             int i;
             for (i = 1; i < 11; i++)
             {
-                mTasten[i].Left = left * i - left;
+                mTasten[i].Left = colWidth * i - colWidth;
             }
 
             for (i = 11; i < 20; i++)
             {
-                mTasten[i].Left = (left * (i - 11)) + (left / 2);
-                mTasten[i].Top = top;
+                mTasten[i].Left = (colWidth * (i - 11)) + (colWidth / 2);
+                mTasten[i].Top = rowHeight;
             }
             for (i = 20; i < 27; i++)
             {
-                mTasten[i].Left = (left * (i - 19)) + (left / 2);
-                mTasten[i].Top = top * 2;
+                mTasten[i].Left = (colWidth * (i - 19)) + (colWidth / 2);
+                mTasten[i].Top = rowHeight * 2;
             }
-            cmdShift.Top = top * 2;
-            cmdShift.Left = (left * 8) + (left / 2);
+            cmdShift.Top = rowHeight * 2;
+            cmdShift.Left = (colWidth * 8) + (colWidth / 2);
 
-            cmdModus.Top = top * 2;
+            cmdModus.Top = rowHeight * 2;
 
             if (mbZiffern)
             {
-                string m = "1234567890!$%&/()=?*+-,.;:";
+                string labels = "1234567890!$%&/()=?*+-,.;:";
                 for (i = 1; i < 27; i++)
                 {
                     // A single & in a button label is taken as a mnemonic prefix, so it is doubled
                     // to be shown literally.
-                    if (m.Substring(i - 1, 1) == "&")
+                    if (labels.Substring(i - 1, 1) == "&")
                         mTasten[i].Text = "&&";
                     else
-                        mTasten[i].Text = m.Substring(i - 1, 1);
+                        mTasten[i].Text = labels.Substring(i - 1, 1);
                 }
                 cmdModus.Text = "ABC";
                 ToolTip.SetToolTip(cmdModus, "Auf Buchstaben umschalten");
             }
             else
             {
-                string m = "QWERTZUIOPASDFGHJKLYXCVBNM";
+                string labels = "QWERTZUIOPASDFGHJKLYXCVBNM";
                 for (i = 1; i < 27; i++)
                 {
-                    mTasten[i].Text = m.Substring(i - 1, 1);
+                    mTasten[i].Text = labels.Substring(i - 1, 1);
                 }
                 cmdModus.Text = "123";
                 ToolTip.SetToolTip(cmdModus, "Auf Ziffern und Sonderzeichen umschalten");
@@ -229,7 +229,7 @@ namespace alteTix
             if (!mbZiffern && !mbShift)
                 k = k.ToLower();
 
-            OnMyEvent(new mibelixKeyPressEventArgs(k));
+            OnMibelixKeyPress(new mibelixKeyPressEventArgs(k));
         }
 
         private void alteTix_Load(object sender, EventArgs e)

@@ -28,7 +28,7 @@ namespace BelviBex
             }
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(DoUnhandledException);
 
-            int i;
+            int BankID;
 
             if (args.Length > 0)
                 if (args[0] == "einr")
@@ -52,88 +52,88 @@ namespace BelviBex
                 }
                 else if (args[0].StartsWith("sync:", StringComparison.Ordinal))
                 {
-                    i = int.Parse(args[0].Substring(5));
-                    if (pSync(i))
+                    BankID = int.Parse(args[0].Substring(5));
+                    if (pSync(BankID))
                         Application.Run();
                 }
                 else if (args[0].StartsWith("keysync:", StringComparison.Ordinal))
                 {
-                    i = int.Parse(args[0].Substring(8));
-                    if (pBankKeysAndSync(i))
+                    BankID = int.Parse(args[0].Substring(8));
+                    if (pBankKeysAndSync(BankID))
                         Application.Run();
                 }
                 else if (args[0].StartsWith("bankkeys:", StringComparison.Ordinal))
                 {
-                    i = int.Parse(args[0].Substring(9));
-                    if (pBankKeys(i))
+                    BankID = int.Parse(args[0].Substring(9));
+                    if (pBankKeys(BankID))
                         Application.Run();
                 }
                 else if (args[0].StartsWith("changepin:", StringComparison.Ordinal))
                 {
-                    i = int.Parse(args[0].Substring(10));
-                    if (pChangePIN(i))
+                    BankID = int.Parse(args[0].Substring(10));
+                    if (pChangePIN(BankID))
                         Environment.ExitCode = 0;
                     else
                         Environment.ExitCode = 1;
                 }
                 else if (args[0].StartsWith("protokoll:", StringComparison.Ordinal))
                 {
-                    i = int.Parse(args[0].Substring(10));
-                    if (pProtokoll(i))
+                    BankID = int.Parse(args[0].Substring(10));
+                    if (pProtokoll(BankID))
                         Application.Run();
                 }
         }
         private static void pEinr()
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            z.Einr();
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            quavaVel.Einr();
         }
 
         private static bool pSend(ValteLio.mibelixAuftrStatus Status)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.Send(Status);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.Send(Status);
         }
 
         private static bool pSync(int BankID)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.Sync(BankID);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.Sync(BankID);
         }
 
         private static bool pBankKeys(int BankID)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.SyncBankKeys(BankID, true);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.SyncBankKeys(BankID, true);
         }
 
         private static bool pBankKeysAndSync(int BankID)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.BankKeysAndSync(BankID);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.BankKeysAndSync(BankID);
         }
 
         private static bool pChangePIN(int BankID)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.ChangePIN(BankID);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.ChangePIN(BankID);
         }
 
         private static bool pProtokoll(int BankID)
         {
-            ValteLio.QuavaVel z = new ValteLio.QuavaVel();
-            return z.Protokoll(BankID, true);
+            ValteLio.QuavaVel quavaVel = new ValteLio.QuavaVel();
+            return quavaVel.Protokoll(BankID, true);
         }
 
-        private static void DoThreadException(object sender, ThreadExceptionEventArgs t)
+        private static void DoThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            MessageBox.Show("Fehler:\n" + t.Exception, "QuavaVel");
+            MessageBox.Show("Fehler:\n" + e.Exception, "QuavaVel");
         }
         private static void DoUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             if (e.ExceptionObject is Exception)
             {
-                MessageBox.Show("Fehler:\n" + (Exception)e.ExceptionObject, "QuavaVel");
+                MessageBox.Show("Fehler:\n" + e.ExceptionObject, "QuavaVel");
             }
         }
     }
