@@ -235,19 +235,19 @@ namespace Mibelix.Syleno.Charts.Classes
         {
             Bitmap bitmap = null;
 
-            Graphics g1 = null;
-            Graphics graph = null;
+            Graphics chartGraphics = null;
+            Graphics bitmapGraphics = null;
 
             try
             {
-                g1 = chart.CreateGraphics();
-                int iBmpWidth = (int)((chart.Width * dpiX) / g1.DpiX);
-                int iBmpHeight = (int)((chart.Height * dpiY) / g1.DpiY);
+                chartGraphics = chart.CreateGraphics();
+                int iBmpWidth = (int)((chart.Width * dpiX) / chartGraphics.DpiX);
+                int iBmpHeight = (int)((chart.Height * dpiY) / chartGraphics.DpiY);
 
                 bitmap = new Bitmap(iBmpWidth, iBmpHeight, PixelFormat.Format32bppArgb);
                 bitmap.SetResolution(dpiX, dpiY);
-                graph = System.Drawing.Graphics.FromImage(bitmap);
-                chart.Printing.PrintPaint(graph, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                bitmapGraphics = System.Drawing.Graphics.FromImage(bitmap);
+                chart.Printing.PrintPaint(bitmapGraphics, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
             }
             catch (Exception ex)
             {
@@ -255,13 +255,13 @@ namespace Mibelix.Syleno.Charts.Classes
             }
             finally
             {
-                if (null != g1)
+                if (null != chartGraphics)
                 {
-                    g1.Dispose();
+                    chartGraphics.Dispose();
                 }
-                if (null != graph)
+                if (null != bitmapGraphics)
                 {
-                    graph.Dispose();
+                    bitmapGraphics.Dispose();
                 }
             }
 
@@ -399,8 +399,8 @@ namespace Mibelix.Syleno.Charts.Classes
                 //Endpunkt des Balkens
                 PointF pt2 = new PointF(x, (float)e.ChartGraphics.GetPositionFromAxis(ca.Name, AxisName.Y, 0));
 
-                pt1 = e.ChartGraphics.GetAbsolutePoint((PointF)pt1);
-                pt2 = e.ChartGraphics.GetAbsolutePoint((PointF)pt2);
+                pt1 = e.ChartGraphics.GetAbsolutePoint(pt1);
+                pt2 = e.ChartGraphics.GetAbsolutePoint(pt2);
 
                 //und jetz den Balken malen
                 g.DrawLine(pen, pt1, pt2);

@@ -36,10 +36,10 @@ namespace Mibelix.Syleno.Charts.Classes
 
         public DataItemYear createYear(int year)
         {
-            var year1 = new DataItemYear();
-            year1.Year = year;
+            var item = new DataItemYear();
+            item.Year = year;
 
-            return year1;
+            return item;
         }
 
         protected void setChartTitle(string title)

@@ -40,9 +40,9 @@ namespace Mibelix.Syleno.Charts.Classes
         {
             // The piece's Text is the enum name, which get and getRiesterPiece later compare
             // against to find the piece again.
-            DataItemPiece txst = new DataItemPiece();
-            txst.Text = type.ToString();
-            return txst;
+            DataItemPiece piece = new DataItemPiece();
+            piece.Text = type.ToString();
+            return piece;
         }
 
         /// <summary>

@@ -43,9 +43,9 @@ namespace Mibelix.Syleno.Charts.Classes
 
         public DataItemPiece createPiece(EnumDataContainerValues type)
         {
-            DataItemPiece txst = new DataItemPiece();
-            txst.Text = type.ToString();
-            return txst;
+            DataItemPiece piece = new DataItemPiece();
+            piece.Text = type.ToString();
+            return piece;
         }
 
         public void addYear(DataItemYear year)

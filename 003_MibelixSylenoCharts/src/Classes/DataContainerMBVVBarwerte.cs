@@ -91,7 +91,7 @@ namespace Mibelix.Syleno.Charts.Classes
             var item = _lst[actVariante];
 
             //berechnen, an welcher Stelle der Wert für den aktuellen Typ steht
-            int COUNT_COL_VARIANTE = item.Count();
+            int colsPerVariante = item.Count();
             int col = this.getColPos(type);
 
             DataPoint p = null;
@@ -100,23 +100,23 @@ namespace Mibelix.Syleno.Charts.Classes
             bool b = hasRestschuld();
             if (!b)
             {
-                COUNT_COL_VARIANTE--;
+                colsPerVariante--;
             }
 
             //ohne Eigenkapital wird die Spalte nicht im Diagramm dargestellt
             b = hasEigenkapital();
             if (!b)
             {
-                COUNT_COL_VARIANTE--;
+                colsPerVariante--;
             }
 
             //im Fall der ersten Variante ist eine Serie notwendig, bei weiteren Varianten müssen die zusätzlichen Spalten im Diagramm eingefügt werden
-            int datenPos = col + (actVariante == 0 ? 0 : actVariante * COUNT_COL_VARIANTE);
+            int datenPos = col + (actVariante == 0 ? 0 : actVariante * colsPerVariante);
 
             if (type != EnumDataContainerValues.Nettobarwert)
             {
                 int i = datenPos;
-                while (i < datenPos + COUNT_COL_VARIANTE)
+                while (i < datenPos + colsPerVariante)
                 {
                     p = new DataPoint(i, item.get(type));
                     p.SetValueXY(" ", p.YValues[0]);
@@ -136,14 +136,14 @@ namespace Mibelix.Syleno.Charts.Classes
                 }
 
                 //Label Variante n muss links von den Spalten Eigenkapital und Restschuld eingefügt werden.
-                b = 3 - (6 - COUNT_COL_VARIANTE) >= 0;
+                b = 3 - (6 - colsPerVariante) >= 0;
                 if (!b)
                 {
                     s.Points[1].SetValueXY("Variante " + (actVariante + 1), s.Points[additionalCols].YValues[0]);
                 }
                 else
                 {
-                    s.Points[3 - (6 - COUNT_COL_VARIANTE)].SetValueXY("Variante " + (actVariante + 1), s.Points[additionalCols].YValues[0]);
+                    s.Points[3 - (6 - colsPerVariante)].SetValueXY("Variante " + (actVariante + 1), s.Points[additionalCols].YValues[0]);
 
                 }
 
@@ -164,7 +164,7 @@ namespace Mibelix.Syleno.Charts.Classes
         private int getColPos(EnumDataContainerValues type)
         {
             int colEigenkapital = this.hasEigenkapital() ? 0 : -1; //Eigenkapital
-            int colResulschuld = this.hasRestschuld() ? 0 : -1;
+            int colRestschuld = this.hasRestschuld() ? 0 : -1;
             int colEinnahmen = this.hasEinnahmen() ? 0 : -1;
 
             int col = 0;
@@ -174,8 +174,8 @@ namespace Mibelix.Syleno.Charts.Classes
                 case EnumDataContainerValues.Eigenkapital: col = 1; break;
                 case EnumDataContainerValues.Ausgaben: col = 2 + colEigenkapital; break;
                 case EnumDataContainerValues.Restschuld: col = 3 + colEigenkapital; break;
-                case EnumDataContainerValues.Einnahmen: col = 4 + colEigenkapital + colResulschuld; break;
-                case EnumDataContainerValues.Entlastungen: col = 5 + colEigenkapital + colResulschuld + colEinnahmen; break;
+                case EnumDataContainerValues.Einnahmen: col = 4 + colEigenkapital + colRestschuld; break;
+                case EnumDataContainerValues.Entlastungen: col = 5 + colEigenkapital + colRestschuld + colEinnahmen; break;
 
             }
 
@@ -189,17 +189,17 @@ namespace Mibelix.Syleno.Charts.Classes
 
             for (int i = 0; i < count; i++)
             {
-                var year = createVariante(i);
-                year.Number = (i + 1);
-                year.Text = "Variante mit der Bezeichnung " + i;
-                year.add(EnumDataContainerValues.Nettobarwert, rand.Next(25000, 30000));
-                year.add(EnumDataContainerValues.Eigenkapital, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Ausgaben, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Restschuld, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Einnahmen, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Entlastungen, rand.Next(100000, 200000));
+                var variante = createVariante(i);
+                variante.Number = (i + 1);
+                variante.Text = "Variante mit der Bezeichnung " + i;
+                variante.add(EnumDataContainerValues.Nettobarwert, rand.Next(25000, 30000));
+                variante.add(EnumDataContainerValues.Eigenkapital, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Ausgaben, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Restschuld, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Einnahmen, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Entlastungen, rand.Next(100000, 200000));
 
-                addVariante(year);
+                addVariante(variante);
             }
         }
 
@@ -210,15 +210,15 @@ namespace Mibelix.Syleno.Charts.Classes
 
             for (int i = 0; i < count; i++)
             {
-                var year = createVariante(i);
-                year.Number = (i + 1);
-                year.Text = "Variante mit der Bezeichnung " + i;
-                year.add(EnumDataContainerValues.Nettobarwert, rand.Next(250000, 300000));
-                year.add(EnumDataContainerValues.Eigenkapital, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Ausgaben, rand.Next(100000, 200000));
-                year.add(EnumDataContainerValues.Restschuld, rand.Next(100000, 200000));
+                var variante = createVariante(i);
+                variante.Number = (i + 1);
+                variante.Text = "Variante mit der Bezeichnung " + i;
+                variante.add(EnumDataContainerValues.Nettobarwert, rand.Next(250000, 300000));
+                variante.add(EnumDataContainerValues.Eigenkapital, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Ausgaben, rand.Next(100000, 200000));
+                variante.add(EnumDataContainerValues.Restschuld, rand.Next(100000, 200000));
 
-                addVariante(year);
+                addVariante(variante);
             }
         }
 

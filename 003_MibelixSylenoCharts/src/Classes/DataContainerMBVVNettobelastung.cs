@@ -61,16 +61,16 @@ namespace Mibelix.Syleno.Charts.Classes
 
             for (int i = 0; i < countVarianten ; i++)
             {
-                DataItemVarianteWithYears var = createVariante(i+1, "Variantenbezeichnung " + (i+1));
+                DataItemVarianteWithYears variante = createVariante(i+1, "Variantenbezeichnung " + (i+1));
 
                 for (int j = startYear; j < startYear + count ; j++)
                 {
                     DataItemYear year = createYear(j);
                     year.add(Enums.EnumDataContainerValues.Nettobelastung, rnd.Next(0, 7000));
-                    var.addYear(year);
+                    variante.addYear(year);
                 }
 
-                addVariante(var);
+                addVariante(variante);
             }
         }
 

@@ -39,9 +39,9 @@ namespace Mibelix.Syleno.Charts.Classes
         public DataItemVariante createVariante(int number)
         {
             // Number is set here, but the item is not stored until addVariante is called.
-            DataItemVariante txst = new DataItemVariante();
-            txst.Number = number;
-            return txst;
+            DataItemVariante variante = new DataItemVariante();
+            variante.Number = number;
+            return variante;
         }
 
         /// <summary>

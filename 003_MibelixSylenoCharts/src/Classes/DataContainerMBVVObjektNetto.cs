@@ -40,9 +40,9 @@ namespace Mibelix.Syleno.Charts.Classes
 
         public bool hasRiester()
         {
-            foreach (DataItemVariante var in _lst)
+            foreach (DataItemVariante variante in _lst)
             {
-                if (var.get(Enums.EnumDataContainerValues.Riester) != double.MaxValue)
+                if (variante.get(Enums.EnumDataContainerValues.Riester) != double.MaxValue)
                     return true;
             }
 

@@ -7,7 +7,7 @@ using Mibelix.Syleno.Charts.Interfaces;
 namespace Mibelix.Syleno.Charts.Classes
 {
     //Datenelement welches verwendet wird, um Gesamtannahmen wir Nettobarwert, andere Ausgaben, Zinsausgaben sowie Einnahmen zu speichern
-    //Die Datenelemente für Wertentwicklungsdiagramme werden eher in Dataitemjahr gespeichert
+    //Die Datenelemente für Wertentwicklungsdiagramme werden eher in DataItemYear gespeichert
     [ClassInterface(ClassInterfaceType.None)]
     public class DataItemVariante : IDataItemVariante, IComparable
     {

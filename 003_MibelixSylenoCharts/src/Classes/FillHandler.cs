@@ -87,7 +87,7 @@ namespace Mibelix.Syleno.Charts.Classes
 		const String IMMOBILIENWERT = "Immobilienwert";
 		const String KAPITALEINSATZ = "Kapitaleinsatz";
 		const String IMMOBILIENANTEIL = "Immobilienanteil";
-		const String KAPTIALVERMOEGEN = "Kapitalvermögen";
+		const String KAPITALVERMOEGEN = "Kapitalvermögen";
 		const String ZUWACHS_INSGESAMT_EIGENTUEMER = "Wertzuwachs insgesamt für Eigentümer";
 		const String ZUWACHS_INSGESAMT_MIETER = "Wertzuwachs insgesamt für Mieter";
 		const String ZUWACHS_INSGESAMT_ANLEGER = "Wertzuwachs insgesamt für Anleger";
@@ -452,7 +452,7 @@ namespace Mibelix.Syleno.Charts.Classes
 			//Alle einzelnen DataItems durchlaufen
 			for (int i = 0; i < dc.getList().Count; i++)
 			{
-				DataItemPiece pieceItem = (DataItemPiece)dc.getList()[i];
+				DataItemPiece pieceItem = dc.getList()[i];
 
 				//wenn vom Clipping aufgerufen, wird kein Text im Chart dargestellt (nur Legende), fremdmittebausteine aber zwischengelagert.
 				if (cameFromClipping)
@@ -476,7 +476,7 @@ namespace Mibelix.Syleno.Charts.Classes
 			//die DataBindXY() methode produziert nur mist
 			for (int i = 0; i < dc.getList().Count; i++)
 			{
-				DataItemPiece pieceItem = (DataItemPiece)dc.getList()[i];
+				DataItemPiece pieceItem = dc.getList()[i];
 				DataPoint pt = series.Points[i];
 
 				//Beschriftung
@@ -608,13 +608,13 @@ namespace Mibelix.Syleno.Charts.Classes
 
 			for (int cnt = 0; cnt < dc.getList().Count; cnt++)
 			{
-				string count = (cnt == 0) ? "" : cnt.ToString();
+				string nameSuffix = (cnt == 0) ? "" : cnt.ToString();
 				
 				Series series = null; 
 
 				if (dc.hasEigenkapital())
 				{
-					series = _seriesHdl.createSerie(EIGENKAPITAL_BARWERT + count, EnumSeriesColors.Orange, blackAndWhite);
+					series = _seriesHdl.createSerie(EIGENKAPITAL_BARWERT + nameSuffix, EnumSeriesColors.Orange, blackAndWhite);
 					dc.addDataPoints2Series(series, EnumDataContainerValues.Eigenkapital, cnt);
 					series.CustomProperties = "PointWidth = 1.0";
 					series.ChartType = SeriesChartType.Area;
@@ -622,7 +622,7 @@ namespace Mibelix.Syleno.Charts.Classes
 					chart.Series.Add(series);
 				}
 
-				series = _seriesHdl.createSerie(AUSGABEN_BARWERT + count, EnumSeriesColors.Red, blackAndWhite);
+				series = _seriesHdl.createSerie(AUSGABEN_BARWERT + nameSuffix, EnumSeriesColors.Red, blackAndWhite);
 				dc.addDataPoints2Series(series, EnumDataContainerValues.Ausgaben, cnt);
 				series.CustomProperties = "PointWidth = 1.0";
 				series.ChartType = SeriesChartType.Area;
@@ -631,7 +631,7 @@ namespace Mibelix.Syleno.Charts.Classes
 
 				if (dc.hasRestschuld())
 				{
-					series = _seriesHdl.createSerie(RESTSCHULD_BARWERT + count, EnumSeriesColors.Purple, blackAndWhite);
+					series = _seriesHdl.createSerie(RESTSCHULD_BARWERT + nameSuffix, EnumSeriesColors.Purple, blackAndWhite);
 					dc.addDataPoints2Series(series, EnumDataContainerValues.Restschuld, cnt);
 					series.CustomProperties = "PointWidth = 1.0";
 					series.ChartType = SeriesChartType.Area;
@@ -641,7 +641,7 @@ namespace Mibelix.Syleno.Charts.Classes
 
 				if (dc.hasEinnahmen())
 				{
-					series = _seriesHdl.createSerie(EINNAHMEN_BARWERT + count, EnumSeriesColors.Green, blackAndWhite);
+					series = _seriesHdl.createSerie(EINNAHMEN_BARWERT + nameSuffix, EnumSeriesColors.Green, blackAndWhite);
 					dc.addDataPoints2Series(series, EnumDataContainerValues.Einnahmen, cnt);
 					series.CustomProperties = "PointWidth = 1.0";
 					series.ChartType = SeriesChartType.Area;
@@ -651,7 +651,7 @@ namespace Mibelix.Syleno.Charts.Classes
 
 				if (dc.hasEntlastungen())
 				{
-					series = _seriesHdl.createSerie(ENTLASTUNGEN_BARWERT + count, EnumSeriesColors.Gray, blackAndWhite);
+					series = _seriesHdl.createSerie(ENTLASTUNGEN_BARWERT + nameSuffix, EnumSeriesColors.Gray, blackAndWhite);
 					dc.addDataPoints2Series(series, EnumDataContainerValues.Entlastungen, cnt);
 					series.CustomProperties = "PointWidth = 1.0";
 					series.ChartType = SeriesChartType.Area;
@@ -660,7 +660,7 @@ namespace Mibelix.Syleno.Charts.Classes
 				}
 
 				//NettobArwerte - immer
-				series = _seriesHdl.createSerie(NETTO_BARWERT + count, EnumSeriesColors.Blue, blackAndWhite);
+				series = _seriesHdl.createSerie(NETTO_BARWERT + nameSuffix, EnumSeriesColors.Blue, blackAndWhite);
 				dc.addDataPoints2Series(series, EnumDataContainerValues.Nettobarwert, cnt);
 				series.CustomProperties = "PointWidth = 1.0";
 				series.ChartType = SeriesChartType.Line;
@@ -738,10 +738,10 @@ namespace Mibelix.Syleno.Charts.Classes
 
 			for (int cnt = 0; cnt < dc.getList().Count; cnt++)
 			{
-				string count = (cnt + 1).ToString();
+				string variantNumber = (cnt + 1).ToString();
 				
 				Series series = null; 
-				series = _seriesHdl.createSerie("Variante " + count, getSeriesColorByIndex(cnt), blackAndWhite);
+				series = _seriesHdl.createSerie("Variante " + variantNumber, getSeriesColorByIndex(cnt), blackAndWhite);
 				dc.addDataPoints2Series(series, EnumDataContainerValues.Nettobelastung, dc.getList()[cnt]);
 				chart.Series.Add(series);
 			}
@@ -811,7 +811,7 @@ namespace Mibelix.Syleno.Charts.Classes
 		{
 			suspend(chart, dc);
 
-			//alle Daten identisch zum obigen EnumChartType.MBRiesterZinsTilgung, nur die Werte werden anders interpretiert...			
+			//alle Daten identisch zum obigen EnumDiagrammType.ModulBRiester2Zins2Tilgung, nur die Werte werden anders interpretiert...			
 			Series series = _seriesHdl.createSerie(TILGUNG_EIGENE_JAEHRLICH, EnumSeriesColors.Green, blackAndWhite);
 			dc.addDataPoints2Series(series, EnumDataContainerValues.Tilgung);
 			series.ChartType = SeriesChartType.StackedColumn;
@@ -876,7 +876,7 @@ namespace Mibelix.Syleno.Charts.Classes
 		{
 			suspend(chart, dc);
 
-			var series = _seriesHdl.createSerie("Wohnriester-Förderung", EnumSeriesColors.Green, blackAndWhite);
+			var series = _seriesHdl.createSerie(RIESTER_AUFWAND, EnumSeriesColors.Green, blackAndWhite);
 			series.BackGradientStyle = GradientStyle.None;
 
 			List<string> labels = new List<string>();
@@ -906,8 +906,7 @@ namespace Mibelix.Syleno.Charts.Classes
 
 				//Prozentualer Anteil für die Beschriftung
 				double percentValueFormatiert = (gesamtwert > 0) ? Math.Round(pieceItem.Value * 100 / gesamtwert, 2) : 0;
-				double percentValue = percentValueFormatiert;
-				pt.Label = pieceItem.Text + " (" + percentValue.ToString() + "%)";
+				pt.Label = pieceItem.Text + " (" + percentValueFormatiert.ToString() + "%)";
 				//farbe
 				pt.Color = getSeriesColorByIndex(i);
 
@@ -1472,7 +1471,7 @@ namespace Mibelix.Syleno.Charts.Classes
 
 			Legend legend = new Legend("Bezeichnungen:");
 			legend.Docking = Docking.Bottom;
-			//LengendCellCollection hinzufügen:
+			//LegendItems hinzufügen:
 			foreach (String bezeichnung in bezeichnungen)
 			{
 				LegendItem item = new LegendItem();

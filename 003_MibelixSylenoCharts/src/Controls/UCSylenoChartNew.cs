@@ -371,7 +371,7 @@ namespace Mibelix.Syleno.Charts.Controls {
 
             List<string> list = new List<string>();
             for (int i = 0; i < names.Length; i++) {
-                if (values[i] == 23 || values[i] == 26) {
+                if (values[i] == (int)EnumChartStyles.Flaeche2DGestapelt || values[i] == (int)EnumChartStyles.Flaeche3DGestapelt) {
                     continue;
                 }
                 list.Add(names[i] + "|" + values[i]);
@@ -435,7 +435,7 @@ namespace Mibelix.Syleno.Charts.Controls {
         }
 
         /// <summary>
-        /// Save chart by using a path and filename with given format of EnumImageFormat
+        /// Save chart by using a path and filename with given format of EnumImageFormats
         /// </summary>
         /// <param name="filename">Path and filename for image</param>
         /// <param name="imgFormat">Image format</param>
@@ -445,7 +445,7 @@ namespace Mibelix.Syleno.Charts.Controls {
         }
 
         /// <summary>
-        /// Save chart by using a path and filename with given format of EnumImageFormat and DPI
+        /// Save chart by using a path and filename with given format of EnumImageFormats and DPI
         /// </summary>
         /// <param name="filename">Path and filename for image</param>
         /// <param name="imgFormat">Image format</param>
@@ -609,8 +609,7 @@ namespace Mibelix.Syleno.Charts.Controls {
         }
 
         private void PrintDocument_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e) {
-            System.Drawing.Rectangle bounds = e.MarginBounds;
-            this.chartPrint.Printing.PrintPaint(e.Graphics, bounds);
+            this.chartPrint.Printing.PrintPaint(e.Graphics, e.MarginBounds);
         }
 
         private void UCSylenoChartNew_LostFocus(object sender, EventArgs e) {

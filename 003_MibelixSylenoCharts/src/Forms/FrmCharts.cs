@@ -222,15 +222,15 @@ namespace Mibelix.Syleno.Charts.Forms
         if (null != _fillHdl)
         {
           _fillHdl.Currency = _currency;
-          foreach (var e in chart.Series)
+          foreach (var series in chart.Series)
           {
             if (!string.IsNullOrEmpty(_currency) && !_currency.ToUpper().Equals("EUR"))
             {
-              e.ToolTip = "#VAL{###,###,##0.00} " + _currency;
+              series.ToolTip = "#VAL{###,###,##0.00} " + _currency;
             }
             else
             {
-              e.ToolTip = "#VAL{C}";
+              series.ToolTip = "#VAL{C}";
             }
           }
         }
@@ -941,9 +941,9 @@ namespace Mibelix.Syleno.Charts.Forms
     {
       foreach (var s in chart.Series)
       {
-        foreach (var ss in s.Points)
+        foreach (var point in s.Points)
         {
-          ss.SetValueXY(" ",((DataPoint)ss).YValues[0]);
+          point.SetValueXY(" ",point.YValues[0]);
         }
       }
     }
@@ -988,17 +988,17 @@ namespace Mibelix.Syleno.Charts.Forms
     /// clipping and when both values are above 0. Any format other than Bmp, Jpeg or Gif is saved
     /// as PNG.
     /// </summary>
-    public bool saveChartToFile(string filename, int dpiX, int dpiY, int chartWidth, int chartHeigt, EnumImageFormats imgFormat, bool cameFromClipping = false)
+    public bool saveChartToFile(string filename, int dpiX, int dpiY, int chartWidth, int chartHeight, EnumImageFormats imgFormat, bool cameFromClipping = false)
     {
       bool isOK = true;
       try
       {
         if (!cameFromClipping)
         {
-          if (chartWidth > 0 && chartHeigt > 0)
+          if (chartWidth > 0 && chartHeight > 0)
           {
             chart.Width = chartWidth;
-            chart.Height = chartHeigt;
+            chart.Height = chartHeight;
           }
         }
         ImageFormat ifmt = ImageFormat.Png;
@@ -1054,13 +1054,13 @@ namespace Mibelix.Syleno.Charts.Forms
       int factY = dpiY / 100;
       int width = 300 * factX;
       int height = 300 * factY;
-      int scrolly = 0;
+      int largeFontOffset = 0;
       if (Mibelix.Syleno.Charts.Classes.LargeFontsHandler.getSchriftgrad() >= 120 && (Mibelix.Syleno.Charts.Classes.LargeFontsHandler.getSchriftgrad() < 125))
       {
-        scrolly = _SCROLL_THRESHOLD;
+        largeFontOffset = _SCROLL_THRESHOLD;
       }
       var bmpCut = new Bitmap(width, height);
-      Rectangle recCut = new Rectangle(((250 + scrolly) * factX), _SCROLL_THRESHOLD * factY, width, height);
+      Rectangle recCut = new Rectangle(((250 + largeFontOffset) * factX), _SCROLL_THRESHOLD * factY, width, height);
       using (var brush = new SolidBrush(chart.ChartAreas[0].BackColor))
       {
         using (Graphics g = Graphics.FromImage(bmpCut))
@@ -1446,20 +1446,17 @@ namespace Mibelix.Syleno.Charts.Forms
     /// </summary>
     private bool isModulBItem(EnumDiagrammType diaType)
     {
-      bool ret = diaType.ToString().ToLower().StartsWith("modulb");
-      return ret;
+      return diaType.ToString().ToLower().StartsWith("modulb");
     }
 
     private bool isModulVItem(EnumDiagrammType diaType)
     {
-      bool ret = diaType.ToString().ToLower().StartsWith("modulbvv");
-      return ret;
+      return diaType.ToString().ToLower().StartsWith("modulbvv");
     }
 
     private bool isModulZItem(EnumDiagrammType diaType)
     {
-      bool ret = (diaType.ToString().ToLower().StartsWith("modulbkm") || diaType.ToString().ToLower().StartsWith("modulbig"));
-      return ret;
+      return (diaType.ToString().ToLower().StartsWith("modulbkm") || diaType.ToString().ToLower().StartsWith("modulbig"));
     }
 
     /// <summary>
@@ -1655,22 +1652,21 @@ namespace Mibelix.Syleno.Charts.Forms
       if (checkFirstYear())
       {
 
-        StringAlignment centerAlgn = StringAlignment.Near;
-        StringFormat sf = new StringFormat() { Alignment = centerAlgn };
-				Rectangle rfr = new Rectangle() { Height = zusatzInfoSize.Height, Width = rect.Width, X = e.MarginBounds.Left, Y = e.MarginBounds.Top + rect.Height + 10 };
+        StringFormat sf = new StringFormat() { Alignment = StringAlignment.Near };
+				Rectangle infoTextRect = new Rectangle() { Height = zusatzInfoSize.Height, Width = rect.Width, X = e.MarginBounds.Left, Y = e.MarginBounds.Top + rect.Height + 10 };
         SolidBrush b = new SolidBrush(_blackAndWhite ? _colorBWAreaBackground : _colorAreaBackground);
-        e.Graphics.FillRectangle(b, rfr);
+        e.Graphics.FillRectangle(b, infoTextRect);
         b.Dispose();
         // Mono's printer page draws text 100/72 times as large and as far out as the other shapes
         // (its units of 1/100 inch taken as points), so the text left the box: there it starts at
         // the box's corner, scaled back.
         if (Type.GetType("Mono.Runtime") != null)
         {
-          e.Graphics.TranslateTransform(rfr.X, rfr.Y);
+          e.Graphics.TranslateTransform(infoTextRect.X, infoTextRect.Y);
           e.Graphics.ScaleTransform(0.72F, 0.72F);
-          rfr = new Rectangle(0, 0, (int)Math.Ceiling(rfr.Width / 0.72F), (int)Math.Ceiling(rfr.Height / 0.72F));
+          infoTextRect = new Rectangle(0, 0, (int)Math.Ceiling(infoTextRect.Width / 0.72F), (int)Math.Ceiling(infoTextRect.Height / 0.72F));
         }
-        e.Graphics.DrawString(text, chartPrint.ChartAreas[0].Axes[0].LabelStyle.Font, Brushes.Black, rfr, sf);
+        e.Graphics.DrawString(text, chartPrint.ChartAreas[0].Axes[0].LabelStyle.Font, Brushes.Black, infoTextRect, sf);
       }
     }
 
