@@ -137,8 +137,8 @@ public class EbicsOrder
 	public static string CreateNextOrderID()
 	{
 		char[] rchOrderID = new char[4];
-		DateTime aUTCNow = DateTime.Now;
-		int nTicks = (int)((aUTCNow.Ticks - (long)630822816000000000L)/10000000);
+		DateTime aNow = DateTime.Now;
+		int nTicks = (int)((aNow.Ticks - 630822816000000000L)/10000000);
 		lock (g_aLastTickLock) 
 		{
 			if (nTicks <= g_nLastTick) 
@@ -148,7 +148,7 @@ public class EbicsOrder
 			g_nLastTick = nTicks;
 		}
 		DateTime aEpoch = new DateTime(2000,1,1);
-		TimeSpan aElapsed = aUTCNow - aEpoch;
+		TimeSpan aElapsed = aNow - aEpoch;
 		int nElapsedDays = aElapsed.Days % 26;
 		rchOrderID[0] = (char)('A' + nElapsedDays);
 		const string sDigitTable36 = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";

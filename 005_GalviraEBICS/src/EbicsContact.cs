@@ -787,7 +787,7 @@ namespace Galvira.EBICS
                 throw new ArgumentNullException();
             }
 
-            bool fBreakDown = false;
+            bool fKeysGenerated = false;
 
             EbicsSecurity aSecurity = new EbicsSecurity(m_nSignatureVersion);
 
@@ -799,7 +799,7 @@ namespace Galvira.EBICS
                 {
                     return null;
                 }
-                fBreakDown = true;
+                fKeysGenerated = true;
 
                 EbicsPrivKey aPrivKey = EbicsPrivKey.Generate(m_nSignatureVersion, aSecurity.DefaultKeyLength);
 
@@ -813,7 +813,7 @@ namespace Galvira.EBICS
 
             Send((EbicsOrder)aOrderINI, aSecMedium);
 
-            if (aOrderINI.Success && fBreakDown)
+            if (aOrderINI.Success && fKeysGenerated)
             {
                 m_vParameters["IniLetterNeeded"] = true;
             }
@@ -830,9 +830,9 @@ namespace Galvira.EBICS
                 throw new ArgumentNullException();
             }
 
-            bool fBreakDown = false;
+            bool fKeysGenerated = false;
 
-            EbicsSecurity aSecurity1 = new EbicsSecurity(m_nAuthenticationVersion);
+            EbicsSecurity aAuthSecurity = new EbicsSecurity(m_nAuthenticationVersion);
 
             m_aUserAuthenticationPubKey = aSecMedium.GetPubKey(this, m_nAuthenticationVersion);
             if (m_aUserAuthenticationPubKey == null)
@@ -842,9 +842,9 @@ namespace Galvira.EBICS
                 {
                     return null;
                 }
-                fBreakDown = true;
+                fKeysGenerated = true;
 
-                EbicsPrivKey aPrivKey = EbicsPrivKey.Generate(m_nAuthenticationVersion, aSecurity1.DefaultKeyLength);
+                EbicsPrivKey aPrivKey = EbicsPrivKey.Generate(m_nAuthenticationVersion, aAuthSecurity.DefaultKeyLength);
 
                 aPrivKey.UserID = m_sUserID;
                 aPrivKey.HostID = m_sHostID;
@@ -852,7 +852,7 @@ namespace Galvira.EBICS
                 m_aUserAuthenticationPubKey = aPrivKey.GetPublicKeyInfo();
             }
 
-            EbicsSecurity aSecurity2 = new EbicsSecurity(m_nEncryptionVersion);
+            EbicsSecurity aEncSecurity = new EbicsSecurity(m_nEncryptionVersion);
 
             m_aUserEncryptionPubKey = aSecMedium.GetPubKey(this, m_nEncryptionVersion);
             if (m_aUserEncryptionPubKey == null)
@@ -862,19 +862,19 @@ namespace Galvira.EBICS
                 {
                     return null;
                 }
-                fBreakDown = true;
+                fKeysGenerated = true;
 
                 EbicsPrivKey aPrivKey;
-                EbicsPrivKey aPrivKey0 = aSMPrivKeys.GetPrivKey(this, m_nAuthenticationVersion);
-                if (aPrivKey0 != null
-                 && aPrivKey0.KeyLength >= aSecurity2.MinKeyLength
-                 && aPrivKey0.KeyLength <= aSecurity2.MaxKeyLength)
+                EbicsPrivKey aAuthPrivKey = aSMPrivKeys.GetPrivKey(this, m_nAuthenticationVersion);
+                if (aAuthPrivKey != null
+                 && aAuthPrivKey.KeyLength >= aEncSecurity.MinKeyLength
+                 && aAuthPrivKey.KeyLength <= aEncSecurity.MaxKeyLength)
                 {
-                    aPrivKey = new EbicsPrivKey(m_nEncryptionVersion, aPrivKey0.TimeStamp, aPrivKey0.RSA);
+                    aPrivKey = new EbicsPrivKey(m_nEncryptionVersion, aAuthPrivKey.TimeStamp, aAuthPrivKey.RSA);
                 }
                 else
                 {
-                    aPrivKey = EbicsPrivKey.Generate(m_nEncryptionVersion, aSecurity2.DefaultKeyLength);
+                    aPrivKey = EbicsPrivKey.Generate(m_nEncryptionVersion, aEncSecurity.DefaultKeyLength);
                 }
                 
                 aPrivKey.UserID = m_sUserID;
@@ -887,7 +887,7 @@ namespace Galvira.EBICS
 
             this.Send((EbicsOrder)aOrderHIA, aSecMedium);
 
-            if (aOrderHIA.Success && fBreakDown)
+            if (aOrderHIA.Success && fKeysGenerated)
             {
                 m_vParameters["IniLetterNeeded"] = true;
             }
@@ -904,44 +904,44 @@ namespace Galvira.EBICS
                 throw new InvalidOperationException();
             }
 
-            IEbicsSecurityMedium aSecMedium0 = CreateSecurityMedium();
-            if (aSecMedium0 == null)
+            IEbicsSecurityMedium aSourceMedium = CreateSecurityMedium();
+            if (aSourceMedium == null)
             {
                 throw new EbicsException("Failed to create security medium.");
             }
-            if (!(aSecMedium0 is IEbicsSecurityMediumPrivKeys))
+            if (!(aSourceMedium is IEbicsSecurityMediumPrivKeys))
             {
                 throw new EbicsException("Failed to obtain private keys.");
             }
 
             EbicsPasswordForm aForm = new EbicsPasswordForm();
-            string sPositivePassword = aForm.Authenticate(null, this, aSecMedium0);
+            string sPositivePassword = aForm.Authenticate(null, this, aSourceMedium);
             if (sPositivePassword == null)
             {
-                aSecMedium0.Release();
+                aSourceMedium.Release();
                 return;
             }
 
             this.BeginUpdate();
             try
             {
-                EbicsSecurityMediumVoid aSecMedium1 = new EbicsSecurityMediumVoid(this);
+                EbicsSecurityMediumVoid aVoidMedium = new EbicsSecurityMediumVoid(this);
 
                 try
                 {
-                    aSecMedium1.Create(null, sPositivePassword);
+                    aVoidMedium.Create(null, sPositivePassword);
 
-                    EbicsPrivKey.CopyPrivKeys(this, aSecMedium0, aSecMedium1);
+                    EbicsPrivKey.CopyPrivKeys(this, aSourceMedium, aVoidMedium);
                 }
                 catch
                 {
-                    aSecMedium1.Release();
+                    aVoidMedium.Release();
                     throw;
                 }
 
-                aSecMedium1.Release();
+                aVoidMedium.Release();
 
-                m_sSecurityMedium = aSecMedium1.SecurityMedium;
+                m_sSecurityMedium = aVoidMedium.SecurityMedium;
                 m_nSecurityMediumType = EbicsSecurityMediumType.Void;
                 m_sSecurityMediumID = null;
                 m_sSecurityMediumAssemblyName = null;
@@ -952,7 +952,7 @@ namespace Galvira.EBICS
             finally
             {
                 this.EndUpdate();
-                aSecMedium0.Release();
+                aSourceMedium.Release();
             }
         }
 

@@ -78,7 +78,7 @@ namespace Galvira.EBICS
 				{
 					if (value == string.Empty)
 						throw new ArgumentException();
-					if (value.Length > 35)
+					if (value.Length > EbicsContact.MAXPARTNERIDLENGTH)
 						throw new ArgumentException();
 				}
 
@@ -95,7 +95,7 @@ namespace Galvira.EBICS
 				{
 					if (value == string.Empty)
 						throw new ArgumentException();
-					if (value.Length > 35)
+					if (value.Length > EbicsContact.MAXUSERIDLENGTH)
 						throw new ArgumentException();
 				}
 

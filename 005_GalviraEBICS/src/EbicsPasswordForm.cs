@@ -392,7 +392,7 @@ namespace Galvira.EBICS
       private void PasswordTextBox_TextChanged(object sender, EventArgs e)
       {
          // enable/disable the "OK" button
-         _AcceptAble();
+         _Acceptable();
       }
 
 
@@ -401,7 +401,7 @@ namespace Galvira.EBICS
       /// </summary>
       private void OKButton_Click(object sender, EventArgs e)
       {
-         if (_AcceptAble())
+         if (_Acceptable())
             DialogResult = DialogResult.OK;
       }
 
@@ -426,7 +426,7 @@ namespace Galvira.EBICS
          m_aPasswordTextBox.Text = null;
          m_aPasswordTextBox.MaxLength = m_aPasswordInfo.MaxLength;
 
-         _AcceptAble();  // disable OK button, if nothing typed
+         _Acceptable();  // disable OK button, if nothing typed
          m_aPasswordTextBox.SelectAll();
          m_aPasswordTextBox.Select();
 
@@ -451,7 +451,7 @@ namespace Galvira.EBICS
       /// <summary>
       /// Checks whether input criteria are met. Enables or disables OK button.
       /// </summary>
-      private bool _AcceptAble()
+      private bool _Acceptable()
       {
          bool fAcceptable = true;
 

@@ -41,7 +41,7 @@ namespace Galvira.EBICS
 			set
 			{
 				string sHostID = EbicsUtil.Trim(value);
-				if ( sHostID != null && (sHostID == string.Empty || sHostID.Length > 35) )
+				if ( sHostID != null && (sHostID == string.Empty || sHostID.Length > EbicsContact.MAXHOSTIDLENGTH) )
 				{
 					throw new ArgumentException("HostID");
 				}
@@ -74,7 +74,7 @@ namespace Galvira.EBICS
 
 		public int HostTimeout
 		{
-			get { return m_nHostTimeout == 0 ? 30000 : m_nHostTimeout; }
+			get { return m_nHostTimeout == 0 ? EbicsContact.DEFAULTHOSTTIMEOUT : m_nHostTimeout; }
 			set
 			{
 				if ( value < 0 ) throw new ArgumentOutOfRangeException();

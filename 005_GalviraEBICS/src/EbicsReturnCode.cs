@@ -319,7 +319,7 @@ namespace Galvira.EBICS
         {
             // Map return codes of the technical service layer to symbolic names:
 
-            string[][] ay = new string[][]
+            string[][] vTechnicalNames = new string[][]
             {
                 new string[] { EBICS_OK, "EBICS_OK" },
                 new string[] { EBICS_DOWNLOAD_POSTPROCESS_DONE,
@@ -381,14 +381,14 @@ namespace Galvira.EBICS
 
             g_vTechnicalSymbolicNames = new Hashtable();
 
-            for (int i = 0; i < ay.Length; i++)
+            for (int i = 0; i < vTechnicalNames.Length; i++)
             {
-                g_vTechnicalSymbolicNames.Add(ay[i][0], ay[i][1]);
+                g_vTechnicalSymbolicNames.Add(vTechnicalNames[i][0], vTechnicalNames[i][1]);
             }
 
             // Map return codes of the business layer to symbolic names:
 
-            string[][] ax = new string[][]
+            string[][] vBusinessNames = new string[][]
             {
                 new string[] { EBICS_OK, "EBICS_OK" },
                 new string[] { EBICS_NO_ONLINE_CHECKS,
@@ -471,9 +471,9 @@ namespace Galvira.EBICS
 
             g_vBusinessSymbolicNames = new Hashtable();
 
-            for (int i = 0; i < ax.Length; i++)
+            for (int i = 0; i < vBusinessNames.Length; i++)
             {
-                g_vBusinessSymbolicNames.Add(ax[i][0], ax[i][1]);
+                g_vBusinessSymbolicNames.Add(vBusinessNames[i][0], vBusinessNames[i][1]);
             }
         }
 

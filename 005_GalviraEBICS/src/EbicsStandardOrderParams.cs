@@ -48,14 +48,13 @@ namespace Galvira.EBICS
 		{
 			string sNamespace = EbicsVersionConverter.GetEbicsNamespace(nVersion);
 
-			XmlElement n = xmlDocument.CreateElement("StandardOrderParams", sNamespace);
+			XmlElement xmlStandardOrderParams = xmlDocument.CreateElement("StandardOrderParams", sNamespace);
 
 			if (m_aDateRange != null) {
-				XmlElement n2 = m_aDateRange.BuildXml(xmlDocument, nVersion);
-				n.AppendChild(n2);
+				xmlStandardOrderParams.AppendChild(m_aDateRange.BuildXml(xmlDocument, nVersion));
 			}
 
-			return n;
+			return xmlStandardOrderParams;
 		}
 
 

@@ -288,7 +288,7 @@ namespace Galvira.EBICS
         {
             if (aTechnicalReturnCode != null)
             {
-                if (aTechnicalReturnCode.ReturnCode == "000000")
+                if (aTechnicalReturnCode.ReturnCode == EbicsReturnCode.EBICS_OK)
                 {
                     aTechnicalReturnCode = null;
                 }
@@ -296,7 +296,7 @@ namespace Galvira.EBICS
 
             if (aBusinessReturnCode != null)
             {
-                if (aBusinessReturnCode.ReturnCode == "000000")
+                if (aBusinessReturnCode.ReturnCode == EbicsReturnCode.EBICS_OK)
                 {
                     aBusinessReturnCode = null;
                 }

@@ -97,10 +97,10 @@ namespace Galvira.EBICS
 			string sVersion = m_sVersionNumber;
 			if ( sVersion.Length == 5 )
 			{
-				int d=0; int e=5;
-				if ( sVersion[0] == '0' ) d = 1; // for display, skip leading zero
-				if ( sVersion[4] == '0' ) e = 4; // for display, skip trailing zero
-				sVersion = sVersion.Substring(d,e-d);
+				int nStart=0; int nEnd=5;
+				if ( sVersion[0] == '0' ) nStart = 1; // for display, skip leading zero
+				if ( sVersion[4] == '0' ) nEnd = 4; // for display, skip trailing zero
+				sVersion = sVersion.Substring(nStart,nEnd-nStart);
 			}
 			return "EBICS " + sVersion + " (" + EbicsVersionConverter.ToString(m_nProtocolVersion) + ")";
 		}

@@ -206,8 +206,7 @@ namespace Galvira.EBICS
                 EbicsUtil.AppendElement(xmlContainerId, "TimeStamp", m_sNamespace, m_sTimeStamp);
             }
 
-            string cc = XmlConvert.ToString(m_dtCreDtTm.ToUniversalTime(), "yyyy-MM-ddTHH:mm:ss") + "Z";
-            EbicsUtil.AppendElement(xmlContainer, "CreDtTm", m_sNamespace, cc);
+            EbicsUtil.AppendElement(xmlContainer, "CreDtTm", m_sNamespace, XmlConvert.ToString(m_dtCreDtTm.ToUniversalTime(), "yyyy-MM-ddTHH:mm:ss") + "Z");
 
             foreach (var aMessage in m_vMessages)
             {

@@ -324,7 +324,7 @@ namespace Galvira.EBICS {
                 
                 if (!fResult ||
                     (aTechnicalReturnCode != null && aTechnicalReturnCode.Error
-                     && aTechnicalReturnCode.ReturnCode != "061101"))
+                     && aTechnicalReturnCode.ReturnCode != EbicsReturnCode.EBICS_TX_RECOVERY_SYNC))
                     break;
             }
             while (aBusinessReturnCode == null || !(aBusinessReturnCode.Error));
@@ -719,19 +719,19 @@ namespace Galvira.EBICS {
                         xmlDocument.CreateElement("BankPubKeyDigests", m_sEbicsNamespace);
                     xmlHeaderStatic.AppendChild(xmlBankPubKeyDigests);
 
-                    EbicsPubKeyInfo xmlPubKey = m_aContact.BankAuthenticationPubKey;
-                    if (xmlPubKey != null)
+                    EbicsPubKeyInfo aBankPubKey = m_aContact.BankAuthenticationPubKey;
+                    if (aBankPubKey != null)
                     {
                         XmlElement xmlAuthenticationPubKeyDigest =
-                            xmlPubKey.BuildPubKeyDigestXml(xmlDocument, "Authentication", m_sEbicsNamespace);
+                            aBankPubKey.BuildPubKeyDigestXml(xmlDocument, "Authentication", m_sEbicsNamespace);
                         xmlBankPubKeyDigests.AppendChild(xmlAuthenticationPubKeyDigest);
                     }
 
-                    xmlPubKey = m_aContact.BankEncryptionPubKey;
-                    if (xmlPubKey != null)
+                    aBankPubKey = m_aContact.BankEncryptionPubKey;
+                    if (aBankPubKey != null)
                     {
                         XmlElement xmlEncryptionPubKeyDigest =
-                            xmlPubKey.BuildPubKeyDigestXml(xmlDocument, "Encryption", m_sEbicsNamespace);
+                            aBankPubKey.BuildPubKeyDigestXml(xmlDocument, "Encryption", m_sEbicsNamespace);
                         xmlBankPubKeyDigests.AppendChild(xmlEncryptionPubKeyDigest);
                     }
                 }
@@ -1003,7 +1003,7 @@ namespace Galvira.EBICS {
             // For 061101 the bank's SegmentNumber decides where to resume: a reported 3 makes 4
             // the next segment sent, whatever the local counter held. Without a SegmentNumber the
             // exchange cannot resynchronise, so it throws.
-            if (aReturnCode.ReturnCode == "061101")
+            if (aReturnCode.ReturnCode == EbicsReturnCode.EBICS_TX_RECOVERY_SYNC)
             {
                 if (nSegmentNumber != 0)
                 {
@@ -1033,10 +1033,10 @@ namespace Galvira.EBICS {
                 XmlElement xmlDigest = _GetElement(xmlDataEncryptionInfo, "EncryptionPubKeyDigest");
 
                 string sDigestAlgorithm = xmlDigest.GetAttribute("Algorithm");
-                EbicsSecurityCode nSignatureVersion =
+                EbicsSecurityCode nEncryptionVersion =
                         EbicsSecurity.CodeFromString(xmlDigest.GetAttribute("Version"));
 
-                m_aEncryptionPubKey = m_aSecurityMedium.GetPubKey(m_aContact, nSignatureVersion);
+                m_aEncryptionPubKey = m_aSecurityMedium.GetPubKey(m_aContact, nEncryptionVersion);
                 if (m_aEncryptionPubKey == null)
                     throw new EbicsException("EncryptionPubKeyDigest key not found.");
 
@@ -1049,7 +1049,7 @@ namespace Galvira.EBICS {
 
                 // The cipher is chosen by the same version. The transaction key is then recovered
                 // by having the security medium decrypt the TransactionKey text.
-                m_aCipher = EbicsCipherFactory.CreateCipher(nSignatureVersion);
+                m_aCipher = EbicsCipherFactory.CreateCipher(nEncryptionVersion);
                 if (m_aCipher == null)
                     throw new EbicsException("Unexpected EncryptionPubKeyDigest.Version");
 
@@ -1057,7 +1057,7 @@ namespace Galvira.EBICS {
                         new EbicsDataBuffer(_GetElement(xmlDataEncryptionInfo, "TransactionKey").InnerText);
 
                 m_vbTransactionKey = m_aSecurityMedium.Decrypt(
-                    m_aContact, nSignatureVersion, aEncryptedTransactionKey.ToArray()
+                    m_aContact, nEncryptionVersion, aEncryptedTransactionKey.ToArray()
                 );
             }
 

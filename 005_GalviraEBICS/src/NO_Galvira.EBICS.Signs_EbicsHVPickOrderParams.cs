@@ -22,7 +22,7 @@ namespace Galvira.EBICS
             get { return m_sPartnerID; }
             set {
                 if(value != null) {
-                    if(value == String.Empty || value.Length > 35) throw new ArgumentException("PartnerID");
+                    if(value == String.Empty || value.Length > EbicsContact.MAXPARTNERIDLENGTH) throw new ArgumentException("PartnerID");
                 }
                 m_sPartnerID = value;
             }

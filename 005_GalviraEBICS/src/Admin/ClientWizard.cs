@@ -27,7 +27,7 @@ namespace Galvira.EBICS.Admin
 
       m_aHostIDComboBox.Font = Theme.ControlFont;
       m_aHostIDComboBox.ForeColor = Theme.ControlForeColor;
-      m_aHostIDComboBox.MaxLength = 35;
+      m_aHostIDComboBox.MaxLength = EbicsContact.MAXHOSTIDLENGTH;
       m_aHostIDComboBox.KeyPress += new KeyPressEventHandler(HostIDTextBox_KeyPress);
       m_aHostIDComboBox.TextChanged += new EventHandler(HostIDTextBox_TextChanged);
       m_aHostIDComboBox.LostFocus += new EventHandler(HostIDTextBox_LostFocus);
@@ -164,7 +164,7 @@ namespace Galvira.EBICS.Admin
       EbicsWizard aWizard = (EbicsWizard)Wizard.Context;
 
       string sHostID = m_aHostIDComboBox.Text.Trim();
-      if (sHostID == String.Empty || sHostID.Length > 35)
+      if (sHostID == String.Empty || sHostID.Length > EbicsContact.MAXHOSTIDLENGTH)
       {
         Txt.ShowError("EbicsWizardHostInfo_BadHostID");
         m_aHostIDComboBox.Select();

@@ -250,57 +250,57 @@ namespace Galvira.EBICS.Admin
          string sAuthFp = EbicsUtil.FormatFingerprint(aAuthKey);
          string sEncFp = EbicsUtil.FormatFingerprint(aEncKey);
 
-         StringBuilder aini = new StringBuilder(8000);
-         aini.Append(sIniLetterTemplate);
+         StringBuilder sbIniLetter = new StringBuilder(8000);
+         sbIniLetter.Append(sIniLetterTemplate);
 
          // replace content in template
-         aini.Replace("<%DATETIME%>", DateTime.Now.ToString());
-         aini.Replace("<%USERID%>", aContact.UserID);
-         aini.Replace("<%PARTNERID%>", aContact.PartnerID);
+         sbIniLetter.Replace("<%DATETIME%>", DateTime.Now.ToString());
+         sbIniLetter.Replace("<%USERID%>", aContact.UserID);
+         sbIniLetter.Replace("<%PARTNERID%>", aContact.PartnerID);
 
          // signature key
-         aini.Replace("<%SIGNATUREVERSION%>",
+         sbIniLetter.Replace("<%SIGNATUREVERSION%>",
             EbicsSecurity.CodeToString(aSigKey.Version)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%EXPONENT%>",
             EbicsUtil.FormatHex(aSigKey.Exponent.ToArray(), 16)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%MODULUS%>",
             EbicsUtil.FormatHex(aSigKey.Modulus.ToArray(), 16)
             );
-         aini.Replace("<%HASH%>", sSigFp);
+         sbIniLetter.Replace("<%HASH%>", sSigFp);
 
          // authentication key
-         aini.Replace("<%AUTHENTICATIONVERSION%>",
+         sbIniLetter.Replace("<%AUTHENTICATIONVERSION%>",
             EbicsSecurity.CodeToString(aAuthKey.Version)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%AUTHENTICATIONEXPONENT%>",
             EbicsUtil.FormatHex(aAuthKey.Exponent.ToArray(), 16)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%AUTHENTICATIONMODULUS%>",
             EbicsUtil.FormatHex(aAuthKey.Modulus.ToArray(), 16)
             );
-         aini.Replace("<%AUTHENTICATIONHASH%>", sAuthFp);
+         sbIniLetter.Replace("<%AUTHENTICATIONHASH%>", sAuthFp);
 
          // encryption key
-         aini.Replace("<%ENCRYPTIONVERSION%>",
+         sbIniLetter.Replace("<%ENCRYPTIONVERSION%>",
             EbicsSecurity.CodeToString(aEncKey.Version)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%ENCRYPTIONEXPONENT%>",
             EbicsUtil.FormatHex(aEncKey.Exponent.ToArray(), 16)
             );
-         aini.Replace(
+         sbIniLetter.Replace(
             "<%ENCRYPTIONMODULUS%>",
             EbicsUtil.FormatHex(aEncKey.Modulus.ToArray(), 16)
             );
-         aini.Replace("<%ENCRYPTIONHASH%>", sEncFp);
+         sbIniLetter.Replace("<%ENCRYPTIONHASH%>", sEncFp);
 
-         return aini.ToString();
+         return sbIniLetter.ToString();
       }
 
       /// <summary>

@@ -215,7 +215,7 @@ namespace Galvira.EBICS.Admin
             m_aUserTextBox.Text = null;
          }
 
-         _AcceptAble();
+         _Acceptable();
 
          return ShowDialog(aOwnerWindow);
       }
@@ -489,7 +489,7 @@ namespace Galvira.EBICS.Admin
 
       private void PasswordTextBox_TextChanged(object sender, EventArgs e)
       {
-         _AcceptAble();
+         _Acceptable();
       }
 
       //---------------------------------------------------------------------
@@ -559,7 +559,7 @@ namespace Galvira.EBICS.Admin
 
       //---------------------------------------------------------------------
 
-      private void _AcceptAble()
+      private void _Acceptable()
       {
          m_aOKButton.Enabled =
                m_aOldPasswordTextBox.TextLength >= m_aPasswordInfo.MinLength

@@ -607,7 +607,7 @@ namespace Galvira.EBICS.Admin
 
 			// Host ID
 			if ( sHostID == String.Empty ||
-				 sHostID.Length > 35 )
+				 sHostID.Length > EbicsContact.MAXHOSTIDLENGTH )
 			{
 				fAcceptable = false;
 			}
@@ -629,14 +629,14 @@ namespace Galvira.EBICS.Admin
 
 			// User ID
 			if ( sUserID == String.Empty ||
-				 sUserID.Length > 35 )
+				 sUserID.Length > EbicsContact.MAXUSERIDLENGTH )
 			{
 				fAcceptable = false;
 			}
 
 			// Partner ID
 			if ( sPartnerID == String.Empty ||
-				 sPartnerID.Length > 35 )
+				 sPartnerID.Length > EbicsContact.MAXPARTNERIDLENGTH )
 			{
 				fAcceptable = false;
 			}

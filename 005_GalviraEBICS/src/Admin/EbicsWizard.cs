@@ -306,8 +306,8 @@ namespace Galvira.EBICS.Admin
 				return EbicsUserKeysStatus.KeysInvalid;
 			}
 			
-			object xmlIniLetterNeeded = m_aContact.Parameters["IniLetterNeeded"];
-			if ((xmlIniLetterNeeded != null ? (bool)xmlIniLetterNeeded : false) == true)
+			object oIniLetterNeeded = m_aContact.Parameters["IniLetterNeeded"];
+			if ((oIniLetterNeeded != null ? (bool)oIniLetterNeeded : false) == true)
 				return EbicsUserKeysStatus.KeysIniLetterNeeded;
 			
 			return EbicsUserKeysStatus.KeysReady;

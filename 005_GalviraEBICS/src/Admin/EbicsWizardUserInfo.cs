@@ -26,7 +26,7 @@ namespace Galvira.EBICS.Admin
 
 			m_aUserIDComboBox.Font = Theme.ControlFont;
 			m_aUserIDComboBox.ForeColor = Theme.ControlForeColor;
-			m_aUserIDComboBox.MaxLength = 35;
+			m_aUserIDComboBox.MaxLength = EbicsContact.MAXUSERIDLENGTH;
 			m_aUserIDComboBox.KeyPress += new KeyPressEventHandler(UserIDTextBox_KeyPress);
 			m_aUserIDComboBox.TextChanged += new EventHandler(UserIDTextBox_TextChanged);
 			AddControl(m_aUserIDComboBox, 32, 24);
@@ -36,7 +36,7 @@ namespace Galvira.EBICS.Admin
 
 			m_aPartnerIDComboBox.Font = Theme.ControlFont;
 			m_aPartnerIDComboBox.ForeColor = Theme.ControlForeColor;
-			m_aPartnerIDComboBox.MaxLength = 35;
+			m_aPartnerIDComboBox.MaxLength = EbicsContact.MAXPARTNERIDLENGTH;
 			m_aPartnerIDComboBox.KeyPress += new KeyPressEventHandler(PartnerIDTextBox_KeyPress);
 			m_aPartnerIDComboBox.TextChanged += new EventHandler(PartnerIDTextBox_TextChanged);
 			AddControl(m_aPartnerIDComboBox, 32, 24);
@@ -53,11 +53,11 @@ namespace Galvira.EBICS.Admin
 			m_aUserIDComboBox.Items.Clear();
 			m_aPartnerIDComboBox.Items.Clear();
 
-			EbicsContact[] m_vContacts = aWizard.SecurityMedium.GetStoredContacts();
+			EbicsContact[] vContacts = aWizard.SecurityMedium.GetStoredContacts();
 
-			if (m_vContacts != null)
+			if (vContacts != null)
 			{
-				foreach (EbicsContact item in m_vContacts)
+				foreach (EbicsContact item in vContacts)
 				{
 					if (item.UserID != null)
 					{
@@ -98,7 +98,7 @@ namespace Galvira.EBICS.Admin
 
 			string sUserID = m_aUserIDComboBox.Text.Trim();
 
-			if ((sUserID == string.Empty) || (sUserID.Length > 35))
+			if ((sUserID == string.Empty) || (sUserID.Length > EbicsContact.MAXUSERIDLENGTH))
 			{
 				Txt.ShowError("EbicsWizardUserInfo_BadUserID");
 				m_aUserIDComboBox.Select();
@@ -107,7 +107,7 @@ namespace Galvira.EBICS.Admin
 
 			string sPartnerID = m_aPartnerIDComboBox.Text.Trim();
 
-			if ((sPartnerID == string.Empty) || (sPartnerID.Length > 35))
+			if ((sPartnerID == string.Empty) || (sPartnerID.Length > EbicsContact.MAXPARTNERIDLENGTH))
 			{
 				Txt.ShowError("EbicsWizardUserInfo_BadPartnerID");
 				m_aPartnerIDComboBox.Select();

@@ -171,13 +171,13 @@ namespace Galvira.EBICS.Admin
 			return (aSecurity != null ? aSecurity.Code : EbicsSecurityCode.None);
 		}
 
-		private void _FillEbicsVersions(EbicsVersionInfo[] m_vVersionInfos)
+		private void _FillEbicsVersions(EbicsVersionInfo[] vVersionInfos)
 		{
 			m_aVersionComboBox.BeginUpdate();
 			m_aVersionComboBox.Items.Clear();
-			if ((m_vVersionInfos != null) && (m_vVersionInfos.Length != 0))
+			if ((vVersionInfos != null) && (vVersionInfos.Length != 0))
 			{
-				m_aVersionComboBox.Items.AddRange(m_vVersionInfos);
+				m_aVersionComboBox.Items.AddRange(vVersionInfos);
 			}
 			else
 			{

@@ -29,7 +29,7 @@ namespace Galvira.Windows.Forms
 			this.Visible = false;
 			this.ForeColor = Theme.FormTextColor;
 			this.BackColor = Theme.FormFillColor;
-			this.Bounds = new Rectangle(0, 0, 464, 312);
+			this.Bounds = new Rectangle(0, 0, WizardForm.PANELWIDTH, WizardForm.PANELHEIGHT);
 
 			m_aHeadingPictureBox = new PictureBox();
 			m_aHeadingLabel = new Label();
@@ -155,7 +155,7 @@ namespace Galvira.Windows.Forms
 			aLabel.Font = Theme.SubHeadingTextFont;
 			aLabel.ForeColor = Theme.SubHeadingTextColor;
 			aLabel.BackColor = Color.Transparent;
-			aLabel.Bounds = new Rectangle(16 + nIndent, m_nPanelBottom, 464 - nIndent - 32, 20);
+			aLabel.Bounds = new Rectangle(16 + nIndent, m_nPanelBottom, WizardForm.PANELWIDTH - nIndent - 32, 20);
 			aLabel.Text = sHeading;
 			aLabel.Parent = this;
 
@@ -166,7 +166,7 @@ namespace Galvira.Windows.Forms
 
 		protected Label AddBodyText(string sBodyText, int nIndent = 0, int nLines = 0)
 		{
-			int nWidth = 464 - nIndent - 32;
+			int nWidth = WizardForm.PANELWIDTH - nIndent - 32;
 			int nHeight = 0;
 
 			using (Graphics aGraphics = this.CreateGraphics())
@@ -199,7 +199,7 @@ namespace Galvira.Windows.Forms
 
 		protected void AddControl(Control aControl, int nIndent, int nHeight)
 		{
-			aControl.Bounds = new Rectangle(16 + nIndent, m_nPanelBottom, 464 - nIndent - 32, nHeight);
+			aControl.Bounds = new Rectangle(16 + nIndent, m_nPanelBottom, WizardForm.PANELWIDTH - nIndent - 32, nHeight);
 			aControl.Parent = this;
 
 			m_nPanelBottom += nHeight;
