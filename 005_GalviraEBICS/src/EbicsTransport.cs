@@ -87,20 +87,8 @@ namespace Galvira.EBICS
                 // Request schreiben
 
                 IAsyncResult aAsync = aHttpRequest.BeginGetRequestStream(null, null);
-                DateTime dtStart = DateTime.Now;
 
-                while (!aAsync.IsCompleted)
-                {
-                    if (nTimeout != 0 && (DateTime.Now - dtStart).TotalMilliseconds > nTimeout)
-                    {
-                        aHttpRequest.Abort();
-                        break;
-                    }
-                    if (Application.MessageLoop)
-                    {
-                        Application.DoEvents();
-                    }
-                }
+                _Wait(aAsync, aHttpRequest, nTimeout);
 
                 aWriteStream = aHttpRequest.EndGetRequestStream(aAsync);
 
@@ -119,20 +107,8 @@ namespace Galvira.EBICS
                 // Response lesen
 
                 aAsync = aHttpRequest.BeginGetResponse(null, null);
-                dtStart = DateTime.Now;
 
-                while (!aAsync.IsCompleted)
-                {
-                    if (nTimeout != 0 && (DateTime.Now - dtStart).TotalMilliseconds > nTimeout)
-                    {
-                        aHttpRequest.Abort();
-                        break;
-                    }
-                    if (Application.MessageLoop)
-                    {
-                        Application.DoEvents();
-                    }
-                }
+                _Wait(aAsync, aHttpRequest, nTimeout);
 
                 aHttpResponse = (HttpWebResponse) aHttpRequest.EndGetResponse(aAsync);
 
@@ -207,6 +183,26 @@ namespace Galvira.EBICS
             }
 
             return xmlResponse;
+        }
+
+        // Wartet auf das Ende eines asynchronen Aufrufs; nach nTimeout Millisekunden (0: keine) wird die
+        // Anforderung abgebrochen.
+        private static void _Wait(IAsyncResult aAsync, HttpWebRequest aHttpRequest, int nTimeout)
+        {
+            DateTime dtStart = DateTime.Now;
+
+            while (!aAsync.IsCompleted)
+            {
+                if (nTimeout != 0 && (DateTime.Now - dtStart).TotalMilliseconds > nTimeout)
+                {
+                    aHttpRequest.Abort();
+                    break;
+                }
+                if (Application.MessageLoop)
+                {
+                    Application.DoEvents();
+                }
+            }
         }
 
         #endregion
