@@ -27,8 +27,7 @@ namespace Galvira.EBICS {
             if(nInitialCapacity < 0) throw new ArgumentOutOfRangeException();
 
             m_nCapacity = nInitialCapacity;
-            if(m_nCapacity > 0) m_vbBytes = new Byte[m_nCapacity];
-            else m_vbBytes = new Byte[0];
+            m_vbBytes = new Byte[m_nCapacity];
         }
 
         public EbicsDataBuffer(Byte[] vbBytes, int nOffset, int nLength) {
