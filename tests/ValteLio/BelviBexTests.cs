@@ -287,6 +287,18 @@ namespace Suite.Tests.ValteLio
         }
 
         [Fact]
+        public void AFailedOrderLeavesTheFollowingOrdersToBeSent()
+        {
+            // order 1's Sammelauftrag is missing: it can't be made, order 2 is still sent
+            Access();
+            Giro();
+            Sql("INSERT INTO Aufträge (ID, KontoID, Typ, Status, Kennung, SammelID) VALUES (1, 1, 0, 0, 'HKCCM', 99)");
+            Transfer(2, 0);
+            Run("send", PinStep);
+            Assert.Equal(new[] { "0", "6" }, Column("SELECT Status FROM Aufträge ORDER BY ID"));
+        }
+
+        [Fact]
         public void SyncWritesTheAccountsOfTheAccess()
         {
             Access();

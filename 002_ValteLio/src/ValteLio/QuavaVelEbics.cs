@@ -160,31 +160,31 @@ namespace ValteLio
             switch (Kennung)
             {
               case "HKAUB":
-                bResult = bResult && EbicsSendAZV (tar, contact, Konto, secMedium, "Auslands-Überweisung senden");
+                bResult = EbicsSendAZV (tar, contact, Konto, secMedium, "Auslands-Überweisung senden") && bResult;
                 break;
               case "HKCCM":
               case "HKCME":
-                bResult = bResult && EbicsSendSEPASammel (tar, contact, Konto, secMedium, "SEPA-Sammel-Überweisung senden", Kennung);
+                bResult = EbicsSendSEPASammel (tar, contact, Konto, secMedium, "SEPA-Sammel-Überweisung senden", Kennung) && bResult;
                 break;
               case "HKCCS":
-                bResult = bResult && EbicsSendSEPASingle (tar, contact, Konto, secMedium, "SEPA-Überweisung senden", Kennung);
+                bResult = EbicsSendSEPASingle (tar, contact, Konto, secMedium, "SEPA-Überweisung senden", Kennung) && bResult;
                 break;
               case "HKCSE":
-                bResult = bResult && EbicsSendSEPASingle (tar, contact, Konto, secMedium, "SEPA-Termin-Überweisung senden", Kennung);
+                bResult = EbicsSendSEPASingle (tar, contact, Konto, secMedium, "SEPA-Termin-Überweisung senden", Kennung) && bResult;
                 break;
               case "HKDME":
               case "HKBME":
               case "HKDMC":
-                bResult = bResult && EbicsSendSEPASammel (tar, contact, Konto, secMedium, "SEPA-Sammel-Lastschrift senden", Kennung);
+                bResult = EbicsSendSEPASammel (tar, contact, Konto, secMedium, "SEPA-Sammel-Lastschrift senden", Kennung) && bResult;
                 break;
               case "HKKAZ":
-                bResult = bResult && EbicsSendSTA (tar, contact, Konto, secMedium);
+                bResult = EbicsSendSTA (tar, contact, Konto, secMedium) && bResult;
                 break;
               case "HKSUB":
-                bResult = bResult && EbicsSendIZV (tar, contact, Konto, secMedium, "Sammel-Überweisung senden");
+                bResult = EbicsSendIZV (tar, contact, Konto, secMedium, "Sammel-Überweisung senden") && bResult;
                 break;
               case "HKSLA":
-                bResult = bResult && EbicsSendIZV (tar, contact, Konto, secMedium, "Sammel-Lastschrift senden");
+                bResult = EbicsSendIZV (tar, contact, Konto, secMedium, "Sammel-Lastschrift senden") && bResult;
                 break;
             }
             Banken.Progress = Banken.Progress + 1;
