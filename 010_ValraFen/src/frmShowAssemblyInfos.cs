@@ -51,9 +51,9 @@ namespace ValraFen {
         private void frmShowAssemblyInfos_Load(object sender, System.EventArgs e) {
             // Zugriff auf die Registry
             if (frmMain.programm == frmMain.MIBELIXProgramm.OPTIFI)
-                myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MIBELIX AG\MIBELIX-OPTIFI", true);
+                myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MIBELIX AG\MIBELIX-OPTIFI");
             if (frmMain.programm == frmMain.MIBELIXProgramm.BAS)
-                myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MIBELIX AG\MIBELIX-BAS", true);
+                myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\MIBELIX AG\MIBELIX-BAS");
 
             // ------- eigentlicher Code -------
             for (int i = 0; i < frmMain.isValidNetAssembly.Length; i++) {
